@@ -1,0 +1,8 @@
+using UnityEngine;
+public class AchievementStage
+{
+    public int threshHold;
+    public LoadPassive PassiveBonus;
+    public string RewardDescription;
+    public int CollectBonusItemIndex = -1;
+}

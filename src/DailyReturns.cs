@@ -1,0 +1,176 @@
+using System;
+using UnityEngine;
+using System.Collections;
+using Random = UnityEngine.Random;
+
+public class DailyReturns : ScreenComponent {
+    private bool waitingTap = false;
+    public float TimeStant = .1f;
+    private bool Shown = false;
+    public Animation Watt;
+    public string JumpAnim;
+    public string IdleAnim;
+    public string AfterIdle;
+    public Transform IconPos;
+    private float Timer;
+    private GameObject Icon;
+    public int Gift;
+    private static bool checkeded = false;
+    private int[] Possibles = new int[] { 1, 14, 15, 13, 11, 7, 2 };
+    private int last;
+    /// <summary>
+    /// Runs once per launch; the static flag stops a second screen when this is called again.
+    /// </summary>
+    public static void CheckForReturn()
+    {
+        if (checkeded)
+            return;
+
+        checkeded = true;
+
+        int last = PlayerPrefs.GetInt("DR_DOY", -1);
+        // On first run today's day is stored, so no gift shows on the very first launch.
+        if(last == -1)
+        {
+            last = DateTime.Now.DayOfYear;
+            PlayerPrefs.SetInt("DR_DOY", last);
+            PlayerPrefs.Save();
+        }
+        if (last != DateTime.Now.DayOfYear)
+        {
+            // Returns before storing the new day, so the gift is offered on a later launch once
+            // that high score is nonzero.
+            if(Defines.GetHighScore(5) == 0)
+            {
+                return;
+            }
+            PlayerPrefs.SetInt("DR_DOY", DateTime.Now.DayOfYear);
+            PlayerPrefs.Save();
+            ScreenManager.AddScreen("DailyReturn");
+        }
+    }
+
+    public override void OnFocus(System.Collections.IDictionary args)
+    {
+        waitingTap = false;
+        Shown = false;
+        // Weights: 1 and 14 and 15 get 20% each, 13 and 11 get 15% each, 7 gets 5%, 2 gets 5%.
+        float Possibal = Random.Range(0, 100);
+        if (Possibal < 20)
+        {
+            Gift = 1;
+        }
+        else if (Possibal < 40)
+        {
+            Gift = 14;
+        }
+        else if (Possibal < 60)
+        {
+            Gift = 15;
+        }
+        else if (Possibal < 75)
+        {
+            Gift = 13;
+        }
+        else if (Possibal < 90)
+        {
+            Gift = 11;
+        }
+        else if(Possibal < 95)
+        {
+            Gift = 7;
+        }
+        else
+        {
+            Gift = 2;
+        }
+        StoreDefinitions.ProductType pt = (StoreDefinitions.ProductType)Store.GetObject(Gift + 50).GameEnumType;
+        
+        bool ziggy = false;
+        if (pt == StoreDefinitions.ProductType.ForkZapper && MB_Analytics.LookAndGetPersistant("FreePlayPlay") < 3)
+        {
+            ziggy = true;
+        }
+        else if (VisualStuff.ReverseUnlock.ContainsKey(pt) && Defines.GetHighScore(VisualStuff.ReverseUnlock[pt])== 0)
+        {
+            ziggy = true;
+        }
+        // A gift whose product is not yet unlocked for the player is replaced by 1 or 15.
+        if (ziggy)
+        {
+            if(Defines.GetHighScore(VisualStuff.ReverseUnlock[StoreDefinitions.ProductType.ColorSwap]) > 0)
+            {
+                Gift = 1;
+            }
+            else
+            {
+                Gift = 15;
+            }
+        }
+        SwapIcon(GetRandom());
+        Watt.Stop();
+        Watt.Play(IdleAnim);
+        base.OnFocus(args);
+    }
+
+    private void SwapIcon(int Name)
+    {
+        if (Icon)
+        {
+            Destroy(Icon);
+        }
+        Icon = ButtonCatalog.Get(IconPos, DailyChallengeMAnager.GetButtonNameForReward(Name));
+
+    }
+
+    public void ShowGift()
+    {
+        Shown = true;
+        SwapIcon(Gift);
+        Store.UnlockForFree(Gift + 50);
+    }
+
+    public override void OnUpdate()
+    {
+        if (Input.GetKeyDown(KeyCode.D))
+        {
+            ShowGift();
+        }
+        Timer += Time.deltaTime;
+        if (!Shown && Timer > TimeStant)
+        {
+            // Subtracting instead of resetting keeps the cycle rate steady when a frame overruns
+            // the interval.
+            Timer -= TimeStant;
+            SwapIcon(GetRandom());
+        }
+        base.OnUpdate();
+    }
+
+    private int GetRandom()
+    {
+        int Rand = Random.Range(0, Possibles.Length);
+        // Avoids showing the same icon twice in a row while cycling; needs at least two entries in
+        // Possibles or it never ends.
+        while (Rand == last)
+        {
+            Rand = Random.Range(0, Possibles.Length);
+        }
+        last = Rand;
+        return Possibles[Rand];
+    }
+
+    public override void Clicked()
+    {
+        // Guards against repeated taps replaying the jump animation and clicking twice.
+        if (!waitingTap)
+        {
+            waitingTap = true;
+            AudioLibrary.CreateAudio("DailyReturnClick");
+            Watt.Stop();
+            Watt.Play(JumpAnim);
+            Watt.PlayQueued(AfterIdle);
+            base.Clicked();
+        }
+    }
+}

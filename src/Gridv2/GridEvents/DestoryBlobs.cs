@@ -1,0 +1,98 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+using Gridv2;
+using Gridv2.GridEvents;
+
+namespace Gridv2.GridEvents
+{
+    /// <summary>
+    /// Destroys up to five rock blocks in a staggered chain.
+    /// </summary>
+    public class DestoryBlobs : GridEvent
+    {
+        public DestoryBlobs()
+        {
+            ClaimedColumns = AllColumns;
+        }
+        public override void CreateEvents()
+        {
+            List<Block> Blocks = new List<Block>();
+
+            for (int i = 0; i < Grid.GRID_WIDTH; i++)
+            {
+                for (int j = 0; j < Grid.GRID_HEIGHT; j++)
+                {
+                    Block b = Grid.GetBlock(i, j, Grid.BlockReturn.GameBlock);
+                    if (b != null)
+                    {
+                        if (b.IsRock)
+                        {
+                            Blocks.Add(b);
+                        }
+                    }
+                }
+            }
+
+            // Blocks.Count of zero makes Random.Range return 0 and indexing throws, so at least
+            // one rock must be on the board.
+            Block FirstDestoryed = Blocks[Random.Range(0, Blocks.Count)];
+            int MAXComboNumber = Mathf.Min(5, Blocks.Count);
+            float Time = 0;
+            float TotalTime = 3.5f;
+
+            for (int i = 0; i < MAXComboNumber; i++)
+            {
+                FirstDestoryed = Blocks[Random.Range(0, Blocks.Count)];
+                Blocks.Remove(FirstDestoryed);
+                
+                AE(new TimedEventCall(Time + 0, TimedEventCall.DefaultCreateAudio,"Roaster"));
+                AE(new TimedEventCall(Time + 0, TimedEventCall.DefaultCreateParticle, TotalTime, "Roaster", FirstDestoryed));
+                AE(new TimedEventCall(Time + 1.5f, delegate (object[] args) { Block b = (Block)args[0]; Grid.DestroyBlockImmediate(b); }, FirstDestoryed));
+
+                // Each rock starts 0.1s after the last; e.g. five rocks start at 0 to 0.4s.
+                Time += 0.1f;
+            }
+            // Undoes the final 0.1 step so the event ends TotalTime after the last rock starts.
+            AE(new TimedEvent(TotalTime + Time - 0.1f));
+            base.CreateEvents();
+        }
+
+        
+        /// <summary>
+        /// Snaps a position to the bottom-left or top-right corner by the mean of its normalized x
+        /// and y; a tie picks a corner at random.
+        /// </summary>
+        static public Vector3 GetPos(Vector3 pos)
+        {
+            Vector3 V = new Vector3(Grid.GRID_WIDTH, Grid.GRID_HEIGHT - 1, 0);
+            Vector3 Redirect = Vector3.zero;
+            Redirect.x = pos.x / V.x;
+            Redirect.y = pos.y / V.y;
+            V.x  -= 0.5f;
+            V.y  -= 0.5f;
+            
+            float a = (Redirect.x + Redirect.y) / 2;
+            if (a > 0.5f)
+            {
+                return V;
+            }
+            else if(a < .5f)
+            {
+                return new Vector3(-0.5f, -0.5f, 0);
+            }
+            else
+            {
+                int K = Random.Range(0, 2);
+                if(K > 0)
+                {
+                    return V;
+                }
+                else
+                {
+                    return new Vector3(-0.5f, -0.5f, 0);
+                }
+            }
+        }
+    }
+}
