@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using kube.CloudLogic;
 using System;
 using Rando = UnityEngine.Random;
 using UnityEngine;

@@ -4,7 +4,6 @@ using System.Collections;
 using EnumExtensions;
 using System;
 using System.Text;
-using Muckbuddies;
 
 /// <summary>
 /// Expects an Animation component on the same object, since nearly every method fetches it with
@@ -233,7 +232,7 @@ public class Animv2Base : MonoBehaviour
         }
     }
 
-    public void AddChild(string name, Animv2Clip c, BlockType Type, float speed)
+    public void AddChild(string name, Animv2Clip c, BlockType Type, float speed = 1)
     {
         if (!LoadedRunners.ContainsKey(name))
             CreateRunner(name);
@@ -266,7 +265,7 @@ public class Animv2Base : MonoBehaviour
     /// State choice rules: a locked state can only be replaced by an overriding def. A lower
     /// priority is rejected while a clip is still playing. Imediate forces a full rebuild.
     /// </summary>
-    public void SetState(string state, BlockType ColorState, float speed, float scale, bool Imediate = false, bool idleParticle = false)
+    public void SetState(string state, BlockType ColorState, float speed = 1, float scale = 1, bool Imediate = false, bool idleParticle = false)
     {
         var Next = GetDef(state);
         if (Next == null)

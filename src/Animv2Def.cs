@@ -4,7 +4,6 @@ using System;
 using System.Linq;
 using Gridv2;
 using UnityEngine;
-using UnityEngine.Audio;
 
 [Serializable]
 public class Animv2Def

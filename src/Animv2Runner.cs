@@ -133,7 +133,7 @@ public class Animv2Runner : MonoBehaviour
 	{
 		Child.CalcCacheDepth();
 	}
-	public void SetAnim(string animation, float delay)
+	public void SetAnim(string animation, float delay = 0)
 	{
 
 		ResetTransform();

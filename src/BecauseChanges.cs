@@ -275,7 +275,7 @@ public class BecauseChanges : MonoBehaviour
 				TimedObject.Create(2, ParticleCatalog.GetParticle("DCInGame", Active.ObjectiveIconPosition.position));
 				
 				if(Spawner.LoadedLevel == -1)
-					Gridv2.Grid.AddEvent(new GridEvents.DCWinEvent());
+					Gridv2.Grid.AddEvent(new Gridv2.GridEvents.DCWinEvent());
 
 			}
 		}

@@ -300,7 +300,7 @@ public class Block : MonoBehaviour, IColor
 	/// An existing decoration is destroyed when special is set, otherwise removed; the new one then
 	/// attaches.
 	/// </summary>
-	public void AttachDecoration(Decoration d, bool special)
+	public void AttachDecoration(Decoration d = null, bool special = true)
 	{
 		if (_Decoration != null)
 		{
@@ -484,7 +484,7 @@ public class Block : MonoBehaviour, IColor
 
 	}
 
-	public void DecrementLife(int amount)
+	public void DecrementLife(int amount = 1)
 	{
 		for (; amount > 0; amount--)
 		{
@@ -666,7 +666,7 @@ public class Block : MonoBehaviour, IColor
 		}
 	}
 
-	public void ImmediateDestory(bool dodecoration)
+	public void ImmediateDestory(bool dodecoration = false)
 	{
 		if (_Decoration != null)
 		{

@@ -1,5 +1,4 @@
 using System;
-using kube;
 using UnityEngine;
 public class BlockDefinition : IFuel
 {

@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using Com.LuisPedroFonseca.ProCamera2D;
 using UnityEngine;
-using UnityEngine.UI;
 
 public class ChallengeBragIcon : ScreenComponent
 {

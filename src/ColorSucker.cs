@@ -476,7 +476,7 @@ public class ColorSucker : MonoBehaviour
     /// </summary>
     public static void FMHOD()
     {
-        Gridv2.Grid.AddEvent(new GridEvents.FMHOD(TBlock.transform.position));
+        Gridv2.Grid.AddEvent(new Gridv2.GridEvents.FMHOD(TBlock.transform.position));
         TBlock.SetAnimationState("InkyIdle");
         State = SuckerState.Frozen;
         stateTimer = TimeForFreeze;

@@ -9,6 +9,14 @@ public abstract class Gizmo
     public abstract int ID { get; }
     public abstract string Name { get; }
 
+    /// <summary>
+    /// Gizmo ids by name.
+    /// </summary>
+    public static class Gizmos
+    {
+        public const int ScoreMult = 3;
+    }
+
     private static Gizmo[] SelectedGizmos = new Gizmo[0];
     /// <summary>
     /// The order must match GetCount and the lookup tables, since ids are used as array indexes.

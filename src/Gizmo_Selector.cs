@@ -390,7 +390,7 @@ public UILabel DefaultDescription;
 					}
 					else
 					{
-						var text = NameLookup.Generic.FreePlayBanner;
+						var text = NameLookup.Challenges.Generic.FreePlayBanner;
 
 						ScreenManager.AddScreen("FreePlayStart",new Hashtable(){{"Text",text}});
 

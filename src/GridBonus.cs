@@ -79,7 +79,7 @@ public static class GridBonus
 	}
 	#endregion
 
-	public static int SearchAndUse(int x, int y, BlockType type, float currentAnimationTime, bool comboIt)
+	public static int SearchAndUse(int x, int y, BlockType type, float currentAnimationTime, bool comboIt = false)
     {
         if(type == BlockType.Black)
         {

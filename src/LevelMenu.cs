@@ -3,9 +3,6 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using JamTools;
-using Ultimate;
-using Facebook.MiniJSON;
 
 
 

@@ -38,7 +38,7 @@ public class NewGame : ScreenComponent
 				{"Level", Spawner.LoadedLevel.ToString()}
 			});
 			// Conditions are replaced after GizmoFreePlay has been added.
-			Spawner.GameConditions = new Conditions(null);
+			Spawner.GameConditions = new Conditions(null, null);
 		}
 		else
 		{

@@ -11,7 +11,7 @@ public class NotifyEvents : ScreenComponent {
 		base.Clicked ();
 	}
 
-	public static NotifyEvents Create(GameObject OnObject , string Anim)
+	public static NotifyEvents Create(GameObject OnObject , string Anim = "")
 	{
 		NotifyEvents notify = OnObject.AddComponent<NotifyEvents>();
 		// If the requested clip is missing but a default clip exists, the default is played

@@ -208,7 +208,7 @@ public class ScreenManager
         UnityEngine.Object.Destroy(t.gameObject);
     }
 
-    public static void RemoveScreen(GameObject obj, Action<ScreenDefinition> Callback, bool RunTransition)
+    public static void RemoveScreen(GameObject obj, Action<ScreenDefinition> Callback = null, bool RunTransition = true)
     {
         // Only screens whose root is on the active stack are removed. Other objects are ignored,
         // and the callback does not fire.
@@ -237,7 +237,7 @@ public class ScreenManager
 
     }
 
-    public static void RemoveToScreenName(string obj,Action<ScreenDefinition> Callback, bool RunTransition)
+    public static void RemoveToScreenName(string obj,Action<ScreenDefinition> Callback = null, bool RunTransition = true)
     {
 
         if (ScreenManager.Contains(obj))

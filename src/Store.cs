@@ -1,4 +1,3 @@
-using ServicesLib;
 using System;
 using System.Collections.Generic;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using ServicesLib;
 using UnityEngine;
 
 #pragma warning disable CS0162 // Unreachable code detected

@@ -108,7 +108,7 @@ namespace Condition
             if (Count <= 0)
             {
                 Count = SpawnCount;
-                Gridv2.Grid.AddEvent(new GridEvents.LightSwitch(Blocks, this));
+                Gridv2.Grid.AddEvent(new Gridv2.GridEvents.LightSwitch(Blocks, this));
             }
         }
         

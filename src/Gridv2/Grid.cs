@@ -1,20 +1,10 @@
-using Dest;
 using EnumExtensions;
 using MiniJSON;
-using PathFind;
-using Scripts;
-using Scripts.Decorations;
-using Scripts.Gizmos;
 using Gridv2.GridEvents;
-using Scripts.Util;
-using Svelto.ECS.Legacy;
-using Svelto.Tasks;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TileTypes;
 using UnityEngine;
-using Console = Scripts.Console;
 namespace Gridv2
 {
     /// <summary>

@@ -1,9 +1,6 @@
 using UnityEngine;
-using WelneLix.ZaldeVia;
-using SimpleJSON;
 
 using Gridv2;
-using DG.Tweening;
 
 namespace Gridv2.GridEvents
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using WelneLix.ZaldeVia;
 
 namespace Gridv2.GridEvents
 {

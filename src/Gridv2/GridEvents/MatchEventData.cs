@@ -12,7 +12,7 @@ namespace Gridv2.GridEvents
         public int specialType;
         public bool vert;
 
-        public MatchEventData(List<Block> Blocks, BlockType MatchColor, object[] scoreinfo)
+        public MatchEventData(List<Block> Blocks, BlockType MatchColor, params object[] scoreinfo)
         {
             this.scoreinfo = scoreinfo;
             this.Blocks = Blocks;

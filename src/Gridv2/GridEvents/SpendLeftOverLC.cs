@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using WelneLix.ZaldeVia;
-using SimpleJSON;
 using Gridv2;
-using DG.Tweening;
 
 namespace Gridv2.GridEvents
 {

@@ -10,6 +10,7 @@ namespace NameLookup.Challenges
 	{
 		public static string Unknown = string.Empty;
 		public static string MinimumScoreDisplay_Pause = "Generic_MinimumScoreDisplay_Pause";
+		public static string FreePlayBanner = "Generic_FreePlayBanner";
 	}
 
 	/// <summary>
