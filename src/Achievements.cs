@@ -62,13 +62,15 @@ public class Achievements
     }
 
     /// <summary>
-    /// Copies vars out and back unchanged, so no achievement passives are applied through this
-    /// method.
+    /// Applies the passive bonuses of every achievement's reached stages to vars.
     /// </summary>
     public static void LoadPassives(ref Gridv2.GridInstanceVars vars)
     {
         var temp = vars;
-
+        foreach (Achievement a in AchieveLookup.Values)
+        {
+            a.LoadPassives(ref temp);
+        }
         vars = temp;
     }
 

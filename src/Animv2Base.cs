@@ -134,7 +134,7 @@ public class Animv2Base : MonoBehaviour
             {
                 for (int i = 0; i < IdleParticleChildren.Length; i++)
                 {
-                    IdleParticle.GetComponent<ParticleSystem>().enableEmission = false;
+                    IdleParticleChildren[i].enableEmission = false;
 
                 }
             }
@@ -650,7 +650,7 @@ public class Animv2Base : MonoBehaviour
         // Places the particle under this object's parent, at a fixed local offset pushed to z =
         // -3.
         IdleParticle.transform.localPosition = new Vector3(0, 0.05714154f, -3);
-        IdleParticleChildren = GetComponentsInChildren<ParticleSystem>(IdleParticle);
+        IdleParticleChildren = IdleParticle.GetComponentsInChildren<ParticleSystem>();
 
 
     }

@@ -81,9 +81,8 @@ public class AudioEntry :iJSON
 		Dictionary<string, object> output = new Dictionary<string, object>();
 		
 		output.Add("E", EventName);
-		// ResourcesPath is written with its "Audio/" prefix, while Deserialize adds the prefix
-		// again on read.
-		output.Add("R", ResourcesPath);
+		// The "Audio/" prefix is left out, because Deserialize adds it on read.
+		output.Add("R", ResourcesPath.Substring("Audio/".Length));
 		if (Delay != 0)
 			output.Add("D", Delay);
 		if (Type != AudioType.SFX)

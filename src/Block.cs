@@ -202,6 +202,8 @@ public class Block : MonoBehaviour, IColor
 
 		Type = (BlockType)bs.Type;
 		BaseColor = TypeToColor[Type];
+		SetMult(bs.Mult);
+		SetLives(bs.Lives);
 	}
 
 	public void Hide()

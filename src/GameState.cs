@@ -6,4 +6,8 @@ public enum GameState
 {
     Play = 0,
     FillGrid = 1,
+    /// <summary>
+    /// The level is lost: play stops for the last chance and the end screens.
+    /// </summary>
+    GameOver = 3,
 }

@@ -327,9 +327,9 @@ public class StoreDefinitions
             new StoreObj
             {
                 GameID = 62,
-                AnalyticName = NameLookup.Store.AnalyticNames.MoreMoves5,
+                AnalyticName = NameLookup.Store.AnalyticNames.EnergyFill,
                 Identifier = string.Empty,
-                GameEnumType = (int)ProductType.MoreMoves5,
+                GameEnumType = (int)ProductType.EnergyAmount,
                 Amount = 1,
                 Cost = 0,
                 CurrencyID = (int)StoreDefinitions.CurrencyType.Money
@@ -357,9 +357,9 @@ public class StoreDefinitions
             new StoreObj
             {
                 GameID = 65,
-                AnalyticName = NameLookup.Store.AnalyticNames.MarshmallowNegator,
+                AnalyticName = NameLookup.Store.AnalyticNames.RainbowGenerator,
                 Identifier = string.Empty,
-                GameEnumType = (int)ProductType.MarshmallowNegator,
+                GameEnumType = (int)ProductType.RainbowGenerator,
                 Amount = 1,
                 Cost = 0,
                 CurrencyID = (int)StoreDefinitions.CurrencyType.Money

@@ -210,8 +210,8 @@ namespace Gridv2
                 _GameData.SavedBlocks.Clear();
             }
             Console.Log(GameSet + ":" + Spawner.IsFreeMode);
-            // Free mode fills rows 0 to 2 completely. Rows 3 and 4 are filled only in the columns
-            // chosen by GetRandomRows. The other GetRandomRows results are unused.
+            // Free mode fills row 0 completely. Rows 1 to 4 are filled only in the columns chosen
+            // by GetRandomRows.
             if (Spawner.IsFreeMode)
             {
                 var gen = GeneratorEngine.Get<BlockDefinition>("BD");
@@ -231,6 +231,8 @@ namespace Gridv2
 
                 for (int i = 0; i < GRID_WIDTH; i++)
                 {
+                    if (!rows[i])
+                        continue;
                     BlockDefinition BD = gen.GetNextValue();
                     _GameData.SavedBlocks.Add(new BlockSerialized()
                     {
@@ -242,6 +244,8 @@ namespace Gridv2
                 rows = GetRandomRows(1, 3);
                 for (int i = 0; i < GRID_WIDTH; i++)
                 {
+                    if (!rows[i])
+                        continue;
                     BlockDefinition BD = gen.GetNextValue();
                     _GameData.SavedBlocks.Add(new BlockSerialized()
                     {
@@ -344,7 +348,7 @@ namespace Gridv2
             int nums = UnityEngine.Random.Range(min, max);
             
             bool[] load = new bool[GRID_WIDTH];
-            for (int i = 0; i <= nums; i++)
+            for (int i = 0; i < nums; i++)
             {
                 load[i] = true;
             }
@@ -1395,16 +1399,13 @@ namespace Gridv2
                 }
             }
 
-            List<GridEvents.MatchEventData> CurrentMatches = new List<GridEvents.MatchEventData>();
-
-            List<BlockType> CurrentTypes = new List<BlockType>();
-            int score = 0;
-
             // Each pass removes at least the first rainbow from AllRainbows, so the loop always
-            // ends. Note that CurrentMatches is never cleared between passes, so each new
-            // MatchEvent receives the matches accumulated so far.
+            // ends. Each pass gathers its own matches into a new MatchEvent.
             while (AllRainbows.Count > 0)
             {
+                List<GridEvents.MatchEventData> CurrentMatches = new List<GridEvents.MatchEventData>();
+                List<BlockType> CurrentTypes = new List<BlockType>();
+                int score = 0;
                 CullAndAddRainbow(AllRainbows[0], ref AllRainbows, ref CurrentMatches, ref CurrentTypes, ref score);
 
                 AddEvent(new GridEvents.MatchEvent(CurrentMatches));

@@ -136,7 +136,8 @@ namespace GridEvents
                 LastTime = LastTime + 0.325f;
                 Data.TransformBlock.Type = Data.MatchColor;
                 Data.TransformBlock.BaseColor = Block.TypeToColor[Data.MatchColor];
-                Grid.CurrentVars.BlockCounter[Grid.BTA[Data.TransformBlock.Type]]++;
+                if(Data.MatchColor != BlockType.Rainbow)
+                    Grid.CurrentVars.BlockCounter[Grid.BTA[Data.TransformBlock.Type]]++;
                 e.AE(new TimedEventCall(LastTime, TransformBlockToSpecial, Data.TransformBlock, Data.specialType, Data.vert));
                 e.AE(new TimedEventCall(LastTime, args => {
                     Block b = (Block)args[0];

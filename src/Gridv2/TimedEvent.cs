@@ -81,12 +81,12 @@ namespace Gridv2
             TimedObject.Create(time,particle);
         }
         /// <summary>
-        /// args: [0] lifetime as float or int, [1] effect name, [2] Color, [3] position, optional
-        /// [4] up direction.
+        /// args: [0] lifetime as float or int, [1] effect name, [2] Color or Color32, [3] position,
+        /// optional [4] up direction.
         /// </summary>
         public static void DefaultCreateParticleWithColor(object[] args)
         {
-            Color b = (Color)args[2];
+            Color b = args[2] is Color32 ? (Color32)args[2] : (Color)args[2];
             string effect = (string)args[1];
             float time = 0;
 

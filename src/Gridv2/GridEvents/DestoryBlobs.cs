@@ -34,9 +34,8 @@ namespace Gridv2.GridEvents
                 }
             }
 
-            // Blocks.Count of zero makes Random.Range return 0 and indexing throws, so at least
-            // one rock must be on the board.
-            Block FirstDestoryed = Blocks[Random.Range(0, Blocks.Count)];
+            // With no rock on the board nothing is destroyed and the event only waits.
+            Block FirstDestoryed = null;
             int MAXComboNumber = Mathf.Min(5, Blocks.Count);
             float Time = 0;
             float TotalTime = 3.5f;

@@ -1,0 +1,223 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Gridv2;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class SpawnerTests : EngineTest, IDisposable
+{
+    List<string> Errors = new List<string>();
+
+    /// <summary>
+    /// The timers the grid keeps are let go while their objects still live, and the screens'
+    /// state is left as a start finds it.
+    /// </summary>
+    public void Dispose()
+    {
+        Spawner.Clear(true);
+        Debug.Logged = null;
+        ScreenManager.currentState = string.Empty;
+        ScreenManager.TSN = "Init";
+    }
+
+    /// <summary>
+    /// A 6x8 board in the Game state with the session's view, the given conditions and the
+    /// blocks laid out by rows from the bottom ('R' red, 'B' blue, 'G' green, '.' none); pieces
+    /// come red and the player has tapped to start.
+    /// </summary>
+    void Play(ICondition wc, ICondition lc, params string[] rows)
+    {
+        Debug.Logged = (type, text) =>
+        {
+            if (type == LogType.Exception)
+            {
+                Errors.Add(text);
+            }
+        };
+        if (ParticleCatalog.ParticleLookup.Count == 0)
+        {
+            IEnumerator init = ParticleCatalog.Init();
+            while (init.MoveNext())
+            {
+            }
+        }
+        GameObject cam = new GameObject("Camera");
+        cam.tag = "MainCamera";
+        Initalizer.MainGameCamera = cam.AddComponent<Camera>();
+        Initalizer.MovingGroup = new GameObject("MovingGroup");
+        Initalizer.GridObj = new GameObject("GridObj");
+        Initalizer.GridObj.AddComponent<MeshFilter>().mesh = new Mesh() { uv = new Vector2[4] };
+        UnityEngine.Object.Instantiate(Resources.Load("Scene/Spawner"));
+        ScreenManager.currentState = "Game";
+        ScreenManager.TSN = "GameView";
+        Spawner.Clear(true);
+        Grid.SetGridAttributes(6, 8);
+        Generator<BlockDefinition> colors = GeneratorEngine.AddGenerator<BlockDefinition>("BD");
+        colors.Clear();
+        colors.Add(new BlockDefinition() { Type = BlockType.Red });
+        Spawner.GameConditions = new Conditions(wc, lc);
+        Spawner.PlayerTapped = true;
+        BlockType[] types = { BlockType.Red, BlockType.Blue, BlockType.Green };
+        for (int y = 0; y < rows.Length; y++)
+        {
+            for (int x = 0; x < rows[y].Length; x++)
+            {
+                int t = "RBG".IndexOf(rows[y][x]);
+                if (t >= 0)
+                {
+                    Place(x, y, types[t]);
+                }
+            }
+        }
+    }
+
+    static Block Place(int x, int y, BlockType type)
+    {
+        Block b = Spawner.CreateBlock(BlockState.AtRest, type);
+        b.transform.position = new Vector3(x, y, 0);
+        Grid.AddBlock(b);
+        return b;
+    }
+
+    /// <summary>
+    /// Waits for the next piece, steers it by columns (from column 3) and slams it, then lets the
+    /// board settle.
+    /// </summary>
+    static Block Drop(int columns, float settle = 3f)
+    {
+        EngineHost.Run(0.3f);
+        Block piece = Spawner.Instance.Current;
+        EngineHost.Drag(new Vector2(columns, 0));
+        EngineHost.Run(0.3f);
+        EngineHost.Swipe("down");
+        EngineHost.Run(settle);
+        return piece;
+    }
+
+    [Fact]
+    public void PieceSteeredToAColumnAndSlammedLandsThere()
+    {
+        Play(null, null, ".....B");
+
+        Block piece = Drop(-2, 1f);
+
+        Assert.Same(piece, Grid.GetBlock(1, 0));
+        Assert.Equal(BlockState.AtRest, piece.State);
+        Assert.NotNull(Spawner.Instance.Current);
+        Assert.NotSame(piece, Spawner.Instance.Current);
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void PieceCannotBeSteeredThroughATallerColumn()
+    {
+        Play(null, null, "..B", "..G", "..B", "..G", "..B", "..G", "..B");
+        // The piece comes in at row 8, waits half a second and is below row 7 a second later.
+        EngineHost.Run(1.7f);
+        Block piece = Spawner.Instance.Current;
+
+        EngineHost.Drag(new Vector2(-3, 0));
+        EngineHost.Run(0.3f);
+        EngineHost.Swipe("down");
+        EngineHost.Run(1f);
+
+        Assert.Same(piece, Grid.GetBlock(3, 0));
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void ThreeOfAColourClearAndScoreTheirPoints()
+    {
+        Play(null, null, "RR...B");
+
+        Drop(-1);
+
+        Assert.Null(Grid.GetBlock(0, 0));
+        Assert.Null(Grid.GetBlock(1, 0));
+        Assert.Null(Grid.GetBlock(2, 0));
+        Assert.Equal(ScoreLookup.GetScore(ScoreType.Match3), Spawner.Score);
+        Assert.Equal(Spawner.Score, Spawner.Instance.cachedScore);
+        Assert.Empty(Errors);
+    }
+
+    [Theory]
+    [InlineData(typeof(Decoration_SM_P1), ".RR.R.")]
+    [InlineData(typeof(Decoration_SM_P2), ".RR.RR")]
+    [InlineData(typeof(Decoration_SM_P3), "GBGRBG", ".RR.RR")]
+    public void FourFiveAndSixInAGroupLeaveThePieceASpecial(Type special, params string[] rows)
+    {
+        Play(null, null, rows);
+
+        Block piece = Drop(0);
+
+        Assert.Same(piece, Grid.GetBlock(3, 0));
+        Assert.True(piece.IsSpecial);
+        Assert.IsType(special, piece.Decoration);
+        for (int x = 0; x < 6; x++)
+        {
+            Block b = Grid.GetBlock(x, rows.Length - 1);
+            Assert.True(b == null || b == piece || b.Type != BlockType.Red);
+        }
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void ASpecialNextToASpecialRunsTheirCombo()
+    {
+        Play(null, null, ".....B");
+        Block one = Spawner.CreateBlock(BlockState.AtRest, BlockType.Blue, new Decoration_SM_P1(false));
+        Block two = Spawner.CreateBlock(BlockState.AtRest, BlockType.Green, new Decoration_SM_P1(true));
+        one.IsSpecial = two.IsSpecial = true;
+        one.transform.position = new Vector3(0, 0, 0);
+        two.transform.position = new Vector3(1, 0, 0);
+        Grid.AddBlock(one);
+        Grid.AddBlock(two);
+
+        EngineHost.Run(4f);
+
+        Assert.Null(Grid.GetBlock(0, 0));
+        Assert.Null(Grid.GetBlock(1, 0));
+        Assert.True(Spawner.Score >= ScoreLookup.GetScore(ScoreType.P1P1));
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void BlocksAboveAClearFallIntoPlace()
+    {
+        Play(null, null, "RR....", "B.....");
+        Block above = Grid.GetBlock(0, 1);
+
+        Drop(-1);
+
+        Assert.Same(above, Grid.GetBlock(0, 0));
+        Assert.Null(Grid.GetBlock(0, 1));
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void AMovesLevelCountsOneMovePerPiece()
+    {
+        Condition.SpawnCount moves = new Condition.SpawnCount(20);
+        Play(null, moves, ".....B");
+
+        EngineHost.Run(0.3f);
+        Assert.Equal(19, moves.Count);
+        Drop(0);
+        Assert.Equal(18, moves.Count);
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void TheTimerRunsDownWhileAPieceIsInPlay()
+    {
+        Condition.Timed time = new Condition.Timed(60);
+        Play(null, time, ".....B");
+
+        EngineHost.Run(2f);
+
+        Assert.InRange(time.TimeRemaining, 58f, 58.4f);
+        Assert.Empty(Errors);
+    }
+}
