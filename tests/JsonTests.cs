@@ -43,17 +43,18 @@ public class JsonTests
     }
 
     [Fact]
-    public void RainbowHoldsEveryColourAndNoSpecialBlock()
+    public void GridsColoursAreTheSevenRainbowBitsAndNoSpecialBlock()
     {
-        BlockType[] colours = { BlockType.Blue, BlockType.Red, BlockType.Yellow, BlockType.Green, BlockType.Cyan, BlockType.Orange, BlockType.Pink };
-        foreach (BlockType c in colours)
+        Assert.Equal(7, Grid.BTA.Count);
+        foreach (BlockType c in Grid.BTA.Keys)
         {
+            Assert.True(Grid.IsBasicColor(c));
             Assert.True(BlockType.Rainbow.Has(c));
-            Assert.False(c.Has(BlockType.Rainbow));
         }
+        Assert.False(Grid.IsBasicColor(BlockType.Rainbow));
         foreach (BlockType s in new[] { BlockType.Black, BlockType.GridBlocker, BlockType.None, BlockType.Solid, BlockType.Quest })
         {
-            Assert.False(BlockType.Rainbow.Has(s));
+            Assert.False(Grid.IsBasicColor(s));
             Assert.Equal(0, (int)(s & BlockType.Rainbow));
         }
         Assert.Equal("Red", BlockType.Red.ToString());
