@@ -95,7 +95,13 @@ static class Program
                 return;
             case "drag":
                 float dy = c.Length > 2 ? float.Parse(c[2], CultureInfo.InvariantCulture) : 0f;
-                Input(EngineHost.Drag(new Vector2(float.Parse(c[1], CultureInfo.InvariantCulture), dy)) > 0, "nothing takes a drag");
+                Vector2 delta = new Vector2(float.Parse(c[1], CultureInfo.InvariantCulture), dy);
+                if (c.Length > 3)
+                {
+                    Input(EngineHost.DragObject(Find(c[3]), delta), "cannot drag " + c[3]);
+                    return;
+                }
+                Input(EngineHost.Drag(delta) > 0, "nothing takes a drag");
                 return;
             case "swipe":
                 Input(EngineHost.Swipe(c[1]) > 0, "nothing takes a swipe");
@@ -123,6 +129,16 @@ static class Program
                 return;
             case "board":
                 Board();
+                return;
+            case "sounds":
+                foreach (GameObject go in EngineHost.AllObjects)
+                {
+                    AudioSource source = go.GetComponent<AudioSource>();
+                    if (source && source.isPlaying)
+                    {
+                        Out.WriteLine(go.name + ": " + source.clip.name + ", volume " + source.volume.ToString(CultureInfo.InvariantCulture));
+                    }
+                }
                 return;
             case "quit":
                 EngineHost.Quit();
@@ -204,7 +220,7 @@ static class Program
     }
 
     /// <summary>A line for go and each active object under it: its name, [click] if the UI camera
-    /// could hit it, its label's text and its sprite's name.</summary>
+    /// could hit it, its label's text, its sprite's name and how far a scrolled list is scrolled.</summary>
     static void Show(GameObject go, int depth)
     {
         string line = new string(' ', depth * 2) + go.name;
@@ -221,6 +237,11 @@ static class Program
         if (sprite && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName))
         {
             line += " <" + sprite.spriteName + ">";
+        }
+        KineticScrolling scroll = go.GetComponent<KineticScrolling>();
+        if (scroll)
+        {
+            line += " scrolled " + scroll.sliding;
         }
         SpriteRenderer renderer = go.GetComponent<SpriteRenderer>();
         if (renderer && renderer.enabled && renderer.sprite)

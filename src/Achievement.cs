@@ -100,11 +100,11 @@ public class Achievement
         currentProgress += toadd;
         bool newCompletion = CurrentStage != prevStage;
 
-        // Progress is clamped back to the new stage's threshold so a large add cannot skip a
-        // stage's collection; e.g. 501 + 2000 gives stage 2, clamped to 5000.
+        // Progress is clamped back to the threshold just crossed so a large add cannot skip its
+        // collection; e.g. 0 + 600 stops at 500.
         if (CurrentStage != prevStage)
         {
-            currentProgress = Stages[CurrentStage].threshHold;
+            currentProgress = Stages[prevStage].threshHold;
         }
         return newCompletion;
     }

@@ -22,7 +22,7 @@ public class AgeGate : MonoBehaviour {
 	float DecelerationTime;
 	
 	void Start () {
-		NotifyEvents e = NotifyEvents.Create(OkButton, "OKButtonAnim");
+		NotifyEvents e = NotifyEvents.Create(OkButton, OKButtonAnim);
 		e.OnClickEvent += OkClicked;
 		
 		List<GameObject> numbers = new List<GameObject>();

@@ -1,6 +1,18 @@
 using UnityEngine;
 
 public class Button_MuteAllAudio : ScreenComponent {
+	/// <summary>
+	/// Shown while sound plays (On) or while all of it is muted (Off).
+	/// </summary>
+	public GameObject On, Off;
+
+	public override void OnUpdate ()
+	{
+		bool muted = BoolLookup.Get(BoolType.SoundsMuted);
+		On.SetActive(!muted);
+		Off.SetActive(muted);
+	}
+
 	public override void Clicked ()
 	{
 		// If either channel is audible both are muted; only when both are muted are both unmuted.

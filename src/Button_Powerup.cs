@@ -18,10 +18,14 @@ public class Button_Powerup : ScreenComponent
 	public string SuccessScreen;
 	public B_P_Type Type;
 	/// <summary>
-	/// Static and shared: every instance subscribes in Awake, so invoking Used refreshes all
-	/// power-up buttons at once.
+	/// The store item that the purchase overlay offers when there is no stock; -1 for none.
 	/// </summary>
-	public static Action Used;
+	public int StoreObj = -1;
+	/// <summary>
+	/// Static and shared: every instance subscribes in Awake, so invoking Used refreshes all
+	/// power-up buttons at once. It starts empty, so it can be invoked before any button has woken.
+	/// </summary>
+	public static Action Used = delegate { };
 	
 	
 	public GameObject IconEnabled;
@@ -41,7 +45,10 @@ public class Button_Powerup : ScreenComponent
 		// starts mid-resolution.
 		if(Gridv2.Grid.RunningEvent || Gridv2.Grid.IsDirty)
 			return;
-		Run();
+		// A locked power-up (its lock sprite shown) is not used, whatever its stock.
+		UpdateState(true);
+		if(!IconDisabled.enabled)
+			Run();
 	}
 	
 	void Awake()
@@ -171,7 +178,8 @@ public class Button_Powerup : ScreenComponent
 			break;
 		}
 		
-		// With zero stock nothing is used and the button is only refreshed.
+		// With zero stock nothing is used: the purchase overlay offers StoreObj, and a purchase
+		// runs it through OnSuccess.
 		if(count > 0)
 		{
 			switch (Type)
@@ -206,6 +214,10 @@ public class Button_Powerup : ScreenComponent
 				ScreenManager.AddScreen("SpreaderCheck");
 				break;
 			}
+		}
+		else if(StoreObj != -1)
+		{
+			ScreenManager.AddScreen("PurchaseOverlay", new System.Collections.Hashtable() {{"OBJ", StoreObj}, {"SuccessCallback", new DelegateHolder<bool>(OnSuccess)}});
 		}
 		UpdateState(false);
 		

@@ -8,10 +8,10 @@ public class Button_TallyExit : ScreenComponent
 	}
 	
 	/// <summary>
-	/// Static so other code can take the same exit as this button.
+	/// Back to the map; static so other code can take the same exit as this button.
 	/// </summary>
 	public static void Exit()
 	{
-		
+		ScreenManager.AddScreen("LevelMenu");
 	}
 }

@@ -126,7 +126,7 @@ public class ColorSucker : MonoBehaviour
     }
 
     /// <summary>
-    /// Assumes TBlock is set; the block is turned back into a plain black rock and InkyDestroyed is
+    /// The block, if one is taken over yet, is turned back into a plain black rock; InkyDestroyed is
     /// counted here, not in Update.
     /// </summary>
     public void Kill()
@@ -135,7 +135,8 @@ public class ColorSucker : MonoBehaviour
         State = SuckerState.Dead;
         
         Gridv2.Grid.CurrentVars.InkyDestroyed++; // set inky destroyed to be true, this will trigger the challenge instead of spawning the inky again
-        
+        if (!TBlock)
+            return;
         TBlock.anim.Reset();
         TBlock.Type = BlockType.Black;
         TBlock.BaseColor = Color.white;

@@ -132,7 +132,8 @@ public class DailyReturns : ScreenComponent {
 
     public override void OnUpdate()
     {
-        if (Input.GetKeyDown(KeyCode.D))
+        // The D key shows the gift again, in debug builds only.
+        if (Defines.DebugBuild && Input.GetKeyDown(KeyCode.D))
         {
             ShowGift();
         }

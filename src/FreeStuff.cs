@@ -96,6 +96,25 @@ public class FreeStuff
             MarkForSave = false;
             SavePersistantData();
         }
+        // Pending rewards are handed out one at a time while the level menu is on top.
+        if (Count > 0 && ScreenManager.TopScreenName == "LevelMenu")
+            ShowNext();
+    }
+
+    /// <summary>
+    /// Gives the first pending reward: "t" is the store object given free, shown on the
+    /// "FreeStuff" screen with the text "r". It is marked used first, so it is given once.
+    /// </summary>
+    static void ShowNext()
+    {
+        foreach (DictionaryEntry reward in AllowedRewards)
+        {
+            CheckForUsed((string)reward.Key);
+            IDictionary data = (IDictionary)reward.Value;
+            if (Store.UnlockForFree((int)data["t"]))
+                ScreenManager.AddScreen("FreeStuff", new Hashtable { { "ID", data["t"] }, { "Text", data["r"] } });
+            return;
+        }
     }
 
     static void LoadPartition(string MID)

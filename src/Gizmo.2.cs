@@ -106,9 +106,8 @@ public class ForkZapper : Gizmo
                 // most three firings in total over this gizmo's life.
                 if (Charges <= 0 || RanThisIter)
                     break;
-                // Only the row three below the top is scanned; each occupied cell in that row
-                // spends one charge, so one pass can use up several charges and push Charges below
-                // zero.
+                // Only the row three below the top is scanned; the first occupied cell in that row
+                // sends one sweep and spends one charge.
                 for (int i = 0; i < Gridv2.Grid.GRID_WIDTH; i++)
                 {
                     Block thisBlock = Gridv2.Grid.GetBlock(i, Gridv2.Grid.GRID_HEIGHT - 3, Gridv2.Grid.BlockReturn.GameBlock);
@@ -118,6 +117,7 @@ public class ForkZapper : Gizmo
                         Charges--;
                         RanThisIter = true;
                         Gridv2.Grid.AddEvent(new Gridv2.GridEvents.ForkZapper(Gridv2.GridEvents.ForkZapper.FType.Top2Gizmo));
+                        break;
                     }
                 }
                 break;

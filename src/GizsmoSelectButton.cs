@@ -131,7 +131,8 @@ public class GizsmoSelectButton : ScreenComponent
 	
 	public override void Clicked ()
 	{
-		// Ignored without a selector, when locked, or with zero stock.
+		// Ignored without a selector or when locked; with zero stock the purchase overlay offers
+		// its store item, and a purchase picks it through Callback.
 		if(Selector && Gizmo.IsUnlocked(GizmoId) && Gizmo.GetCount(GizmoId) > 0)
 		{
 			// Flipped and redrawn before the selector is told; the selector may then call
@@ -149,6 +150,10 @@ public class GizsmoSelectButton : ScreenComponent
 			}
 			
 			
+		}
+		else if(Selector && Gizmo.IsUnlocked(GizmoId) && StoreObj != -1)
+		{
+			ScreenManager.AddScreen("PurchaseOverlay", new System.Collections.Hashtable() {{"OBJ", StoreObj}, {"SuccessCallback", new DelegateHolder<bool>(Callback)}});
 		}
 	}
 }

@@ -155,6 +155,8 @@ public static class LevelParser
             return error;
         }
         FileToLoad = level;
+        // The game view may draw its star bar before the transition loads the level.
+        Spawner.StarsScores = Loaded_ScoreInfo(level);
         IsTutorialLevel = TutorialKey(level) != null;
         ScreenManager.AddScreen("GameView");
         return string.Empty;
@@ -228,6 +230,10 @@ public static class LevelParser
         }
 
         AddTutorialPieces(level);
+        if (BecauseChanges.Instance)
+        {
+            BecauseChanges.Instance.Reset();
+        }
         return string.Empty;
     }
 

@@ -35,7 +35,7 @@ public class NewGame : ScreenComponent
 			ScreenManager.AddScreen("GizmoFreePlay",
 			new Hashtable()
 			{
-				{"Level", Spawner.LoadedLevel.ToString()}
+				{"Level", "-1"}
 			});
 			// Conditions are replaced after GizmoFreePlay has been added.
 			Spawner.GameConditions = new Conditions(null, null);

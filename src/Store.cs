@@ -159,6 +159,21 @@ public class Store
             LookUp.Add(obj.GameID, obj);
         }
         IsObjectsLoaded = true;
+
+        // Unity IAP is started once, with the money items that have an identifier; its
+        // OnInitialized caches them and their prices.
+        if (!CachedIAP)
+        {
+            UnityEngine.Purchasing.ConfigurationBuilder builder = UnityEngine.Purchasing.ConfigurationBuilder.Instance(UnityEngine.Purchasing.StandardPurchasingModule.Instance());
+            foreach (StoreObj obj in LookUp.Values)
+            {
+                if (obj.CurrencyID == -1 && !string.IsNullOrEmpty(obj.Identifier))
+                {
+                    builder.AddProduct(obj.Identifier, UnityEngine.Purchasing.ProductType.Consumable);
+                }
+            }
+            UnityEngine.Purchasing.UnityPurchasing.Initialize(storeHelper, builder);
+        }
     }
 
     /// <summary>
@@ -187,12 +202,14 @@ public class Store
 
         if (PrePurchaseChecks(GameID))
         {
+            Finished(false, LastError);
             return LastError;
         }
 
         if (IsRunning)
         {
             OnError(StoreError.GeneralError, "Trying to purchase while a purchase is running!");
+            Finished(false, LastError);
             return LastError;
         }
 
@@ -542,7 +559,8 @@ public class Store
                 }
             }
 
-            if (LastError == -1)
+            // Unity IAP may answer inside InitiatePurchase; its handler has then called back.
+            if (LastError == -1 || !IsRunning)
             {
                 LastError = -2;
             }
@@ -799,7 +817,7 @@ public class Store
             OnError(StoreError.GeneralError, "Unity IAP Purchase fail" + p.ToString());
             IsRunning = false;
 
-            LastSuccessAction(true, LastError);
+            LastSuccessAction(false, LastError);
         }
 
         public bool HasProduct(string ident)

@@ -17,8 +17,11 @@ public class TutSquareAnim : MonoBehaviour
 	bool LegitSpawn;
 	public void SetSprite(Vector3 data)
 	{
+		// Registered again under the number set here: OnEnable ran before it, under the old one.
+		OnDisable();
 		number = (int)data.x;
 		Data = data;
+		OnEnable();
 		sr = GetComponentInChildren<SpriteRenderer>();
 		// Marker 1 shows no sprite. Others load "Placement" plus their number.
 		if(number == 1)

@@ -2132,6 +2132,8 @@ namespace Gridv2
             }
             GridPieces.Clear();
             Pause();
+            // A board that starts empty pays no clear bonus until blocks have landed on it.
+            AllClear = true;
             SP_Combo_Count = 0;
             Combo_Count = 0;
             Combo_Bonus = 0;

@@ -1,8 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-[Collection("Game")]
-public class StartTests
+public class StartTests : IClassFixture<StartedGame>
 {
     static bool SongPlaying(string name)
     {

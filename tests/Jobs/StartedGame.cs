@@ -1,17 +1,28 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
+using Xunit.Abstractions;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestCollectionOrderer("StartFirst", "Jobs.Tests")]
 
 /// <summary>
 /// The game started once through Initalizer, as the example starts it, with no saved values. The
-/// start's classes keep static state, so it runs once a process, as in the engine: every test of
-/// this project plays on from where the last one left the game.
+/// start's classes keep static state, so it runs once a process, as in the engine: every test class
+/// takes it as its fixture and plays on from where the last one left the game.
 /// </summary>
 public class StartedGame
 {
+    static bool Started;
+
     public StartedGame()
     {
+        if (Started)
+        {
+            return;
+        }
+        Started = true;
         EngineHost.Reset();
         PlayerPrefs.FilePath = null;
         PlayerPrefs.DeleteAll();
@@ -33,7 +44,16 @@ public class StartedGame
     }
 }
 
-[CollectionDefinition("Game")]
-public class GameCollection : ICollectionFixture<StartedGame>
+
+/// <summary>
+/// The start's own tests first, while the game is as it started; then the other classes by name,
+/// so each plays on from the same state in every run.
+/// </summary>
+public class StartFirst : ITestCollectionOrderer
 {
+    public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
+    {
+        return testCollections.OrderBy(c => !c.DisplayName.EndsWith(" StartTests"))
+            .ThenBy(c => c.DisplayName, System.StringComparer.Ordinal);
+    }
 }
