@@ -88,7 +88,8 @@ static class Program
                 EngineHost.Run(float.Parse(c[1], CultureInfo.InvariantCulture));
                 return;
             case "click":
-                Input(EngineHost.Click(Find(c[1])), "cannot click " + c[1]);
+                string name = string.Join(" ", c, 1, c.Length - 1);
+                Input(EngineHost.Click(Find(name)), "cannot click " + name);
                 return;
             case "press":
                 Input(EngineHost.Press(Find(c[1]), c[2] == "down"), "cannot press " + c[1]);

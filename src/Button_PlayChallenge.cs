@@ -16,6 +16,7 @@ public class Button_PlayChallenge : ScreenComponent
 	public List<PaywallGizmoSelect> Buttons = new List<PaywallGizmoSelect>();
 	public override void OnFocus (IDictionary args)
 	{
+		Selected.Clear();
 		int[] options = new int[] { 11, 10, 3 };
 		
 		for (int i = 0; i < Buttons.Count; i++)
@@ -33,6 +34,10 @@ public class Button_PlayChallenge : ScreenComponent
 				{
 					Buttons[i].SetId(options[i]);
 					Buttons[i].SetEnabled(LastActivated.Contains(options[i]));
+					// Boosts picked earlier start selected again and are sent as shown: checked
+					// while any are left.
+					if (LastActivated.Contains(options[i]) && Gizmo.GetCount(options[i]) > 0)
+						Selected.Add(Buttons[i]);
 				}
 			}
 		}

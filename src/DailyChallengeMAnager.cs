@@ -416,6 +416,12 @@ public class DailyChallengeMAnager {
     public static ICondition GetTempCondition(bool Refresh = false)
     {
         int now = Seed;
+        // After a restart, the slot whose challenge was met (MarkForCompletion saves it) is read
+        // back, so that slot draws no challenge again.
+        if (RewardRequested == -1)
+        {
+            RewardRequested = CloudAndPrefs.Get<int>(PrefName.PlayedDailyChallenge);
+        }
         // Refresh only discards the cached condition when the seed has moved on; within the same
         // slot the existing one is kept.
         if (Refresh && RewardRequested != now)
@@ -548,6 +554,9 @@ public class DailyChallengeMAnager {
 
     public static ICondition GetTempNextCondition()
     {
+        // GetConditionData below picks the next slot's reward; the current one is kept for the
+        // challenge in play.
+        int award = AwardID;
         int seed = NextSeed;
         // Reads the stored type rather than the static LastCD so the preview does not change the
         // live state.
@@ -610,6 +619,7 @@ public class DailyChallengeMAnager {
                     break;
             }
         }
+        AwardID = award;
         return cond;
     }
 

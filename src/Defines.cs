@@ -148,10 +148,17 @@ public static class Defines
     }
 
     /// <summary>
-    /// Keeps the score only when it beats the level's high score.
+    /// Keeps the score only when it beats the level's high score. A challenge level (1000 and up)
+    /// is also marked done, which GetChallengeScore reads.
     /// </summary>
     public static void SetLevelScore(int level, int score)
     {
+        if (level >= 1000)
+        {
+            Dictionary<string, object> done = CloudAndPrefs.Get<Dictionary<string, object>>(PrefName.ChallengeScores);
+            done[level.ToString()] = 1;
+            CloudAndPrefs.Set(PrefName.ChallengeScores, done);
+        }
         if (score <= GetHighScore(level))
             return;
         Dictionary<string, object> scores = ScoreData;

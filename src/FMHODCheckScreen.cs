@@ -35,11 +35,13 @@ public class FMHODCheckScreen : ScreenComponent
 				}
 				ScreenManager.RemoveScreen(gameObject, delegate
 				{
-					// Runs after removal: spends one charge and marks saves.
+					// Runs after removal: spends one charge, marks saves and redraws the power-up
+					// buttons' counts.
 					Defines.GizmoInky--;
 					string store = NameLookup.Store.StoreIdentifiers.MistakeFreezer;
 					string increment = NameLookup.Store.AnalyticNames.MistakeFreezer;
 					CloudAndPrefs.MarkForSave = true;
+					Button_Powerup.Used();
 					ColorSucker.FMHOD();
 				}, true);
 			};

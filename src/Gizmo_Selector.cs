@@ -352,6 +352,11 @@ public UILabel DefaultDescription;
 			
 			Spawner.currentCond = DailyChallengeMAnager.GetTempCondition();
 			Spawner.Clear(true);
+			// Free-play games are counted: the spreader and fork-zapper unlocks read the count.
+			if (Level == "-1")
+			{
+				MB_Analytics.IncrementPersistantEvent("FreePlayPlay");
+			}
 			
 			
 			string ErrorReturn = "";

@@ -89,9 +89,9 @@ public static class GridBonus
 		// taken.
 		comboIt = false;
         GridBonusItem gbi = Get(x, y);
-		// A match pays out if its type includes or equals the bonus colour; a rainbow bonus
-		// accepts any colour except black.
-		if(gbi != null && type.Has(gbi.Type) == false && !type.Is(gbi.Type) && gbi.Type != BlockType.Rainbow)
+		// A match pays out if its type includes or equals the bonus colour; a rainbow bonus, and a
+		// blackened one (whose Type reads Black), accept any colour except black.
+		if(gbi != null && !gbi.IsBlack && type.Has(gbi.Type) == false && !type.Is(gbi.Type) && gbi.Type != BlockType.Rainbow)
 		{
             return 0;
         }

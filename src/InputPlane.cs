@@ -19,7 +19,7 @@ public class InputPlane : MonoBehaviour
     const float SlamVelocity = 30f;
 
     /// <summary>
-    /// Columns dragged that have not yet made a whole column.
+    /// Columns dragged that have not yet made a whole column (less than half a column either way).
     /// </summary>
     float Dragged;
 
@@ -71,7 +71,8 @@ public class InputPlane : MonoBehaviour
             return;
         }
         Dragged += gesture.DeltaMove.x / Screen.width * width * VisualStuff.HSensitivity;
-        int columns = (int)Dragged;
+        // The nearest whole column, so a drag of two columns' width is two in spite of rounding.
+        int columns = Mathf.RoundToInt(Dragged);
         Dragged -= columns;
         s.newX = Mathf.Clamp(s.newX + columns, 0, Gridv2.Grid.GRID_WIDTH - 1);
     }

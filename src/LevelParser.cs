@@ -158,7 +158,14 @@ public static class LevelParser
         // The game view may draw its star bar before the transition loads the level.
         Spawner.StarsScores = Loaded_ScoreInfo(level);
         IsTutorialLevel = TutorialKey(level) != null;
+        // Gizmo_Selector opens its banner only in the Game state; from the map, a level started on
+        // a boost screen has it come over the game view once the transition has loaded the level.
+        bool fromBoosts = ScreenManager.TopScreen && ScreenManager.TopScreen.GetComponentInChildren<Gizmo_Selector>();
         ScreenManager.AddScreen("GameView");
+        if (fromBoosts)
+        {
+            ScreenManager.AddScreen(level == "-1" ? "FreePlayStart" : "ObjectiveShow");
+        }
         return string.Empty;
     }
 
@@ -212,6 +219,8 @@ public static class LevelParser
         Grid.LoadFromData();
 
         ICondition wc = Spawner.IsFreeMode ? Spawner.currentCond : MakeWC(info, true);
+        // Free play without a challenge (the slot's was met) counts as met: none is shown.
+        Spawner.dcComplete = Spawner.IsFreeMode && wc == null;
         ICondition lc = null;
         if (info["LC"] as string == "SpawnCount")
         {

@@ -71,7 +71,8 @@ public class LevelSelect : MonoBehaviour
 
 	private void Update()
 	{
-		if (Input.GetKey(KeyCode.A))
+		// The A key opens the daily return screen, in debug builds only.
+		if (Defines.DebugBuild && Input.GetKey(KeyCode.A))
 		{
 			ScreenManager.AddScreen("DailyReturn", null);
 		}
@@ -416,7 +417,8 @@ public class LevelSelect : MonoBehaviour
 	{
 		int lastChapter = this.LastChapter;
 		this.TempPosX = this.LSCamera.transform.localPosition.x;
-		int num = Mathf.Abs(lastChapter - LevelSelect.CurrentPageChapter);
+		// LastChapter is a page key, and page c + 1 holds chapter c.
+		int num = Mathf.Abs(lastChapter - 1 - LevelSelect.CurrentPageChapter);
 		if (num > 0)
 		{
 			this.TimeToTransition = 0.2f * (float)num;

@@ -67,7 +67,7 @@ public class LevelSelectButton : ScreenComponent
     public void TurnOnLocked () {
         Locked.transform.parent.gameObject.SetActive(true);
         Unlocked.transform.parent.gameObject.SetActive(false);
-        Locked.transform.parent.localScale = Vector2.one;
+        Locked.transform.parent.localScale = Vector3.one;
     }
 
     public override void Clicked ()  {

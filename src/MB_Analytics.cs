@@ -37,6 +37,7 @@ public class MB_Analytics
 
         CloudAndPrefs.OnPartitionLoad += LoadPartition;
         CloudAndPrefs.OnPartitionSave += SavePartition;
+        ScriptPumpObj.Create("Metrix Saver").ONUpdate = Update;
     }
 
     #region Saving And Loading

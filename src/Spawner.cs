@@ -309,6 +309,8 @@ public class Spawner : MonoBehaviour
         if (!IsFreeMode && GameConditions.CheckForWin())
         {
             IsJigglin = true;
+            // A loss played on from (LastChance) left its stats; the win's are filled after the party.
+            EndGameStats = null;
             Grid.AddEvent(new Gridv2.GridEvents.SpendLeftOverLC());
         }
         else if (GameConditions.CheckForLoss() || Grid.GetBlockBase(Grid.SpawnX, Grid.GRID_HEIGHT - 1) != null)

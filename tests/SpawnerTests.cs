@@ -46,6 +46,8 @@ public class SpawnerTests : EngineTest, IDisposable
         GameObject cam = new GameObject("Camera");
         cam.tag = "MainCamera";
         Initalizer.MainGameCamera = cam.AddComponent<Camera>();
+        // The game camera's size (Scene/Game): a drag's pixels come back as columns with rounding.
+        Initalizer.MainGameCamera.orthographicSize = 7;
         Initalizer.MovingGroup = new GameObject("MovingGroup");
         Initalizer.GridObj = new GameObject("GridObj");
         Initalizer.GridObj.AddComponent<MeshFilter>().mesh = new Mesh() { uv = new Vector2[4] };

@@ -34,9 +34,7 @@ namespace Condition
             //when widget wants a visual image of itself, it calls objective visual in conditions, which might ask for some Get we defined below (derived from ICondition)
             Parser.Add("{m}", () => total.ToString("N0"));
             Parser.Add("{c}", () => (total - this.Blocks.Count).ToString("N0"));
-            // Blocks only shrinks from total, so Blocks.Count - total is never positive and this
-            // always shows 0.
-            Parser.Add("{d}", () => Mathf.Clamp(Blocks.Count - total, 0, total).ToString("N0"));
+            Parser.Add("{d}", () => Mathf.Clamp(this.Blocks.Count, 0, total).ToString("N0"));
         }
 
         /// <summary>
@@ -62,7 +60,7 @@ namespace Condition
             total = Blocks.Count;
             Parser.Add("{m}", () => total.ToString("N0"));
             Parser.Add("{c}", () => (total - this.Blocks.Count).ToString("N0"));
-            Parser.Add("{d}", () => Mathf.Clamp(Blocks.Count - total, 0, total).ToString("N0"));
+            Parser.Add("{d}", () => Mathf.Clamp(this.Blocks.Count, 0, total).ToString("N0"));
         }
         
         public override string AnalyticName

@@ -32,13 +32,31 @@ public class StoreTests : IClassFixture<StartedGame>
         Assert.False(ScreenManager.Contains("Loader"));
     }
 
+    /// <summary>Closes what is over the level menu and pages the map back to the main menu.</summary>
     static void BackToMenu()
     {
         while (ScreenManager.TopScreen.name != "LevelMenu")
         {
             ScreenManager.RemoveScreen(ScreenManager.TopScreen, null, false);
         }
-        EngineHost.Run(0.2f);
+        EngineHost.Run(1f);
+        for (int i = 0; i < 9 && LevelSelect.CurrentPageChapter != 0; i++)
+        {
+            EngineHost.Swipe(LevelSelect.CurrentPageChapter > 0 ? "right" : "left");
+            EngineHost.Run(0.5f);
+        }
+    }
+
+    /// <summary>Levels from..to won with two stars, then back on the level menu, as after a game.</summary>
+    static void Win(int from, int to)
+    {
+        for (int level = from; level <= to; level++)
+        {
+            Defines.SetLevelScore(level, LevelParser.Loaded_ScoreInfo(level.ToString())[1]);
+        }
+        ScreenManager.RemoveScreen(ScreenManager.TopScreen, null, false);
+        ScreenManager.AddScreen("LevelMenu");
+        EngineHost.Run(3f);
     }
 
     [Fact]
@@ -109,21 +127,35 @@ public class StoreTests : IClassFixture<StartedGame>
     [Fact]
     public void GateStaysClosedUnpaidAndOpensWhenTheTestPays()
     {
-        int chapter = Defines.CurrentChapter;
         try
         {
-            ScreenManager.AddScreen("Gate");
-            EngineHost.Run(0.5f);
+            // Chapter 1 opens chapter 2 with no gate; the gate follows the last level of chapter 2
+            // and of each chapter after it. Main-menu Play then pans to the gate.
+            while (Defines.CurrentChapter < 2 || Defines.CurrentLevel < LevelSelect.chapterToGateLevel[Defines.CurrentChapter + 1])
+            {
+                int last = LevelSelect.chapterToGateLevel[Defines.CurrentChapter + 1] - 1;
+                Win(Defines.CurrentLevel, last - 1);
+                Win(last, last);
+            }
+            BackToMenu();
+            int chapter = Defines.CurrentChapter;
+            LevelSelectButton next = LevelSelect.levelToButton[LevelSelect.CurrentLevel.ToString()];
+            StartedGame.Click("MainMenuGroup/Play", 3f);
+            Assert.Equal("Gate", ScreenManager.TopScreen.name);
+
             StartedGame.Click("Unlock");
-            StartedGame.Click("OK");
+            Close("CheckConnection");
             Assert.Equal("Gate", ScreenManager.TopScreen.name);
             Assert.Equal(chapter, Defines.CurrentChapter);
+            Assert.False(next.IsUnlocked);
 
             UnityPurchasing.PayNextPurchaseForTest();
             StartedGame.Click("Unlock");
-            StartedGame.Click("OK");
+            Close("SuccessPurchase");
+            EngineHost.Run(3f);
             Assert.False(ScreenManager.Contains("Gate"));
-            Assert.Equal(LevelSelect.levelToButton[LevelSelect.CurrentLevel.ToString()].Chapter, Defines.CurrentChapter);
+            Assert.Equal(chapter + 1, Defines.CurrentChapter);
+            Assert.True(next.IsUnlocked);
         }
         finally
         {

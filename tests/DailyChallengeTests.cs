@@ -1,0 +1,83 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Free play's daily challenge: one a two-hour slot of the clock, drawn from the slot's seed, and
+/// its reward (store item reward + 50) granted once.
+/// </summary>
+[Collection("Engine")]
+public class DailyChallengeTests : EngineTest
+{
+    /// <summary>
+    /// Saved values and the store, as the start loads them (once a process), then every product's
+    /// unlock level scored, so that any reward may be drawn.
+    /// </summary>
+    static void Load()
+    {
+        try
+        {
+            Defines.GetHighScore(0);
+        }
+        catch (KeyNotFoundException)
+        {
+            Initalizer.SplashInstance = new GameObject("Splash").AddComponent<DefinesTests.Splash>();
+            Initalizer.SplashInstance.StartCoroutine(CloudAndPrefs.Init());
+            EngineHost.Run(0.5f);
+        }
+        CloudAndPrefs.Clear();
+        IEnumerator store = StoreDefinitions.Init();
+        while (store.MoveNext())
+        {
+        }
+        foreach (int level in VisualStuff.ReverseUnlock.Values)
+        {
+            Defines.SetLevelScore(level, 100);
+        }
+        DailyChallengeMAnager.ClearDC();
+    }
+
+    static string Describe(ICondition c)
+    {
+        return c.AnalyticName + ": " + c.GetVisualStatus(ConditionStatus.DailyChallenge);
+    }
+
+    [Fact]
+    public void TheSlotGivesTheSameChallengeEachTimeAndTheNextSlotAnotherOnceItIsMet()
+    {
+        Load();
+        ICondition now = DailyChallengeMAnager.GetTempCondition(true);
+        string next = Describe(DailyChallengeMAnager.GetTempNextCondition());
+
+        Assert.Equal(Describe(now), Describe(DailyChallengeMAnager.GetTempCondition(true)));
+        Assert.Equal(next, Describe(DailyChallengeMAnager.GetTempNextCondition()));
+
+        DailyChallengeMAnager.MarkForCompletion();
+        Assert.NotEqual(now.AnalyticName, DailyChallengeMAnager.GetTempNextCondition().AnalyticName);
+    }
+
+    [Fact]
+    public void AMetChallengeGrantsItsOwnRewardOnceAndTheSlotThenHasNone()
+    {
+        Load();
+        Assert.True(DailyChallengeMAnager.AllowDailyChallenge());
+        Assert.NotNull(DailyChallengeMAnager.GetTempCondition(true));
+        string reward = DailyChallengeMAnager.GetButtonNameForReward();
+        int had = DailyChallengeMAnager.CurrentAmountForReward();
+
+        // The reward screen shows the next slot's challenge before the reward is granted.
+        DailyChallengeMAnager.GetTempNextCondition();
+        Assert.Equal(reward, DailyChallengeMAnager.GetButtonNameForReward());
+        DailyChallengeMAnager.MarkForCompletion();
+
+        Assert.True(DailyChallengeMAnager.CurrentAmountForReward() > had);
+        Assert.False(DailyChallengeMAnager.AllowDailyChallenge());
+        Assert.Null(DailyChallengeMAnager.GetTempCondition());
+        Assert.Null(DailyChallengeMAnager.GetTempCondition(true));
+
+        // Nor after a restart, when only the save remembers it.
+        DailyChallengeMAnager.ClearDC();
+        Assert.Null(DailyChallengeMAnager.GetTempCondition());
+    }
+}

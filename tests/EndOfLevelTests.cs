@@ -1,0 +1,171 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Gridv2;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The rules the end of a level rests on: the win is checked before the loss after a move, leaving
+/// free play from the pause menu, and the objectives a level is won by (flickering blocks, splats).
+/// </summary>
+[Collection("Engine")]
+public class EndOfLevelTests : EngineTest, IDisposable
+{
+    List<string> Errors = new List<string>();
+
+    public void Dispose()
+    {
+        Spawner.Clear(true);
+        Spawner.IsFreeMode = false;
+        Spawner.LoadedLevel = 0;
+        Debug.Logged = null;
+        ScreenManager.currentState = string.Empty;
+        ScreenManager.TSN = "Init";
+    }
+
+    /// <summary>
+    /// Runs CloudAndPrefs.Init once a process (the saved values are read for the end screens), as
+    /// the start's splash object does.
+    /// </summary>
+    static void LoadPrefs()
+    {
+        try
+        {
+            Defines.GetHighScore(0);
+        }
+        catch (KeyNotFoundException)
+        {
+            Initalizer.SplashInstance = new GameObject("Splash").AddComponent<DefinesTests.Splash>();
+            Initalizer.SplashInstance.StartCoroutine(CloudAndPrefs.Init());
+            EngineHost.Run(0.5f);
+        }
+        CloudAndPrefs.Clear();
+    }
+
+    static void RunToEnd(IEnumerator init)
+    {
+        while (init.MoveNext())
+        {
+        }
+    }
+
+    /// <summary>
+    /// An empty 6x8 board in the Game state with the session's view and the given conditions;
+    /// pieces come red and the player has tapped to start.
+    /// </summary>
+    void Play(ICondition wc, ICondition lc)
+    {
+        Debug.Logged = (type, text) =>
+        {
+            if (type == LogType.Exception)
+            {
+                Errors.Add(text);
+            }
+        };
+        LoadPrefs();
+        if (ParticleCatalog.ParticleLookup.Count == 0)
+        {
+            RunToEnd(ParticleCatalog.Init());
+        }
+        if (Animv2Def.Lookup.Count == 0)
+        {
+            RunToEnd(Animv2Def.Init());
+        }
+        GameObject cam = new GameObject("Camera");
+        cam.tag = "MainCamera";
+        Initalizer.MainGameCamera = cam.AddComponent<Camera>();
+        Initalizer.MovingGroup = new GameObject("MovingGroup");
+        Initalizer.GridObj = new GameObject("GridObj");
+        Initalizer.GridObj.AddComponent<MeshFilter>().mesh = new Mesh() { uv = new Vector2[4] };
+        UnityEngine.Object.Instantiate(Resources.Load("Scene/Spawner"));
+        ScreenManager.currentState = "Game";
+        ScreenManager.TSN = "GameView";
+        Spawner.Clear(true);
+        Grid.SetGridAttributes(6, 8);
+        Generator<BlockDefinition> colors = GeneratorEngine.AddGenerator<BlockDefinition>("BD");
+        colors.Clear();
+        colors.Add(new BlockDefinition() { Type = BlockType.Red });
+        Spawner.GameConditions = new Conditions(wc, lc);
+        Spawner.PlayerTapped = true;
+    }
+
+    [Theory]
+    [InlineData(100, true)]
+    [InlineData(99, false)]
+    public void ATimedLevelWhoseTimeRunsOutPastItsTargetIsWonNotLost(int score, bool won)
+    {
+        Condition.Timed time = new Condition.Timed(1);
+        Play(new Condition.Score(100), time);
+        Spawner.Score = score;
+
+        // The piece takes the last second; it lands and both conditions hold at once.
+        EngineHost.Run(1.3f);
+        EngineHost.Swipe("down");
+        EngineHost.Run(8f);
+
+        Assert.True(time.TimeRemaining <= 0);
+        Assert.Equal(won, (bool)Spawner.EndGameStats["Win"]);
+        Assert.Equal(won ? GameState.FillGrid : GameState.GameOver, Spawner.GameOverStage);
+        Assert.Empty(Errors);
+    }
+
+    [Theory]
+    [InlineData(9999, 0)]
+    [InlineData(10000, 1)]
+    public void QuittingFreePlayFromPauseKeepsTheScoreAndTakesNoLife(int score, int lifeBack)
+    {
+        LoadPrefs();
+        Spawner.IsFreeMode = true;
+        Spawner.LoadedLevel = -1;
+        Spawner.GameConditions = new Conditions(null, null);
+        Spawner.Score = score;
+        int energy = Defines.Energy;
+
+        new GameObject("Menu").AddComponent<PauseToMenu_CheckForLifeReturn>().Clicked();
+
+        Assert.Equal(energy + lifeBack, Defines.Energy);
+        Assert.Equal(score, Defines.GetHighScore(-1));
+    }
+
+    [Fact]
+    public void ThePauseMenuCountsTheFlickeringBlocksStillToLight()
+    {
+        Play(null, null);
+        List<Block> lights = new List<Block>();
+        foreach (BlockType type in new[] { BlockType.Red, BlockType.Blue, BlockType.Green })
+        {
+            Block b = Spawner.CreateBlock(BlockState.AtRest, type);
+            b.transform.position = new Vector3(lights.Count, 0, 0);
+            Grid.AddBlock(b);
+            lights.Add(b);
+        }
+        EngineHost.Run(0.5f);
+        Condition.LightSwitch flicker = new Condition.LightSwitch(new List<Block>(lights), 5);
+        Assert.Equal("3 blocks to light", flicker.GetVisualStatus(ConditionStatus.Pause));
+
+        lights[0].ImmediateDestory();
+        Assert.False(flicker.RunCondition());
+
+        Assert.Equal("2 blocks to light", flicker.GetVisualStatus(ConditionStatus.Pause));
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void ABlackenedSplatLosesItsLayerToOneMatchAndClearsAtTheNext()
+    {
+        Play(null, null);
+        GridBonus.Clear();
+        GridBonus.Create(0, 0, BlockType.Red, 1);
+        EngineHost.Run(0.1f);
+        GridBonus.Get(0, 0).IsBlack = true;
+
+        GridBonus.SearchAndUse(0, 0, BlockType.Blue, 0f);
+        Assert.False(GridBonus.Get(0, 0).IsBlack);
+        Assert.False(GridBonus.IsClear());
+
+        GridBonus.SearchAndUse(0, 0, BlockType.Red, 0f);
+        Assert.True(GridBonus.IsClear());
+        Assert.Empty(Errors);
+    }
+}

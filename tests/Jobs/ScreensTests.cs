@@ -1,0 +1,97 @@
+using System.Collections;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The smaller screens: the age question from the main menu, and asking friends from a level's boost screen.</summary>
+public class ScreensTests : IClassFixture<StartedGame>
+{
+    /// <summary>Closes what is over the level menu.</summary>
+    static void BackToMenu()
+    {
+        while (ScreenManager.ScreenCount > 1)
+        {
+            ScreenManager.RemoveScreen(ScreenManager.TopScreen, null, false);
+        }
+        EngineHost.Run(1f);
+    }
+
+    /// <summary>Opens a level's boost screen as the map does, with more args when given.</summary>
+    static void OpenBoosts(string level, Hashtable more = null)
+    {
+        Hashtable args = more ?? new Hashtable();
+        args.Add("Level", level);
+        args.Add("Boosts", new int[0]);
+        ScreenManager.AddScreen("Gizmos", args);
+        EngineHost.Run(1f);
+    }
+
+    [Fact]
+    public void TheAgeGateStoresTheAgeDraggedToAndCloses()
+    {
+        try
+        {
+            StartedGame.Click("MainMenuGroup/Age", 1f);
+            Assert.Equal("AgeGate", ScreenManager.TopScreen.name);
+            Assert.False(StartedGame.Part("Ok").activeSelf);
+
+            GameObject picker = StartedGame.Part("Picker");
+            EngineHost.Press(picker, true);
+            EngineHost.DragObject(picker, new Vector2(0f, -1000f));
+            EngineHost.Step();
+            EngineHost.Press(picker, false);
+            EngineHost.Run(4f);
+            StartedGame.Click("Ok", 1f);
+
+            Assert.Equal(80, PlayerPrefs.GetInt("Age"));
+            Assert.Equal("LevelMenu", ScreenManager.TopScreen.name);
+        }
+        finally
+        {
+            BackToMenu();
+        }
+    }
+
+    [Fact]
+    public void PastLevelTenAskFriendsOpensTheAssistForThatLevel()
+    {
+        try
+        {
+            OpenBoosts("11");
+            StartedGame.Click("Friend/Ask", 1f);
+            Assert.Equal("FacebookAssist", ScreenManager.TopScreen.name);
+            Assert.Equal("Ask your friends to beat level 11 for you!", StartedGame.Part("Message").GetComponent<UILabel>().text);
+            Assert.False(StartedGame.Part("Complete").activeSelf);
+
+            StartedGame.Click("Close", 1f);
+            Assert.Equal("Gizmos", ScreenManager.TopScreen.name);
+        }
+        finally
+        {
+            BackToMenu();
+        }
+    }
+
+    [Fact]
+    public void PlayingForAFriendClosingAsksFirstAndYesReturnsToTheMenu()
+    {
+        try
+        {
+            OpenBoosts("11", new Hashtable { { "PFF", "Friend" }, { "PFFID", "7" } });
+            Assert.True(StartedGame.Part("Friend/Banner").activeSelf);
+            Assert.False(StartedGame.Part("Friend/Ask").activeSelf);
+
+            StartedGame.Click("Close", 1f);
+            Assert.Equal("FBAexit", ScreenManager.TopScreen.name);
+            StartedGame.Click("No", 1f);
+            Assert.Equal("Gizmos", ScreenManager.TopScreen.name);
+            StartedGame.Click("Close", 1f);
+            StartedGame.Click("Yes", 1f);
+            Assert.Equal(1, ScreenManager.ScreenCount);
+            Assert.Equal("LevelMenu", ScreenManager.TopScreen.name);
+        }
+        finally
+        {
+            BackToMenu();
+        }
+    }
+}
