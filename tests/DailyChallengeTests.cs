@@ -16,17 +16,7 @@ public class DailyChallengeTests : EngineTest
     /// </summary>
     static void Load()
     {
-        try
-        {
-            Defines.GetHighScore(0);
-        }
-        catch (KeyNotFoundException)
-        {
-            Initalizer.SplashInstance = new GameObject("Splash").AddComponent<DefinesTests.Splash>();
-            Initalizer.SplashInstance.StartCoroutine(CloudAndPrefs.Init());
-            EngineHost.Run(0.5f);
-        }
-        CloudAndPrefs.Clear();
+        DefinesTests.LoadPrefs();
         IEnumerator store = StoreDefinitions.Init();
         while (store.MoveNext())
         {

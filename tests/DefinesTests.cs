@@ -14,20 +14,21 @@ public class DefinesTests : EngineTest
     {
     }
 
-    private static bool loaded;
-
     /// <summary>
-    /// CloudAndPrefs.Init can run once in a process; each test then starts from the defaults.
+    /// CloudAndPrefs.Init can run once in a process (the first test to need it runs it); each test
+    /// then starts from the defaults.
     /// </summary>
-    private static void LoadPrefs()
+    internal static void LoadPrefs()
     {
-        if (!loaded)
+        try
         {
-            Splash splash = new GameObject("Splash").AddComponent<Splash>();
-            Initalizer.SplashInstance = splash;
-            splash.StartCoroutine(CloudAndPrefs.Init());
+            Defines.GetHighScore(0);
+        }
+        catch (System.Collections.Generic.KeyNotFoundException)
+        {
+            Initalizer.SplashInstance = new GameObject("Splash").AddComponent<Splash>();
+            Initalizer.SplashInstance.StartCoroutine(CloudAndPrefs.Init());
             EngineHost.Run(0.5f);
-            loaded = true;
         }
         CloudAndPrefs.Clear();
     }

@@ -24,25 +24,6 @@ public class EndOfLevelTests : EngineTest, IDisposable
         ScreenManager.TSN = "Init";
     }
 
-    /// <summary>
-    /// Runs CloudAndPrefs.Init once a process (the saved values are read for the end screens), as
-    /// the start's splash object does.
-    /// </summary>
-    static void LoadPrefs()
-    {
-        try
-        {
-            Defines.GetHighScore(0);
-        }
-        catch (KeyNotFoundException)
-        {
-            Initalizer.SplashInstance = new GameObject("Splash").AddComponent<DefinesTests.Splash>();
-            Initalizer.SplashInstance.StartCoroutine(CloudAndPrefs.Init());
-            EngineHost.Run(0.5f);
-        }
-        CloudAndPrefs.Clear();
-    }
-
     static void RunToEnd(IEnumerator init)
     {
         while (init.MoveNext())
@@ -63,7 +44,7 @@ public class EndOfLevelTests : EngineTest, IDisposable
                 Errors.Add(text);
             }
         };
-        LoadPrefs();
+        DefinesTests.LoadPrefs();
         if (ParticleCatalog.ParticleLookup.Count == 0)
         {
             RunToEnd(ParticleCatalog.Init());
@@ -115,7 +96,7 @@ public class EndOfLevelTests : EngineTest, IDisposable
     [InlineData(10000, 1)]
     public void QuittingFreePlayFromPauseKeepsTheScoreAndTakesNoLife(int score, int lifeBack)
     {
-        LoadPrefs();
+        DefinesTests.LoadPrefs();
         Spawner.IsFreeMode = true;
         Spawner.LoadedLevel = -1;
         Spawner.GameConditions = new Conditions(null, null);

@@ -40,7 +40,7 @@ public class EndTests : IClassFixture<StartedGame>
         }
         keys.RemoveAll(k => Defines.KnownTutorials.Contains(k));
         Defines.KnownTutorials.AddRange(keys);
-        PageToMenu();
+        StartedGame.BackToMenu();
         if (level == LevelSelect.CurrentLevel)
         {
             StartedGame.Click("MainMenuGroup/Play", 3f);
@@ -88,26 +88,7 @@ public class EndTests : IClassFixture<StartedGame>
         {
             Defines.KnownTutorials.RemoveAll(keys.Contains);
         }
-        if (ScreenManager.currentState == "Game")
-        {
-            ScreenManager.AddScreen("LevelMenu");
-            EngineHost.Run(3f);
-        }
-        while (ScreenManager.TopScreen.name != "LevelMenu")
-        {
-            ScreenManager.RemoveScreen(ScreenManager.TopScreen, null, false);
-        }
-        EngineHost.Run(1f);
-        PageToMenu();
-    }
-
-    static void PageToMenu()
-    {
-        for (int i = 0; i < 9 && LevelSelect.CurrentPageChapter != 0; i++)
-        {
-            EngineHost.Swipe(LevelSelect.CurrentPageChapter > 0 ? "right" : "left");
-            EngineHost.Run(0.5f);
-        }
+        StartedGame.BackToMenu();
     }
 
     [Fact]

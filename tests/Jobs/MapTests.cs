@@ -9,21 +9,6 @@ public class MapTests : IClassFixture<StartedGame>
         return LevelSelect.levelToButton[level.ToString()];
     }
 
-    /// <summary>Closes what is over the level menu and pages the map back to the main menu.</summary>
-    static void BackToMenu()
-    {
-        while (ScreenManager.ScreenCount > 1)
-        {
-            ScreenManager.RemoveScreen(ScreenManager.TopScreen, null, false);
-        }
-        EngineHost.Run(1f);
-        for (int i = 0; i < 9 && LevelSelect.CurrentPageChapter != 0; i++)
-        {
-            EngineHost.Swipe(LevelSelect.CurrentPageChapter > 0 ? "right" : "left");
-            EngineHost.Run(0.5f);
-        }
-    }
-
     [Fact]
     public void SwipeTurnsToChapterOneAndTheBackArrowReturnsToTheMenu()
     {
@@ -48,7 +33,7 @@ public class MapTests : IClassFixture<StartedGame>
         }
         finally
         {
-            BackToMenu();
+            StartedGame.BackToMenu();
         }
     }
 
@@ -67,7 +52,7 @@ public class MapTests : IClassFixture<StartedGame>
         }
         finally
         {
-            BackToMenu();
+            StartedGame.BackToMenu();
         }
     }
 
@@ -95,7 +80,7 @@ public class MapTests : IClassFixture<StartedGame>
         }
         finally
         {
-            BackToMenu();
+            StartedGame.BackToMenu();
         }
     }
 }

@@ -119,21 +119,7 @@ public class PlayTests : IClassFixture<StartedGame>
         Defines.Energy = Energy;
         Defines.KnownTutorials.Clear();
         Defines.KnownTutorials.AddRange(Known);
-        if (ScreenManager.currentState == "Game")
-        {
-            ScreenManager.AddScreen("LevelMenu");
-            EngineHost.Run(3f);
-        }
-        while (ScreenManager.ScreenCount > 1)
-        {
-            ScreenManager.RemoveScreen(ScreenManager.TopScreen, null, false);
-        }
-        EngineHost.Run(1f);
-        for (int i = 0; i < 9 && LevelSelect.CurrentPageChapter != 0; i++)
-        {
-            EngineHost.Swipe(LevelSelect.CurrentPageChapter > 0 ? "right" : "left");
-            EngineHost.Run(0.5f);
-        }
+        StartedGame.BackToMenu();
     }
 
     [Fact]

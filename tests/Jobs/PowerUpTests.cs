@@ -73,21 +73,7 @@ public class PowerUpTests : IClassFixture<StartedGame>
 
     void BackToMenu()
     {
-        if (ScreenManager.currentState == "Game")
-        {
-            ScreenManager.AddScreen("LevelMenu");
-            EngineHost.Run(3f);
-        }
-        while (ScreenManager.ScreenCount > 1)
-        {
-            ScreenManager.RemoveScreen(ScreenManager.TopScreen, null, false);
-        }
-        EngineHost.Run(1f);
-        for (int i = 0; i < 9 && LevelSelect.CurrentPageChapter != 0; i++)
-        {
-            EngineHost.Swipe(LevelSelect.CurrentPageChapter > 0 ? "right" : "left");
-            EngineHost.Run(0.5f);
-        }
+        StartedGame.BackToMenu();
         CloudAndPrefs.Set(PrefName.ScoreData, Scores);
         Defines.Energy = Energy;
     }
@@ -262,17 +248,19 @@ public class PowerUpTests : IClassFixture<StartedGame>
     [InlineData("51", 0, 3)]
     [InlineData("6", 6)]
     [InlineData("14", 7, 9)]
-    [InlineData("25", 5, 8)]
-    [InlineData("22", 4)]
+    [InlineData("25", 5)]
+    [InlineData("22", 4, 8)]
     [InlineData("-1", 10, 11)]
     public void APickedBoostActsInTheLevelAndIsSpent(string level, params int[] boosts)
     {
         try
         {
             Start(level, boosts);
-            // Pieces keep landing, so an effect on the board is looked for frame by frame.
+            // Pieces keep landing, so an effect on the board is looked for frame by frame. The
+            // special generator waits for a calm board: after the blob zapper's 3.7 s and the
+            // cascades its falls bring on level 22, about 7 s.
             List<int> seen = new List<int>();
-            for (int f = 0; f < 150 && seen.Count < boosts.Length; f++)
+            for (int f = 0; f < 300 && seen.Count < boosts.Length; f++)
             {
                 EngineHost.Step();
                 seen.AddRange(System.Array.FindAll(boosts, id => !seen.Contains(id) && Shows(id)));

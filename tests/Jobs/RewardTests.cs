@@ -13,21 +13,6 @@ public class RewardTests : IClassFixture<StartedGame>
 {
     const string AssetServer = "https://assets.example/assets/";
 
-    /// <summary>Closes what is over the level menu and pages the map back to the main menu.</summary>
-    static void BackToMenu()
-    {
-        while (ScreenManager.TopScreen.name != "LevelMenu")
-        {
-            ScreenManager.RemoveScreen(ScreenManager.TopScreen, null, false);
-        }
-        EngineHost.Run(1f);
-        for (int i = 0; i < 9 && LevelSelect.CurrentPageChapter != 0; i++)
-        {
-            EngineHost.Swipe(LevelSelect.CurrentPageChapter > 0 ? "right" : "left");
-            EngineHost.Run(0.5f);
-        }
-    }
-
     /// <summary>The levels up to the given one won, then back on the level menu, as after games.</summary>
     static void WinUpTo(int level)
     {
@@ -38,7 +23,7 @@ public class RewardTests : IClassFixture<StartedGame>
         ScreenManager.RemoveScreen(ScreenManager.TopScreen, null, false);
         ScreenManager.AddScreen("LevelMenu");
         EngineHost.Run(3f);
-        BackToMenu();
+        StartedGame.BackToMenu();
     }
 
     /// <summary>The start's check for the daily gift, as a new start of the game runs it.</summary>
@@ -78,7 +63,7 @@ public class RewardTests : IClassFixture<StartedGame>
         finally
         {
             WWW.UrlMap.Remove(map);
-            BackToMenu();
+            StartedGame.BackToMenu();
         }
     }
 
@@ -116,7 +101,7 @@ public class RewardTests : IClassFixture<StartedGame>
         finally
         {
             Store.OnSuccess -= grant;
-            BackToMenu();
+            StartedGame.BackToMenu();
         }
     }
 
@@ -157,7 +142,7 @@ public class RewardTests : IClassFixture<StartedGame>
         finally
         {
             Defines.Energy = lives;
-            BackToMenu();
+            StartedGame.BackToMenu();
         }
     }
 }

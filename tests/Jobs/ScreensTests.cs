@@ -5,16 +5,6 @@ using Xunit;
 /// <summary>The smaller screens: the age question from the main menu, and asking friends from a level's boost screen.</summary>
 public class ScreensTests : IClassFixture<StartedGame>
 {
-    /// <summary>Closes what is over the level menu.</summary>
-    static void BackToMenu()
-    {
-        while (ScreenManager.ScreenCount > 1)
-        {
-            ScreenManager.RemoveScreen(ScreenManager.TopScreen, null, false);
-        }
-        EngineHost.Run(1f);
-    }
-
     /// <summary>Opens a level's boost screen as the map does, with more args when given.</summary>
     static void OpenBoosts(string level, Hashtable more = null)
     {
@@ -47,7 +37,7 @@ public class ScreensTests : IClassFixture<StartedGame>
         }
         finally
         {
-            BackToMenu();
+            StartedGame.BackToMenu();
         }
     }
 
@@ -67,7 +57,7 @@ public class ScreensTests : IClassFixture<StartedGame>
         }
         finally
         {
-            BackToMenu();
+            StartedGame.BackToMenu();
         }
     }
 
@@ -91,7 +81,7 @@ public class ScreensTests : IClassFixture<StartedGame>
         }
         finally
         {
-            BackToMenu();
+            StartedGame.BackToMenu();
         }
     }
 }

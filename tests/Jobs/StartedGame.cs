@@ -26,6 +26,8 @@ public class StartedGame
         EngineHost.Reset();
         PlayerPrefs.FilePath = null;
         PlayerPrefs.DeleteAll();
+        // One seed, so the pieces and boosts' random picks are the same in every run.
+        Random.InitState(1);
         new GameObject("Initalizer").AddComponent<Initalizer>();
         EngineHost.Run(2f);
     }
@@ -34,6 +36,29 @@ public class StartedGame
     public static GameObject Part(string path)
     {
         return ScreenManager.TopScreen.transform.Find(path).gameObject;
+    }
+
+    /// <summary>
+    /// Out of a game to the level menu, the screens over it closed and the map paged back to the
+    /// main menu, where every test leaves the game.
+    /// </summary>
+    public static void BackToMenu()
+    {
+        if (ScreenManager.currentState == "Game")
+        {
+            ScreenManager.AddScreen("LevelMenu");
+            EngineHost.Run(3f);
+        }
+        while (ScreenManager.TopScreen.name != "LevelMenu")
+        {
+            ScreenManager.RemoveScreen(ScreenManager.TopScreen, null, false);
+        }
+        EngineHost.Run(1f);
+        for (int i = 0; i < 9 && LevelSelect.CurrentPageChapter != 0; i++)
+        {
+            EngineHost.Swipe(LevelSelect.CurrentPageChapter > 0 ? "right" : "left");
+            EngineHost.Run(0.5f);
+        }
     }
 
     /// <summary>Clicks an object of the top screen as the UI camera would, then runs S seconds.</summary>

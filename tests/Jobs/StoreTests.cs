@@ -32,21 +32,6 @@ public class StoreTests : IClassFixture<StartedGame>
         Assert.False(ScreenManager.Contains("Loader"));
     }
 
-    /// <summary>Closes what is over the level menu and pages the map back to the main menu.</summary>
-    static void BackToMenu()
-    {
-        while (ScreenManager.TopScreen.name != "LevelMenu")
-        {
-            ScreenManager.RemoveScreen(ScreenManager.TopScreen, null, false);
-        }
-        EngineHost.Run(1f);
-        for (int i = 0; i < 9 && LevelSelect.CurrentPageChapter != 0; i++)
-        {
-            EngineHost.Swipe(LevelSelect.CurrentPageChapter > 0 ? "right" : "left");
-            EngineHost.Run(0.5f);
-        }
-    }
-
     /// <summary>Levels from..to won with two stars, then back on the level menu, as after a game.</summary>
     static void Win(int from, int to)
     {
@@ -73,7 +58,7 @@ public class StoreTests : IClassFixture<StartedGame>
         }
         finally
         {
-            BackToMenu();
+            StartedGame.BackToMenu();
         }
     }
 
@@ -91,7 +76,7 @@ public class StoreTests : IClassFixture<StartedGame>
         }
         finally
         {
-            BackToMenu();
+            StartedGame.BackToMenu();
         }
     }
 
@@ -120,7 +105,7 @@ public class StoreTests : IClassFixture<StartedGame>
         }
         finally
         {
-            BackToMenu();
+            StartedGame.BackToMenu();
         }
     }
 
@@ -137,7 +122,7 @@ public class StoreTests : IClassFixture<StartedGame>
                 Win(Defines.CurrentLevel, last - 1);
                 Win(last, last);
             }
-            BackToMenu();
+            StartedGame.BackToMenu();
             int chapter = Defines.CurrentChapter;
             LevelSelectButton next = LevelSelect.levelToButton[LevelSelect.CurrentLevel.ToString()];
             StartedGame.Click("MainMenuGroup/Play", 3f);
@@ -159,7 +144,7 @@ public class StoreTests : IClassFixture<StartedGame>
         }
         finally
         {
-            BackToMenu();
+            StartedGame.BackToMenu();
         }
     }
 }

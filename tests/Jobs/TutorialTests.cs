@@ -36,26 +36,6 @@ public class TutorialTests : IClassFixture<StartedGame>
         get { return (int)((Condition.SpawnCount)Spawner.GameConditions.LC).Count; }
     }
 
-    /// <summary>Leaves the game for the level menu and pages the map back to the main menu.</summary>
-    static void BackToMenu()
-    {
-        if (ScreenManager.currentState == "Game")
-        {
-            ScreenManager.AddScreen("LevelMenu");
-            EngineHost.Run(3f);
-        }
-        while (ScreenManager.ScreenCount > 1)
-        {
-            ScreenManager.RemoveScreen(ScreenManager.TopScreen, null, false);
-        }
-        EngineHost.Run(1f);
-        for (int i = 0; i < 9 && LevelSelect.CurrentPageChapter != 0; i++)
-        {
-            EngineHost.Swipe(LevelSelect.CurrentPageChapter > 0 ? "right" : "left");
-            EngineHost.Run(0.5f);
-        }
-    }
-
     [Fact]
     public void LevelOnesFirstPieceOpensTheDragTutorialThatOneColumnsDragCloses()
     {
@@ -78,7 +58,7 @@ public class TutorialTests : IClassFixture<StartedGame>
         }
         finally
         {
-            BackToMenu();
+            StartedGame.BackToMenu();
         }
     }
 
@@ -109,7 +89,7 @@ public class TutorialTests : IClassFixture<StartedGame>
         }
         finally
         {
-            BackToMenu();
+            StartedGame.BackToMenu();
         }
     }
 
@@ -122,7 +102,7 @@ public class TutorialTests : IClassFixture<StartedGame>
             Assert.Equal("Tutorial", ScreenManager.TopScreenName);
             IDictionary<string, object> saved = (IDictionary<string, object>)Json.Deserialize(PlayerPrefs.GetString("CloudAndPrefs_CGV"));
             Assert.Contains("T1", (List<object>)saved["Tutorial"]);
-            BackToMenu();
+            StartedGame.BackToMenu();
 
             StartLevel("1", 2f);
             Assert.False(LevelParser.IsTutorialLevel);
@@ -131,7 +111,7 @@ public class TutorialTests : IClassFixture<StartedGame>
         }
         finally
         {
-            BackToMenu();
+            StartedGame.BackToMenu();
         }
     }
 }
