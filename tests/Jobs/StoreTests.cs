@@ -62,6 +62,29 @@ public class StoreTests : IClassFixture<StartedGame>
         }
     }
 
+    /// <summary>The lives screen's refill button buys through "Loader"; unpaid, no life is added.</summary>
+    [Fact]
+    public void TheLivesRefillIsRefusedUnpaid()
+    {
+        int energy = Defines.Energy;
+        try
+        {
+            Defines.Energy = 4;
+            ScreenManager.AddScreen("AddEnergy");
+            EngineHost.Run(0.5f);
+            StartedGame.Click("FourMinus/Refill");
+            StartedGame.Click("OK");
+            Assert.Equal("AddEnergy", ScreenManager.TopScreen.name);
+            Assert.Equal(4, Defines.Energy);
+            Assert.True(EngineHost.IsClickable(StartedGame.Part("FourMinus/Refill")));
+        }
+        finally
+        {
+            Defines.Energy = energy;
+            StartedGame.BackToMenu();
+        }
+    }
+
     [Fact]
     public void PaidItemIsGrantedOnceWhenTheTestPays()
     {
