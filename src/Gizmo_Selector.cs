@@ -173,6 +173,7 @@ public UILabel DefaultDescription;
                 {
                     IconPosition.GetComponent<Collider>().enabled = true;
                     IconPosition.GetComponent<ToolTip>().TooltipID = TempCond.TooltipId;
+                    IconPosition.GetComponent<ToolTip>().condition = TempCond;
                 }
                 else
                 {

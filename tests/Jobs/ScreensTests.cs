@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The smaller screens: the age question from the main menu, and asking friends from a level's boost screen.</summary>
+/// <summary>The smaller screens: the age question from the main menu, and a tooltip and asking friends on a level's boost screen.</summary>
 public class ScreensTests : IClassFixture<StartedGame>
 {
     /// <summary>Opens a level's boost screen as the map does, with more args when given.</summary>
@@ -34,6 +34,25 @@ public class ScreensTests : IClassFixture<StartedGame>
 
             Assert.Equal(80, PlayerPrefs.GetInt("Age"));
             Assert.Equal("LevelMenu", ScreenManager.TopScreen.name);
+        }
+        finally
+        {
+            StartedGame.BackToMenu();
+        }
+    }
+
+    /// <summary>Held, a boost screen's objective shows its tooltip with the level's target filled in.</summary>
+    [Fact]
+    public void TheObjectivesToolTipShowsItsConditionsText()
+    {
+        try
+        {
+            OpenBoosts("1");
+            GameObject objective = StartedGame.Part("Objective");
+            EngineHost.Press(objective, true);
+            EngineHost.Run(0.5f);
+            Assert.Equal("Score 1,000 points.", StartedGame.Part("Objective/Bubble/Content").GetComponent<UILabel>().text);
+            EngineHost.Press(objective, false);
         }
         finally
         {
