@@ -94,7 +94,7 @@ namespace Condition {
 					// and {t} tokens read while each repeat line is parsed.
 					return Combine(NameLookup.Challenges.GameViewStatus.MatchColors_Main, NameLookup.Challenges.GameViewStatus.MatchColors_Repeat)+"{";
 				case ConditionStatus.Objective:
-					return Combine(NameLookup.Challenges.ObjectivePopup.MatchColors_Main, NameLookup.Challenges.ObjectivePopup.MatchColors_Repeat) + "{";
+					return Combine(LocalizationImporter.Get(NameLookup.Challenges.ObjectivePopup.MatchColors_Main), NameLookup.Challenges.ObjectivePopup.MatchColors_Repeat) + "{";
 				case ConditionStatus.TallyLose:
 					return NameLookup.Challenges.TallyLose.MatchColors;
 				case ConditionStatus.TallyWin:

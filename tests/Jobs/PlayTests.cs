@@ -151,6 +151,27 @@ public class PlayTests : IClassFixture<StartedGame>
         }
     }
 
+    /// <summary>A Matches level's banner reads its text with the colour targets.</summary>
+    [Fact]
+    public void AMatchesLevelsBannerShowsItsColourTargets()
+    {
+        try
+        {
+            Defines.KnownTutorials.Add("Powerup");
+            Defines.Energy = 5;
+            Assert.Equal(string.Empty, LevelParser.LoadLevelInfo("7", false));
+            ScreenManager.AddScreen("Gizmos", new Hashtable { { "Level", "7" }, { "Boosts", new int[0] } });
+            EngineHost.Run(1f);
+            StartedGame.Click("Play", 3f);
+
+            Assert.Equal("Match these colours (Y) 9 (G) 9{", StartedGame.Part("Banner/Text").GetComponent<UILabel>().text);
+        }
+        finally
+        {
+            BackToMenu();
+        }
+    }
+
     [Fact]
     public void ASteeredAndSlammedPieceLandsInItsColumn()
     {
