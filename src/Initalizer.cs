@@ -57,6 +57,15 @@ public class Initalizer : MonoBehaviour
         StartCoroutine(Load());
     }
 
+    /// <summary>The back key goes to the top screen; screens without OnBackButton ignore it.</summary>
+    void Update()
+    {
+        if (Input.GetKeyDown(KeyCode.Escape) && ScreenManager.TopScreen)
+        {
+            ScreenManager.TopScreen.SendMessage("OnBackButton", null, SendMessageOptions.DontRequireReceiver);
+        }
+    }
+
     IEnumerator Load()
     {
         // Saved values first: Defines reads through CloudAndPrefs.

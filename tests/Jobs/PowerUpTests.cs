@@ -139,6 +139,53 @@ public class PowerUpTests : IClassFixture<StartedGame>
         }
     }
 
+    /// <summary>The back key closes the bomb strike's screen; none is spent and the game plays on.</summary>
+    [Fact]
+    public void TheBackKeyClosesTheBombStrikeWithoutSpendingOne()
+    {
+        try
+        {
+            Start("51");
+            StartedGame.Click(Buttons + "AnimPowerUp1/Power-Up 1");
+            Assert.Equal("Bombscreen", ScreenManager.TopScreenName);
+            EngineHost.PressKey(KeyCode.Escape);
+            EngineHost.Run(1f);
+
+            Assert.Equal("GameView", ScreenManager.TopScreenName);
+            Assert.Equal(3, Defines.Static_Discharge);
+            Assert.False(Gridv2.Grid.IsPaused);
+        }
+        finally
+        {
+            BackToMenu();
+        }
+    }
+
+    /// <summary>
+    /// With none left, a power-up offers its store item; unpaid, the purchase fails and the count
+    /// stays 0.
+    /// </summary>
+    [Fact]
+    public void APowerUpWithNoneLeftOffersItsPurchaseAndStaysAtZeroUnpaid()
+    {
+        try
+        {
+            Start("51");
+            Defines.Color_Swap = 0;
+            StartedGame.Click(Buttons + "AnimPowerUp2/Power-Up 2");
+            Assert.Equal("PurchaseOverlay", ScreenManager.TopScreenName);
+            Assert.True(StartedGame.Part("Items/ColorSwap").activeSelf);
+            StartedGame.Click("Loaded/Buy", 3f);
+
+            Assert.Equal("CheckConnection", ScreenManager.TopScreenName);
+            Assert.Equal(0, Defines.Color_Swap);
+        }
+        finally
+        {
+            BackToMenu();
+        }
+    }
+
     /// <summary>
     /// The spreader, open after three free plays (a saved count, put back after the test): its
     /// confirm spends one and starts the sweep over the top rows.
