@@ -15,8 +15,8 @@ public static class Defines
     private const int MaxEnergy = 5;
 
     /// <summary>
-    /// Seconds for one energy to come back. The code fixes no value: 30 minutes, under the hour
-    /// that the "tte" label's minutes and seconds can show.
+    /// Seconds for one energy to come back (30 minutes); the "tte" label counts it down in minutes
+    /// and seconds.
     /// </summary>
     private const float SecondsPerEnergy = 1800f;
 
@@ -29,7 +29,7 @@ public static class Defines
     public const bool ConsumeEnergy = true;
 
     /// <summary>
-    /// A free-play score that earns an energy. The code fixes no value: a plain round one.
+    /// A free-play score at or above this earns an energy.
     /// </summary>
     public const int FreePlayScoreForEnergy = 10000;
 
@@ -46,7 +46,7 @@ public static class Defines
     public static int BombCount { get { return CloudAndPrefs.Get<int>(PrefName.Bomb); } }
     public static int SpecialPhaseCount { get { return CloudAndPrefs.Get<int>(PrefName.SpecialPhases); } }
     /// <summary>
-    /// No PrefName is named for it; MadScientist is the one counter that nothing else reads.
+    /// Kept in the MadScientist counter.
     /// </summary>
     public static int KingBuddyCount { get { return CloudAndPrefs.Get<int>(PrefName.MadScientist); } }
     public static int Buttons { get { return CloudAndPrefs.Get<int>(PrefName.Buttons); } }

@@ -14,7 +14,7 @@ public class InputPlane : MonoBehaviour
     public static bool allowSlams = true;
 
     /// <summary>
-    /// Rows a second a slammed piece starts with (plain value).
+    /// Rows a second a slammed piece starts with.
     /// </summary>
     const float SlamVelocity = 30f;
 

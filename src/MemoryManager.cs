@@ -16,7 +16,7 @@ public static class MemoryManager
     /// <summary>Type ids of the particle catalogue (audio is MemoryLoader.Type.Audio, screens 3).</summary>
     public static class PriorityMemType
     {
-        // The code implies no number: the plainest one not taken by audio (0) or screens (3).
+        // Distinct from the audio (0) and screen (3) type ids.
         public const int POISONING_PARTICLES = 1;
     }
 

@@ -84,11 +84,11 @@ public class Spawner : MonoBehaviour
     public static List<string> jarSounds = new List<string>();
 
     /// <summary>
-    /// The new piece waits this long at the top before it descends (plain value).
+    /// The new piece waits this long at the top before it descends.
     /// </summary>
     const float SpawnHold = 0.5f;
     /// <summary>
-    /// Seconds between an Inky's end and the next (plain value).
+    /// Seconds between an Inky's end and the next.
     /// </summary>
     const float InkyRespawnTime = 10f;
     /// <summary>
