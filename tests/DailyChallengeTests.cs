@@ -4,8 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Free play's daily challenge: one a two-hour slot of the clock, drawn from the slot's seed, and
-/// its reward (store item reward + 50) granted once.
+/// Free play's daily challenge: one a two-hour slot of the clock, drawn from the slot's seed.
 /// </summary>
 [Collection("Engine")]
 public class DailyChallengeTests : EngineTest
@@ -45,29 +44,5 @@ public class DailyChallengeTests : EngineTest
 
         DailyChallengeMAnager.MarkForCompletion();
         Assert.NotEqual(now.AnalyticName, DailyChallengeMAnager.GetTempNextCondition().AnalyticName);
-    }
-
-    [Fact]
-    public void AMetChallengeGrantsItsOwnRewardOnceAndTheSlotThenHasNone()
-    {
-        Load();
-        Assert.True(DailyChallengeMAnager.AllowDailyChallenge());
-        Assert.NotNull(DailyChallengeMAnager.GetTempCondition(true));
-        string reward = DailyChallengeMAnager.GetButtonNameForReward();
-        int had = DailyChallengeMAnager.CurrentAmountForReward();
-
-        // The reward screen shows the next slot's challenge before the reward is granted.
-        DailyChallengeMAnager.GetTempNextCondition();
-        Assert.Equal(reward, DailyChallengeMAnager.GetButtonNameForReward());
-        DailyChallengeMAnager.MarkForCompletion();
-
-        Assert.True(DailyChallengeMAnager.CurrentAmountForReward() > had);
-        Assert.False(DailyChallengeMAnager.AllowDailyChallenge());
-        Assert.Null(DailyChallengeMAnager.GetTempCondition());
-        Assert.Null(DailyChallengeMAnager.GetTempCondition(true));
-
-        // Nor after a restart, when only the save remembers it.
-        DailyChallengeMAnager.ClearDC();
-        Assert.Null(DailyChallengeMAnager.GetTempCondition());
     }
 }

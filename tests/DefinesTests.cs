@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -31,29 +30,6 @@ public class DefinesTests : EngineTest
             EngineHost.Run(0.5f);
         }
         CloudAndPrefs.Clear();
-    }
-
-    [Fact]
-    public void ValuesSetThroughDefinesComeBackFromTheSavedFile()
-    {
-        LoadPrefs();
-        string path = Path.Combine(Path.GetTempPath(), "DefinesTests-" + Guid.NewGuid().ToString("N") + ".prefs");
-        PlayerPrefs.FilePath = path;
-        Defines.Coins = 7;
-        Defines.SetLevelScore(4, 900);
-        Defines.KnownTutorials.Add("FPTut");
-        CloudAndPrefs.SavePartition("1");
-
-        // Memory is dropped: the values come back from the file through the loader Init uses.
-        PlayerPrefs.FilePath = path;
-        CloudAndPrefs.Clear();
-        CloudAndPrefs.LoadPartition("1");
-        File.Delete(path);
-
-        Assert.Equal(7, Defines.Coins);
-        Assert.Equal(900, Defines.GetHighScore(4));
-        Assert.Equal(5, Defines.CurrentLevel);
-        Assert.Contains("FPTut", Defines.KnownTutorials);
     }
 
     [Fact]

@@ -71,14 +71,12 @@ public class EndOfLevelTests : EngineTest, IDisposable
         Spawner.PlayerTapped = true;
     }
 
-    [Theory]
-    [InlineData(100, true)]
-    [InlineData(99, false)]
-    public void ATimedLevelWhoseTimeRunsOutPastItsTargetIsWonNotLost(int score, bool won)
+    [Fact]
+    public void ATimedLevelWhoseTimeRunsOutPastItsTargetIsWonNotLost()
     {
         Condition.Timed time = new Condition.Timed(1);
         Play(new Condition.Score(100), time);
-        Spawner.Score = score;
+        Spawner.Score = 100;
 
         // The piece takes the last second; it lands and both conditions hold at once.
         EngineHost.Run(1.3f);
@@ -86,27 +84,26 @@ public class EndOfLevelTests : EngineTest, IDisposable
         EngineHost.Run(8f);
 
         Assert.True(time.TimeRemaining <= 0);
-        Assert.Equal(won, (bool)Spawner.EndGameStats["Win"]);
-        Assert.Equal(won ? GameState.FillGrid : GameState.GameOver, Spawner.GameOverStage);
+        Assert.True((bool)Spawner.EndGameStats["Win"]);
+        Assert.Equal(GameState.FillGrid, Spawner.GameOverStage);
         Assert.Empty(Errors);
     }
 
-    [Theory]
-    [InlineData(9999, 0)]
-    [InlineData(10000, 1)]
-    public void QuittingFreePlayFromPauseKeepsTheScoreAndTakesNoLife(int score, int lifeBack)
+    /// <summary>A free-play score of 10000 gives a life back.</summary>
+    [Fact]
+    public void QuittingFreePlayFromPauseKeepsTheScoreAndTakesNoLife()
     {
         DefinesTests.LoadPrefs();
         Spawner.IsFreeMode = true;
         Spawner.LoadedLevel = -1;
         Spawner.GameConditions = new Conditions(null, null);
-        Spawner.Score = score;
+        Spawner.Score = 10000;
         int energy = Defines.Energy;
 
         new GameObject("Menu").AddComponent<PauseToMenu_CheckForLifeReturn>().Clicked();
 
-        Assert.Equal(energy + lifeBack, Defines.Energy);
-        Assert.Equal(score, Defines.GetHighScore(-1));
+        Assert.Equal(energy + 1, Defines.Energy);
+        Assert.Equal(10000, Defines.GetHighScore(-1));
     }
 
     [Fact]

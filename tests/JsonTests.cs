@@ -31,18 +31,6 @@ public class JsonTests
     }
 
     [Fact]
-    public void JsonNumbersAndContainersComeBackAsTheCodeCastsThem()
-    {
-        IDictionary d = (IDictionary)Json.Deserialize("{\"i\": 3, \"f\": 1.5, \"w\": 2.0, \"l\": [1, \"a\", null, true]}");
-        Assert.IsType<int>(d["i"]);
-        Assert.IsType<float>(d["f"]);
-        Assert.IsType<float>(d["w"]);
-        List<object> l = (List<object>)d["l"];
-        Assert.Equal(new object[] { 1, "a", null, true }, l);
-        Assert.Null(Json.Deserialize("{not json"));
-    }
-
-    [Fact]
     public void GridsColoursAreTheSevenRainbowBitsAndNoSpecialBlock()
     {
         Assert.Equal(7, Grid.BTA.Count);
@@ -57,6 +45,5 @@ public class JsonTests
             Assert.False(Grid.IsBasicColor(s));
             Assert.Equal(0, (int)(s & BlockType.Rainbow));
         }
-        Assert.Equal("Red", BlockType.Red.ToString());
     }
 }

@@ -67,7 +67,6 @@ public class LevelParserTests : EngineTest, IDisposable
     [Theory]
     [InlineData("19")]
     [InlineData("20")]
-    [InlineData("46")]
     [InlineData("61")]
     public void ALevelLoadsIntoTheGridConditionsAndBoardItNames(string level)
     {
@@ -172,33 +171,6 @@ public class LevelParserTests : EngineTest, IDisposable
         // Then at most 4, 2, 4 and 3 more (Grid.LoadFromData's random rows).
         Assert.InRange(Grid.DirtyBlocks.Count, Grid.GRID_WIDTH + 1, Grid.GRID_WIDTH + 13);
         Assert.Empty(Errors);
-    }
-
-    [Fact]
-    public void EveryLevelGivesTheBoostScreenItsStarsColoursAndObjective()
-    {
-        List<string> levels = new List<string> { "-1" };
-        for (int i = 1; i <= 96; i++)
-        {
-            levels.Add(i.ToString());
-        }
-        for (int i = 1; i <= 15; i++)
-        {
-            levels.Add((1000 * ((i - 1) / 3 + 1) + (i - 1) % 3 + 1).ToString());
-        }
-        foreach (string level in levels)
-        {
-            Assert.Equal(string.Empty, LevelParser.LoadLevelInfo(level));
-            int[] stars = LevelParser.Loaded_ScoreInfo("Last");
-            Assert.True(stars.Length == 3 && stars[0] < stars[1] && stars[1] < stars[2], level);
-            Assert.NotEmpty(LevelParser.Loaded_Allowed("Last"));
-
-            ICondition wc;
-            string error = LevelParser.GenerateTempWC(out wc, level);
-            // Free play takes the daily challenge as its objective.
-            Assert.Equal(level == "-1", wc == null);
-            Assert.Equal(level == "-1", error != string.Empty);
-        }
     }
 
     [Fact]

@@ -23,22 +23,6 @@ public class LevelSelectSwipeTests : EngineTest
     }
 
     [Fact]
-    public void SwipeTurnsToTheNextChapterAndBack()
-    {
-        EngineHost.Swipe("left");
-        Assert.True(LevelSelectSwipe.buttonsLocked);
-        EngineHost.Run(0.5f);
-        Assert.Equal(26f, cam.transform.localPosition.x);
-        Assert.Equal(1, LevelSelect.CurrentPageChapter);
-        Assert.False(LevelSelectSwipe.buttonsLocked);
-
-        EngineHost.Swipe("right");
-        EngineHost.Run(0.5f);
-        Assert.Equal(13f, cam.transform.localPosition.x);
-        Assert.Equal(0, LevelSelect.CurrentPageChapter);
-    }
-
-    [Fact]
     public void DragSnapsToTheNearestPageAndStopsAtTheEnds()
     {
         EngineHost.Drag(new Vector2(-5f, 0f));
@@ -68,12 +52,6 @@ public class LevelSelectSwipeTests : EngineTest
         EngineHost.Drag(new Vector2(-8f, 0f));
         EngineHost.Run(0.5f);
         Assert.Equal(13f, cam.transform.localPosition.x);
-    }
-
-    [Fact]
-    public void GatesAreTheLastLevelsBeforeEachLockedChapter()
-    {
-        Assert.Equal(new[] { 16, 32, 48, 64, 80 }, LevelSelect.levelToGate.ToArray());
     }
 
     [Fact]

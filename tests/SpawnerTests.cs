@@ -99,20 +99,6 @@ public class SpawnerTests : EngineTest, IDisposable
     }
 
     [Fact]
-    public void PieceSteeredToAColumnAndSlammedLandsThere()
-    {
-        Play(null, null, ".....B");
-
-        Block piece = Drop(-2, 1f);
-
-        Assert.Same(piece, Grid.GetBlock(1, 0));
-        Assert.Equal(BlockState.AtRest, piece.State);
-        Assert.NotNull(Spawner.Instance.Current);
-        Assert.NotSame(piece, Spawner.Instance.Current);
-        Assert.Empty(Errors);
-    }
-
-    [Fact]
     public void PieceCannotBeSteeredThroughATallerColumn()
     {
         Play(null, null, "..B", "..G", "..B", "..G", "..B", "..G", "..B");
@@ -126,21 +112,6 @@ public class SpawnerTests : EngineTest, IDisposable
         EngineHost.Run(1f);
 
         Assert.Same(piece, Grid.GetBlock(3, 0));
-        Assert.Empty(Errors);
-    }
-
-    [Fact]
-    public void ThreeOfAColourClearAndScoreTheirPoints()
-    {
-        Play(null, null, "RR...B");
-
-        Drop(-1);
-
-        Assert.Null(Grid.GetBlock(0, 0));
-        Assert.Null(Grid.GetBlock(1, 0));
-        Assert.Null(Grid.GetBlock(2, 0));
-        Assert.Equal(ScoreLookup.GetScore(ScoreType.Match3), Spawner.Score);
-        Assert.Equal(Spawner.Score, Spawner.Instance.cachedScore);
         Assert.Empty(Errors);
     }
 

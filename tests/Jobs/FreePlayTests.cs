@@ -135,6 +135,7 @@ public class FreePlayTests : IClassFixture<StartedGame>
             Open();
             Assert.True(DailyChallengeMAnager.AllowDailyChallenge());
             StartedGame.Click("Gizmos/Animate/Play", 3f);
+            string reward = DailyChallengeMAnager.GetButtonNameForReward();
             int had = DailyChallengeMAnager.CurrentAmountForReward();
             Spawner.GameConditions = new Conditions(new Condition.StageCount(1), Spawner.GameConditions.LC);
             StartedGame.Click("Banner", 1f);
@@ -143,8 +144,13 @@ public class FreePlayTests : IClassFixture<StartedGame>
 
             Assert.Equal("DailyChallengereward", ScreenManager.TopScreenName);
             int has = DailyChallengeMAnager.CurrentAmountForReward();
+            // The reward screen shows the next slot's challenge; the reward granted is still this one's.
+            Assert.Equal(reward, DailyChallengeMAnager.GetButtonNameForReward());
             Assert.True(has > had);
             Assert.False(DailyChallengeMAnager.AllowDailyChallenge());
+            // Nor after a restart, when only the save remembers it.
+            DailyChallengeMAnager.ClearDC();
+            Assert.Null(DailyChallengeMAnager.GetTempCondition());
 
             // Played again from the game, as its tally replays it: the boost screen shows the next
             // slot's challenge, and the game has none.

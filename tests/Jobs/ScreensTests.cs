@@ -41,7 +41,7 @@ public class ScreensTests : IClassFixture<StartedGame>
         }
     }
 
-    /// <summary>Held, a boost screen's objective shows its tooltip with the level's target filled in.</summary>
+    /// <summary>Held, a boost screen's objective shows its tooltip with the level's target filled in; released, it hides.</summary>
     [Fact]
     public void TheObjectivesToolTipShowsItsConditionsText()
     {
@@ -53,6 +53,7 @@ public class ScreensTests : IClassFixture<StartedGame>
             EngineHost.Run(0.5f);
             Assert.Equal("Score 1,000 points.", StartedGame.Part("Objective/Bubble/Content").GetComponent<UILabel>().text);
             EngineHost.Press(objective, false);
+            Assert.False(StartedGame.Part("Objective/Bubble").activeSelf);
         }
         finally
         {

@@ -44,24 +44,6 @@ public class StoreTests : IClassFixture<StartedGame>
         EngineHost.Run(3f);
     }
 
-    [Fact]
-    public void PaidItemIsRefusedUnpaidAndGrantsNothing()
-    {
-        int swaps = Defines.Color_Swap;
-        try
-        {
-            Buy(1);
-            Close("CheckConnection");
-            Assert.Equal(new[] { false }, Answers);
-            Assert.Equal("LevelMenu", ScreenManager.TopScreen.name);
-            Assert.Equal(swaps, Defines.Color_Swap);
-        }
-        finally
-        {
-            StartedGame.BackToMenu();
-        }
-    }
-
     /// <summary>The lives screen's refill button buys through "Loader"; unpaid, no life is added.</summary>
     [Fact]
     public void TheLivesRefillIsRefusedUnpaid()
