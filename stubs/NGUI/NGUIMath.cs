@@ -15,11 +15,6 @@ public static class NGUIMath
         return 1f - (float)Math.Exp(-strength * deltaTime);
     }
 
-    public static float SpringLerp(float from, float to, float strength, float deltaTime)
-    {
-        return from + (to - from) * SpringLerp(strength, deltaTime);
-    }
-
     public static Vector2 SpringLerp(Vector2 from, Vector2 to, float strength, float deltaTime)
     {
         return from + (to - from) * SpringLerp(strength, deltaTime);

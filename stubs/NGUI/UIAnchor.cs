@@ -1,4 +1,4 @@
-// Stand-in for NGUI 2.x's UIAnchor: keeps its camera and side (nothing is laid out), and the
+// Stand-in for NGUI 2.x's UIAnchor: keeps its camera (nothing is laid out), and the
 // game's GetAnchorOffset, the screen point of a side of a pixel rect.
 using UnityEngine;
 
@@ -18,8 +18,6 @@ public class UIAnchor : MonoBehaviour
     }
 
     public Camera uiCamera;
-
-    public Side side = Side.Center;
 
     // The point of rect (screen pixels, y up) at the given side: a corner, an edge's middle or the
     // centre. z is 0.

@@ -1,5 +1,5 @@
-// Stand-in for NGUI 2.x's UIFont and UIAtlas (assets referenced by labels and sprites): no glyphs
-// or sprite sheets; a font measures text from its character count.
+// Stand-in for NGUI 2.x's UIFont (an asset referenced by labels): no glyphs; a font measures text
+// from its character count.
 using System;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -54,8 +54,4 @@ public class UIFont : MonoBehaviour
         }
         return new Vector2(longest * charWidth, lines.Length);
     }
-}
-
-public class UIAtlas : MonoBehaviour
-{
 }

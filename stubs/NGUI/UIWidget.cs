@@ -4,24 +4,7 @@ using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-    public enum Pivot
-    {
-        TopLeft,
-        Top,
-        TopRight,
-        Left,
-        Center,
-        Right,
-        BottomLeft,
-        Bottom,
-        BottomRight,
-    }
-
     public Color color = Color.white;
-
-    public int depth;
-
-    public Pivot pivot = Pivot.Center;
 
     public float alpha
     {
@@ -35,11 +18,6 @@ public class UIWidget : MonoBehaviour
             c.a = value;
             color = c;
         }
-    }
-
-    // Nothing is drawn, so there is no geometry to rebuild.
-    public virtual void MarkAsChanged()
-    {
     }
 
     // The game calls this directly to refresh a widget; the engine also calls it every frame.
@@ -70,8 +48,6 @@ public class UILabel : UIWidget
 
 public class UISprite : UIWidget
 {
-    public UIAtlas atlas;
-
     public string spriteName = "";
 }
 

@@ -96,14 +96,6 @@ namespace UnityEngine.Purchasing
             list.AddRange(products);
         }
 
-        public Product[] all
-        {
-            get
-            {
-                return list.ToArray();
-            }
-        }
-
         // The product with that id, or null.
         public Product WithID(string id)
         {

@@ -257,11 +257,6 @@ namespace UnityEngine
             return states.ToArray().GetEnumerator();
         }
 
-        public int GetClipCount()
-        {
-            return states.Count;
-        }
-
         public bool IsPlaying(string name)
         {
             AnimationState s = GetState(name);
@@ -279,11 +274,6 @@ namespace UnityEngine
         public void RemoveClip(AnimationClip clip)
         {
             states.RemoveAll(s => s.clip == clip);
-        }
-
-        public void RemoveClip(string clipName)
-        {
-            states.RemoveAll(s => s.name == clipName);
         }
 
         public bool Play()
@@ -346,14 +336,6 @@ namespace UnityEngine
             calledSinceUpdate = true;
             queue.Clear();
             foreach (AnimationState s in states) s.StopState();
-        }
-
-        public void Stop(string name)
-        {
-            calledSinceUpdate = true;
-            queue.RemoveAll(q => q.name == name);
-            AnimationState s = GetState(name);
-            if (s != null) s.StopState();
         }
 
         /// <summary>Applies the curves of every enabled state at its current time.</summary>

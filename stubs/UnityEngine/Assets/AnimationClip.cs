@@ -56,16 +56,6 @@ namespace UnityEngine
 
         public float length { get { return _length; } internal set { _length = value; } }
 
-        public AnimationEvent[] events
-        {
-            get { return EventList.ToArray(); }
-            set
-            {
-                EventList.Clear();
-                if (value != null) EventList.AddRange(value);
-            }
-        }
-
         public void AddEvent(AnimationEvent evt)
         {
             if (evt != null) EventList.Add(evt);

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine's AudioSource and AudioClip (engine not available here): nothing is
 // heard; a source "plays" for its clip's length (or loops), its time advancing each frame in
-// EngineUpdate; playOnAwake starts it when it comes into the live scene. Also the
-// UnityEngine.Audio namespace (AudioMixerGroup), which the game names in a using.
+// EngineUpdate; playOnAwake starts it when it comes into the live scene.
 using System;
 
 namespace UnityEngine
@@ -22,9 +21,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         private bool playing;
-        private bool paused;
         private float _time;
-        private float oneShotLeft;
         private int lastUpdateFrame = -2;
         private bool calledSinceUpdate;
 
@@ -34,20 +31,12 @@ namespace UnityEngine
         public bool mute;
         public bool loop;
         public bool playOnAwake = true;
-        public UnityEngine.Audio.AudioMixerGroup outputAudioMixerGroup;
 
-        public bool isPlaying { get { return (playing && !paused) || oneShotLeft > 0f; } }
-
-        public float time
-        {
-            get { return _time; }
-            set { _time = Math.Max(0f, value); }
-        }
+        public bool isPlaying { get { return playing; } }
 
         public void Play()
         {
             calledSinceUpdate = true;
-            paused = false;
             if (clip == null)
             {
                 playing = false;
@@ -57,25 +46,11 @@ namespace UnityEngine
             playing = true;
         }
 
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
-            calledSinceUpdate = true;
-            if (clip != null) oneShotLeft = Math.Max(oneShotLeft, clip.length);
-        }
-
         public void Stop()
         {
             calledSinceUpdate = true;
             playing = false;
-            paused = false;
             _time = 0f;
-            oneShotLeft = 0f;
-        }
-
-        public void Pause()
-        {
-            calledSinceUpdate = true;
-            if (playing) paused = true;
         }
 
         protected internal override void EngineUpdate()
@@ -87,8 +62,7 @@ namespace UnityEngine
 
             // Sound runs in real time, whatever the time scale.
             float dt = Time.unscaledDeltaTime * Math.Abs(pitch);
-            if (oneShotLeft > 0f) oneShotLeft = Math.Max(0f, oneShotLeft - dt);
-            if (!playing || paused) return;
+            if (!playing) return;
             float len = clip != null ? clip.length : 0f;
             _time += dt;
             if (_time >= len)
@@ -107,12 +81,5 @@ namespace UnityEngine
             lastUpdateFrame = -2;
             calledSinceUpdate = false;
         }
-    }
-}
-
-namespace UnityEngine.Audio
-{
-    public class AudioMixerGroup : Object
-    {
     }
 }

@@ -37,12 +37,6 @@ namespace UnityEngine
             return v is int ? (int)v : defaultValue;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            object v = Get(key);
-            return v is float ? (float)v : defaultValue;
-        }
-
         public static string GetString(string key, string defaultValue = "")
         {
             object v = Get(key);
@@ -50,20 +44,11 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value ?? string.Empty); }
 
         public static bool HasKey(string key)
         {
             lock (gate) return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            lock (gate)
-            {
-                if (Values.Remove(key)) Write();
-            }
         }
 
         public static void DeleteAll()

@@ -40,8 +40,6 @@ namespace UnityEngine
             }
         }
 
-        public byte[] bytes { get { return data; } }
-
         internal static string Decode(byte[] bytes)
         {
             string s = Encoding.UTF8.GetString(bytes);
@@ -51,7 +49,7 @@ namespace UnityEngine
 
     public static class Resources
     {
-        private static readonly string[] Order = { ".view", ".txt", ".json", ".bytes", ".xml", ".csv", ".html", ".yaml", ".sprites", ".audio", ".texture" };
+        private static readonly string[] Order = { ".view", ".json", ".sprites", ".audio" };
         private static readonly Dictionary<string, object> cache = new Dictionary<string, object>();
         private static string root;
 
@@ -74,11 +72,6 @@ namespace UnityEngine
         public static Object Load(string path)
         {
             return Load(path, typeof(Object));
-        }
-
-        public static T Load<T>(string path) where T : Object
-        {
-            return Load(path, typeof(T)) as T;
         }
 
         public static Object Load(string path, Type systemTypeInstance)
@@ -138,11 +131,6 @@ namespace UnityEngine
             T[] result = new T[all.Length];
             for (int i = 0; i < all.Length; i++) result[i] = (T)all[i];
             return result;
-        }
-
-        public static Object[] LoadAll(string path)
-        {
-            return LoadAll(path, typeof(Object));
         }
 
         /// <summary>Everything of the type in the file at path, or in the folder at path (not its subfolders).</summary>
@@ -273,11 +261,6 @@ namespace UnityEngine
                     float len;
                     if (!float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out len)) len = 1f;
                     made = new Object[] { new AudioClip(name, len) };
-                }
-                else if (ext == ".texture")
-                {
-                    string[] p = File.ReadAllText(file).Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-                    made = new Object[] { Texture2D.Named(name, p.Length > 0 ? Int(p[0], 2) : 2, p.Length > 1 ? Int(p[1], 2) : 2) };
                 }
                 else made = new Object[] { new TextAsset(name, File.ReadAllBytes(file)) };
             }

@@ -60,7 +60,7 @@
 //                        the GameObject, its Transform or its first component of that type.
 //   $PATH                a resource by Resources path (for a string member: the text itself):
 //                        a Sprite ($Atlases/Title@High/Logo, or a sprite named in a .sprites file
-//                        of the folder), AudioClip, TextAsset, Texture2D, a prefab view (the
+//                        of the folder), AudioClip, TextAsset, a prefab view (the
 //                        GameObject, or its root's component of the member's type).
 // ANIMATION (lines below an @Animation line):
 //   clip NAME LENGTH [WRAP]     WRAP: Default (= the Animation's wrapMode=, else Once), Once, Clamp,
@@ -85,12 +85,11 @@
 //
 // OTHER FILES UNDER Resources/ (Resources.Load("<dir>/<name>") with no extension; names match
 // exactly, else ignoring case):
-//   .txt .json .bytes .xml .csv .html .yaml   TextAsset (text, bytes, name)
+//   .json      TextAsset (text, name)
 //   .sprites   one sprite name a line (optionally "Name W H" in pixels): named blank Sprites;
 //              LoadAll<Sprite>(path) gives all, Load<Sprite>(path) the first, and
 //              Load<Sprite>("<path>/Name") or Load<Sprite>("<dir>/Name") one by name
 //   .audio     a length in seconds (empty: 1): an AudioClip of that length
-//   .texture   "W H" (empty: 2 2): a blank Texture2D
 // A missing path gives null; LoadAll of a folder gives what its files hold (not subfolders).
 // ==================================================================================
 using System;

@@ -19,14 +19,12 @@ namespace UnityEngine
 
         private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
-        private readonly string _url;
         private byte[] _bytes;
         private string _error;
         private volatile bool _done;
 
         public WWW(string url)
         {
-            _url = url;
             string target = MapUrl(url ?? string.Empty);
             if (target.StartsWith("http://", StringComparison.OrdinalIgnoreCase)
                 || target.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
@@ -48,11 +46,8 @@ namespace UnityEngine
             return url;
         }
 
-        public string url { get { return _url; } }
         public bool isDone { get { return _done; } }
-        public float progress { get { return _done ? 1f : 0f; } }
         public string error { get { return _done ? _error : null; } }
-        public byte[] bytes { get { return _done && _bytes != null ? _bytes : new byte[0]; } }
 
         public string text
         {

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine's Camera and CameraClearFlags (engine not available here): nothing is
 // drawn; the camera converts points between world, viewport and screen space from its transform's
-// position and rotation (orthographic, or perspective by fieldOfView) over Screen.width x height.
-using System;
+// position and rotation (orthographic) over Screen.width x height.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -17,16 +16,10 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        // The game's cameras are orthographic (2D), so that is the default here.
-        public bool orthographic = true;
         public float orthographicSize = 5f;
-        public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
         public float depth;
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public int cullingMask = -1;
-        public Color backgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
         // Normalized viewport rectangle on the screen.
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
 
@@ -43,19 +36,6 @@ namespace UnityEngine
                 return null;
             }
         }
-
-        // Enabled cameras on active objects, by depth.
-        public static Camera[] allCameras
-        {
-            get
-            {
-                List<Camera> list = Live();
-                list.Sort((a, b) => a.depth.CompareTo(b.depth));
-                return list.ToArray();
-            }
-        }
-
-        public static int allCamerasCount { get { return Live().Count; } }
 
         static List<Camera> Live()
         {
@@ -76,9 +56,6 @@ namespace UnityEngine
             }
         }
 
-        public int pixelWidth { get { return (int)pixelRect.width; } }
-        public int pixelHeight { get { return (int)pixelRect.height; } }
-
         // Width over height of pixelRect, unless set.
         public float aspect
         {
@@ -92,16 +69,10 @@ namespace UnityEngine
             set { m_Aspect = value; }
         }
 
-        public void ResetAspect()
+        // Half the view's height and width.
+        void HalfExtents(out float halfW, out float halfH)
         {
-            m_Aspect = -1f;
-        }
-
-        // Half the view's height and width at the given distance along the view direction.
-        void HalfExtents(float distance, out float halfW, out float halfH)
-        {
-            halfH = orthographic ? orthographicSize
-                : distance * (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            halfH = orthographicSize;
             halfW = halfH * aspect;
         }
 
@@ -109,7 +80,7 @@ namespace UnityEngine
         {
             Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
             float hw, hh;
-            HalfExtents(local.z, out hw, out hh);
+            HalfExtents(out hw, out hh);
             if (hw == 0f || hh == 0f)
                 return new Vector3(0.5f, 0.5f, local.z);
             return new Vector3((local.x / hw + 1f) * 0.5f, (local.y / hh + 1f) * 0.5f, local.z);
@@ -118,7 +89,7 @@ namespace UnityEngine
         public Vector3 ViewportToWorldPoint(Vector3 position)
         {
             float hw, hh;
-            HalfExtents(position.z, out hw, out hh);
+            HalfExtents(out hw, out hh);
             Vector3 local = new Vector3((position.x * 2f - 1f) * hw, (position.y * 2f - 1f) * hh, position.z);
             return transform.position + transform.rotation * local;
         }

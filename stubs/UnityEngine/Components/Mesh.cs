@@ -12,38 +12,6 @@ namespace UnityEngine
         public Color[] colors = new Color[0];
         public int[] triangles = new int[0];
 
-        public int vertexCount { get { return vertices.Length; } }
-
-        public Bounds bounds
-        {
-            get
-            {
-                if (vertices.Length == 0)
-                    return new Bounds(Vector3.zero, Vector3.zero);
-                Bounds b = new Bounds(vertices[0], Vector3.zero);
-                foreach (Vector3 v in vertices)
-                    b.Encapsulate(v);
-                return b;
-            }
-        }
-
-        public void Clear()
-        {
-            vertices = new Vector3[0];
-            uv = new Vector2[0];
-            normals = new Vector3[0];
-            colors = new Color[0];
-            triangles = new int[0];
-        }
-
-        public void RecalculateBounds()
-        {
-        }
-
-        public void RecalculateNormals()
-        {
-        }
-
         internal Mesh Copy()
         {
             Mesh m = new Mesh();

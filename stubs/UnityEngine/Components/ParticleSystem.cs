@@ -2,7 +2,6 @@
 // available here): no particles are simulated; it keeps its settings and a play state with a clock.
 // It starts on its own when first active if playOnAwake; a system that does not loop stops after
 // duration + startLifetime.
-using System;
 
 namespace UnityEngine
 {
@@ -12,12 +11,8 @@ namespace UnityEngine
         public float emissionRate = 10f;
         public int maxParticles = 1000;
         public Color startColor = Color.white;
-        public float startSize = 1f;
-        public float startSpeed = 5f;
         public float startLifetime = 5f;
         public float startDelay;
-        public float startRotation;
-        public float gravityModifier;
         public float playbackSpeed = 1f;
         public bool loop = true;
         public bool playOnAwake = true;
@@ -28,20 +23,6 @@ namespace UnityEngine
         bool m_Paused;
         bool m_Woken;
         float m_Time;
-        int m_Emitted;
-
-        public bool isPlaying { get { return m_Playing && !m_Paused; } }
-        public bool isPaused { get { return m_Paused; } }
-        public bool isStopped { get { return !m_Playing && !m_Paused; } }
-
-        public float time
-        {
-            get { return m_Time; }
-            set { m_Time = value; }
-        }
-
-        // Only the particles given by Emit are counted (nothing is simulated).
-        public int particleCount { get { return m_Emitted; } }
 
         ParticleSystem[] Targets(bool withChildren)
         {
@@ -62,17 +43,6 @@ namespace UnityEngine
             }
         }
 
-        public void Stop(bool withChildren = true)
-        {
-            foreach (ParticleSystem p in Targets(withChildren))
-            {
-                p.m_Playing = false;
-                p.m_Paused = false;
-                p.m_Woken = true;
-                p.m_Time = 0f;
-            }
-        }
-
         public void Pause(bool withChildren = true)
         {
             foreach (ParticleSystem p in Targets(withChildren))
@@ -85,21 +55,6 @@ namespace UnityEngine
 
         public void Clear(bool withChildren = true)
         {
-            foreach (ParticleSystem p in Targets(withChildren))
-                p.m_Emitted = 0;
-        }
-
-        public void Emit(int count)
-        {
-            m_Emitted = Math.Min(maxParticles, m_Emitted + Math.Max(0, count));
-        }
-
-        public bool IsAlive(bool withChildren = true)
-        {
-            foreach (ParticleSystem p in Targets(withChildren))
-                if (p.m_Playing || p.m_Paused || p.m_Emitted > 0)
-                    return true;
-            return false;
         }
 
         // A copy starts afresh, like a new object: it plays on its own once active if playOnAwake.
@@ -109,7 +64,6 @@ namespace UnityEngine
             m_Paused = false;
             m_Woken = false;
             m_Time = 0f;
-            m_Emitted = 0;
         }
 
         protected internal override void EngineUpdate()
@@ -131,7 +85,6 @@ namespace UnityEngine
             if (!loop && m_Time >= startDelay + duration + startLifetime)
             {
                 m_Playing = false;
-                m_Emitted = 0;
             }
         }
     }

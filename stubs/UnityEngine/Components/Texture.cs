@@ -34,16 +34,6 @@ namespace UnityEngine
         public float pixelsPerUnit = 100f;
         public Texture2D texture;
 
-        public Bounds bounds
-        {
-            get
-            {
-                Vector2 size = new Vector2(rect.width, rect.height) / pixelsPerUnit;
-                Vector2 centre = (size * 0.5f) - pivot / pixelsPerUnit;
-                return new Bounds(centre, size);
-            }
-        }
-
         // pivot is relative (0..1), as in the engine's Sprite.Create; the sprite keeps it in pixels.
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {

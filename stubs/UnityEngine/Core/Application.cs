@@ -4,21 +4,8 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-    }
-
     public static class Application
     {
-        public static int targetFrameRate = -1;
-
         public static bool isPlaying
         {
             get { return true; }
@@ -27,11 +14,6 @@ namespace UnityEngine
         public static bool isEditor
         {
             get { return false; }
-        }
-
-        public static RuntimePlatform platform
-        {
-            get { return RuntimePlatform.Android; }
         }
 
         public static string persistentDataPath

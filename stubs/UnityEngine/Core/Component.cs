@@ -18,12 +18,6 @@ namespace UnityEngine
             get { return owner is null ? null : owner.transform; }
         }
 
-        public string tag
-        {
-            get { return owner.tag; }
-            set { owner.tag = value; }
-        }
-
         internal override string GetName()
         {
             return owner is null ? base.GetName() : owner.name;
@@ -53,11 +47,6 @@ namespace UnityEngine
         {
         }
 
-        public bool CompareTag(string tag)
-        {
-            return owner.tag == tag;
-        }
-
         public T GetComponent<T>()
         {
             return owner.GetComponent<T>();
@@ -66,11 +55,6 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             return owner.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return owner.GetComponents<T>();
         }
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
@@ -92,26 +76,6 @@ namespace UnityEngine
         {
             return owner.GetComponentInParent<T>();
         }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            owner.SendMessage(methodName, value, options);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            owner.SendMessage(methodName, null, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            owner.BroadcastMessage(methodName, parameter, options);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            owner.BroadcastMessage(methodName, null, options);
-        }
     }
 
     public class Behaviour : Component
@@ -130,11 +94,6 @@ namespace UnityEngine
                     EngineHost.Refresh(this);
                 }
             }
-        }
-
-        public bool isActiveAndEnabled
-        {
-            get { return enabledFlag && owner is not null && owner.activeInHierarchy; }
         }
     }
 }

@@ -36,7 +36,6 @@ namespace UnityEngine
     {
         internal readonly MonoBehaviour host;
         internal readonly IEnumerator routine;
-        internal string methodName;
         internal bool done;
 
         private int resumeFrame;

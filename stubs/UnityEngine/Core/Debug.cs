@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's Debug (engine not available here): log lines go to standard output,
-// warnings prefixed "[warn] ", errors and exceptions "[error] "; drawing and Break do nothing.
+// warnings prefixed "[warn] ", errors and exceptions "[error] "; Break does nothing.
 using System;
 
 namespace UnityEngine
@@ -63,20 +63,7 @@ namespace UnityEngine
             Write(LogType.Exception, "[error] ", exception);
         }
 
-        public static void LogException(Exception exception, Object context)
-        {
-            Write(LogType.Exception, "[error] ", exception);
-        }
-
         public static void Break()
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f)
         {
         }
     }

@@ -24,14 +24,6 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
-        }
-
         internal GameObject(string name, bool asset)
         {
             this.name = name;
@@ -87,11 +79,6 @@ namespace UnityEngine
             }
             activeSelfFlag = value;
             EngineHost.RefreshTree(this);
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
         }
 
         // ---- components ----
@@ -228,22 +215,12 @@ namespace UnityEngine
             }
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
-
         public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             if (!Messages.SendToObject(this, methodName, parameter, true) && options == SendMessageOptions.RequireReceiver)
             {
                 Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
             }
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            BroadcastMessage(methodName, null, options);
         }
 
         // ---- lookup ----

@@ -9,14 +9,8 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> queued = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get; internal set; }
-
-        public static int touchCount
-        {
-            get { return 0; }
-        }
 
         public static bool GetKey(KeyCode key)
         {
@@ -28,26 +22,6 @@ namespace UnityEngine
             return down.Contains(key);
         }
 
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return up.Contains(key);
-        }
-
-        public static bool GetMouseButton(int button)
-        {
-            return false;
-        }
-
-        public static bool GetMouseButtonDown(int button)
-        {
-            return false;
-        }
-
-        public static bool GetMouseButtonUp(int button)
-        {
-            return false;
-        }
-
         internal static void Press(KeyCode key)
         {
             queued.Add(key);
@@ -56,13 +30,10 @@ namespace UnityEngine
         /// <summary>Keys held last frame come up; queued keys go down for this frame.</summary>
         internal static void BeginFrame()
         {
-            up.Clear();
-            up.UnionWith(held);
             held.Clear();
             down.Clear();
             down.UnionWith(queued);
             held.UnionWith(queued);
-            up.ExceptWith(held);
             queued.Clear();
         }
 
@@ -71,7 +42,6 @@ namespace UnityEngine
             queued.Clear();
             down.Clear();
             held.Clear();
-            up.Clear();
         }
     }
 

@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -32,54 +31,6 @@ namespace UnityEngine
             coroutines.Add(co);
             co.Resume();
             return co;
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value = null)
-        {
-            MethodInfo m = Messages.Find(GetType(), methodName, value == null ? null : value.GetType());
-            IEnumerator routine = m == null ? null
-                : m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }) as IEnumerator;
-            if (routine == null)
-            {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-                return null;
-            }
-            Coroutine co = StartCoroutine(routine);
-            if (co != null)
-            {
-                co.methodName = methodName;
-            }
-            return co;
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in coroutines)
-            {
-                if (co.routine == routine)
-                {
-                    co.done = true;
-                }
-            }
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine.done = true;
-            }
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine co in coroutines)
-            {
-                if (co.methodName == methodName)
-                {
-                    co.done = true;
-                }
-            }
         }
 
         public void StopAllCoroutines()

@@ -29,11 +29,6 @@ namespace UnityEngine
             objectName = value ?? "";
         }
 
-        public int GetInstanceID()
-        {
-            return instanceId;
-        }
-
         public override string ToString()
         {
             return isDead ? "null" : name + " (" + GetType().FullName + ")";

@@ -3,8 +3,6 @@ namespace UnityEngine
 {
     public static class Time
     {
-        private static float scale = 1f;
-
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
@@ -13,17 +11,11 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get; private set; }
         public static int frameCount { get; private set; }
 
-        public static float timeScale
-        {
-            get { return scale; }
-            set { scale = value < 0f ? 0f : value; }
-        }
-
         internal static void BeginFrame(float dt)
         {
             frameCount++;
             unscaledDeltaTime = dt;
-            deltaTime = dt * scale;
+            deltaTime = dt;
             time += deltaTime;
             unscaledTime += dt;
             realtimeSinceStartup += dt;
@@ -33,7 +25,6 @@ namespace UnityEngine
         {
             deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = 0f;
             frameCount = 0;
-            scale = 1f;
         }
     }
 }

@@ -51,11 +51,6 @@ namespace UnityEngine
             get { return parentTransform is null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
         }
 
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-        }
-
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
@@ -78,11 +73,6 @@ namespace UnityEngine
         {
             Vector3 p = parentTransform is null ? point : parentTransform.InverseTransformPoint(point);
             return Divide(Quaternion.Inverse(localRotation) * (p - localPosition), localScale);
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            position += rotation * translation;
         }
 
         private static Vector3 Divide(Vector3 v, Vector3 s)
@@ -117,11 +107,6 @@ namespace UnityEngine
         {
             get { return parentTransform; }
             set { SetParent(value, true); }
-        }
-
-        public void SetParent(Transform newParent)
-        {
-            SetParent(newParent, true);
         }
 
         /// <summary>Moves this object under newParent (null: to the scene root), keeping its world
@@ -218,18 +203,6 @@ namespace UnityEngine
                 current = next;
             }
             return current;
-        }
-
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; t is not null; t = t.parentTransform)
-            {
-                if (ReferenceEquals(t, parent))
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         public IEnumerator GetEnumerator()

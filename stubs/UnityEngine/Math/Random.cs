@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's Random (engine not available here): one seedable generator
-// (InitState / seed); Range(int, int) excludes its maximum, Range(float, float) includes it.
+// (InitState); Range(int, int) excludes its maximum, Range(float, float) includes it.
 using System;
 
 namespace UnityEngine
@@ -13,12 +13,6 @@ namespace UnityEngine
         {
             s_Seed = seed;
             s_Rng = new System.Random(seed);
-        }
-
-        public static int seed
-        {
-            get { return s_Seed; }
-            set { InitState(value); }
         }
 
         // In [0, 1], both ends included.
@@ -49,33 +43,6 @@ namespace UnityEngine
                 while (true)
                 {
                     Vector3 v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
-                    if (v.sqrMagnitude <= 1f)
-                        return v;
-                }
-            }
-        }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                while (true)
-                {
-                    Vector3 v = insideUnitSphere;
-                    float m = v.magnitude;
-                    if (m > 1e-4f)
-                        return v / m;
-                }
-            }
-        }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                while (true)
-                {
-                    Vector2 v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
                     if (v.sqrMagnitude <= 1f)
                         return v;
                 }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's Vector4 (engine not available here): a 4D float vector (shader
-// parameters, colours as vectors) with the engine's approximate == and conversions to/from Vector2/3.
+// parameters, colours as vectors) with conversions to/from Vector2/3.
 using System;
 
 namespace UnityEngine
@@ -7,8 +7,6 @@ namespace UnityEngine
     [Serializable]
     public struct Vector4 : IEquatable<Vector4>
     {
-        public const float kEpsilon = 1e-5f;
-
         public float x;
         public float y;
         public float z;
@@ -21,63 +19,6 @@ namespace UnityEngine
             this.z = z;
             this.w = w;
         }
-
-        public Vector4(float x, float y, float z)
-            : this(x, y, z, 0f)
-        {
-        }
-
-        public Vector4(float x, float y)
-            : this(x, y, 0f, 0f)
-        {
-        }
-
-        public float this[int index]
-        {
-            get { return index switch { 0 => x, 1 => y, 2 => z, 3 => w, _ => throw new IndexOutOfRangeException("Invalid Vector4 index!") }; }
-            set
-            {
-                switch (index)
-                {
-                    case 0: x = value; break; case 1: y = value; break; case 2: z = value; break; case 3: w = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Vector4 index!");
-                }
-            }
-        }
-
-        public static Vector4 zero { get { return new Vector4(0f, 0f, 0f, 0f); } }
-        public static Vector4 one { get { return new Vector4(1f, 1f, 1f, 1f); } }
-
-        public float sqrMagnitude { get { return Dot(this, this); } }
-        public float magnitude { get { return (float)Math.Sqrt(Dot(this, this)); } }
-
-        public Vector4 normalized
-        {
-            get
-            {
-                float m = magnitude;
-                return m > kEpsilon ? this / m : zero;
-            }
-        }
-
-        public static float Dot(Vector4 a, Vector4 b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
-        public static float Distance(Vector4 a, Vector4 b) { return (a - b).magnitude; }
-
-        public static Vector4 Lerp(Vector4 a, Vector4 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Vector4(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t);
-        }
-
-        public static Vector4 operator +(Vector4 a, Vector4 b) { return new Vector4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w); }
-        public static Vector4 operator -(Vector4 a, Vector4 b) { return new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w); }
-        public static Vector4 operator -(Vector4 a) { return new Vector4(-a.x, -a.y, -a.z, -a.w); }
-        public static Vector4 operator *(Vector4 a, float d) { return new Vector4(a.x * d, a.y * d, a.z * d, a.w * d); }
-        public static Vector4 operator *(float d, Vector4 a) { return a * d; }
-        public static Vector4 operator /(Vector4 a, float d) { return new Vector4(a.x / d, a.y / d, a.z / d, a.w / d); }
-
-        public static bool operator ==(Vector4 a, Vector4 b) { return (a - b).sqrMagnitude < kEpsilon * kEpsilon; }
-        public static bool operator !=(Vector4 a, Vector4 b) { return !(a == b); }
 
         public static implicit operator Vector4(Vector3 v) { return new Vector4(v.x, v.y, v.z, 0f); }
         public static implicit operator Vector3(Vector4 v) { return new Vector3(v.x, v.y, v.z); }
