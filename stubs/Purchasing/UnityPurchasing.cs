@@ -148,7 +148,7 @@ namespace UnityEngine.Purchasing
 
     public class ConfigurationBuilder
     {
-        // Price of a product added without one.
+        // Stand-in only: the made-up price in USD of every product.
         public const decimal DefaultPrice = 0.99m;
 
         internal readonly List<Product> products = new List<Product>();
@@ -160,15 +160,9 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            return AddProduct(id, type, DefaultPrice);
-        }
-
-        // Stand-in only: a product with a made-up price in USD.
-        public ConfigurationBuilder AddProduct(string id, ProductType type, decimal price)
-        {
             products.RemoveAll(p => p.definition.id == id);
-            string priceString = "$" + price.ToString("0.00", CultureInfo.InvariantCulture);
-            ProductMetadata meta = new ProductMetadata(priceString, id, id, "USD", price);
+            string priceString = "$" + DefaultPrice.ToString("0.00", CultureInfo.InvariantCulture);
+            ProductMetadata meta = new ProductMetadata(priceString, id, id, "USD", DefaultPrice);
             products.Add(new Product(new ProductDefinition(id, type), meta, true));
             return this;
         }
