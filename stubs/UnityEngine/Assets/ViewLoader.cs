@@ -87,8 +87,8 @@
 // exactly, else ignoring case):
 //   .json      TextAsset (text, name)
 //   .sprites   one sprite name a line (optionally "Name W H" in pixels): named blank Sprites;
-//              LoadAll<Sprite>(path) gives all, Load<Sprite>(path) the first, and
-//              Load<Sprite>("<path>/Name") or Load<Sprite>("<dir>/Name") one by name
+//              LoadAll<Sprite>(path) gives all; a $PATH to a Sprite (Load with the
+//              Sprite type) takes the first, or "<path>/Name" or "<dir>/Name" one by name
 //   .audio     a length in seconds (empty: 1): an AudioClip of that length
 // A missing path gives null; LoadAll of a folder gives what its files hold (not subfolders).
 // ==================================================================================
