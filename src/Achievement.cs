@@ -89,9 +89,8 @@ public class Achievement
 
     public bool AddValue(int toadd)
     {
-        // Returns early once progress is past the second threshold, so the final stage never gains
-        // from this method.
-        if (CurrentStage == Stages.Count - 1)
+        // Returns early once the last stage is collected; there is no threshold left to reach.
+        if (CurrentStage == Stages.Count)
         {
             return false;
         }

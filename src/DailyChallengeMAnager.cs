@@ -558,9 +558,9 @@ public class DailyChallengeMAnager {
         // challenge in play.
         int award = AwardID;
         int seed = NextSeed;
-        // Reads the stored type rather than the static LastCD so the preview does not change the
-        // live state.
-        int LastCD = PlayerPrefs.GetInt("DCM_CD", -1);
+        // The type of the challenge in play, which the next slot's draw rejects; the local copy
+        // keeps the preview from changing the live state.
+        int LastCD = DailyChallengeMAnager.LastCD;
         int oldSeed;
         ConditionData cd;
         GetConditionData(seed, out oldSeed, out cd);

@@ -111,6 +111,10 @@ public class FPGizmo_DailyChallenge : ScreenComponent
 				//Get Daily Challenge CURRENT
 				var SendCond = DailyChallengeMAnager.GetTempCondition(true);
 				
+				if (ChallengeHolder)
+				{
+					ChallengeHolder.SetActive(true);
+				}
 
 				if (TP)
 				{
@@ -226,15 +230,14 @@ public class FPGizmo_DailyChallenge : ScreenComponent
 				}
 
 
-				// In banner mode a seed change shows the next-challenge group, unlike OnFocus,
-				// which leaves both groups alone.
+				// The banner shows the condition in play, so the current-challenge group.
 				if (currentChallenge)
 				{
-					currentChallenge.SetActive(false);
+					currentChallenge.SetActive(true);
 				}
 				if (nextChallenge)
 				{
-					nextChallenge.SetActive(true);
+					nextChallenge.SetActive(false);
 				}
 
 
@@ -250,6 +253,10 @@ public class FPGizmo_DailyChallenge : ScreenComponent
 
 					//Get Daily Challenge CURRENT
 					var SendCond = DailyChallengeMAnager.GetTempCondition(true);
+					if (ChallengeHolder)
+					{
+						ChallengeHolder.SetActive(true);
+					}
 					if (TP)
 					{
 						TP.TooltipID = SendCond.TooltipId;

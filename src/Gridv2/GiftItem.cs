@@ -41,12 +41,12 @@ namespace Gridv2 {
 
 			if(obj.Contains("PKGNum"))
 			{
-				FromID = obj["PKGNum"].ToString();
+				FromID = obj["PKGNum"]?.ToString();
 			}
 
 			if(obj.Contains("Data"))
 			{
-				GiftId = obj["Data"].ToString();
+				GiftId = obj["Data"]?.ToString();
 			}
 		}
 	}
