@@ -33,6 +33,10 @@ public class ChapterLockScreen : MonoBehaviour
         // Throws if two lock screens share a chapter number.
         LevelSelect.chapterToLockScreen.Add(chapter, this);
     }
+    void OnDestroy()
+    {
+        CloudAndPrefs.OnSync -= SyncLockScreens;
+    }
     void SetActiveLockScreens()
     {
         this.gameObject.SetActive(Gated);

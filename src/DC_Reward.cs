@@ -14,8 +14,8 @@ public class DC_Reward : MonoBehaviour
 
 	private void Start()
 	{
-		// Wait covers the animation's current time, not its length, plus a 2.5 second hold.
-		TimeToWait = counter.GetComponent<Animation>()["RewardIncrement"].time + 2.5f;
+		// Wait covers the animation's length plus a 2.5 second hold.
+		TimeToWait = counter.GetComponent<Animation>()["RewardIncrement"].length + 2.5f;
 		timer = 0f;
 	}
 

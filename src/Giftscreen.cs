@@ -54,7 +54,7 @@ public class Giftscreen : ScreenComponent {
 
 		// Range with ints gives whole numbers from 0 to 99.
 		float rand = UnityEngine.Random.Range(0,100);
-		if (rand <= diff)
+		if (rand < diff)
 		{
 			return 12;
 		}

@@ -401,7 +401,7 @@ public class LevelSelect : MonoBehaviour
 		else if (this.wrongChapter)
 		{
 			this.wrongChapter = false;
-			this.ProgressLevel();
+			this.UnlockNextLevel();
 		}
 		else if (flag)
 		{

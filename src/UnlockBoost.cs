@@ -20,7 +20,7 @@ public class UnlockBoost : ScreenComponent {
 		for(int i = 0; i < Products.Count; i++) {
 			if(Products[i].Type == type) {
 				Found = true;
-				Products[i].Overlay.SetActive(true);
+				if(Products[i].Overlay) { Products[i].Overlay.SetActive(true); }
 				AudioLibrary.CreateAudio("BoostUnlocked");
 				Store.UnlockForFree(new StoreObj() { Amount = Products[i].Amount, GameEnumType = (int)Products[i].Type, CurrencyID = 0});
 				// StaticDischarge and ColorSwap have no gizmo entry, so they skip the gizmo
