@@ -450,7 +450,7 @@ public class CloudAndPrefs
 						if ((PrefProp[V.Key]["Default"] is IList) && (value is IList))
 						{
 							CachedGameValues.Add(V.Key, value);
-							ConvertList(GetDefaultValue(V.Key) as IList, V.Key);
+							ConvertList(PrefProp[V.Key]["Default"] as IList, V.Key);
 							continue;
 						}
 
@@ -513,7 +513,7 @@ public class CloudAndPrefs
 		if (SyncRunning)
 			return;
 		SyncRunning = true;
-		IDictionary DServer = new Hashtable();
+		IDictionary DServer = rm;
 		List<string> Updated = new List<string>();
 		if (DServer.Contains("CurrentChapter") && CachedCloudValues.Contains("CurrentChapter") && CachedGameValues.ContainsKey("CurrentChapter"))
 		{
@@ -546,7 +546,7 @@ public class CloudAndPrefs
 						if (!CachedGameValues.ContainsKey(Key))
 							CachedGameValues.Add(Key, GetDefaultValue(Key));
 
-						if (PrefProp[Key]["Compression"].ToString() != string.Empty)
+						if ((bool)PrefProp[Key]["SavedInCloud"])
 						{
 							object Local = CachedGameValues[Key];
 

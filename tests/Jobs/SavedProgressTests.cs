@@ -26,4 +26,29 @@ public class SavedProgressTests : IClassFixture<StartedGame>
             EngineHost.Run(0.2f);
         }
     }
+
+    /// <summary>A cloud sync adds the cloud's change to a cloud-saved count and leaves local-only values out.</summary>
+    [Fact]
+    public void CloudSyncTakesTheCloudsCoinsAndKeepsLocalOnlyEnergy()
+    {
+        int coins = Defines.Coins;
+        int energy = Defines.Energy;
+        try
+        {
+            CloudAndPrefs.Set(PrefName.Coins, 5, true);
+            Defines.Energy = 3;
+            CloudAndPrefs.SyncCloudReceive(new Dictionary<string, object> { { "Coins", 8 }, { "Energy", 1 } });
+            EngineHost.Run(0.2f);
+            Assert.Equal(8, Defines.Coins);
+            Assert.Equal(3, Defines.Energy);
+            Assert.DoesNotContain("\"Energy\"", PlayerPrefs.GetString("CloudAndPrefs_CCV"));
+        }
+        finally
+        {
+            CloudAndPrefs.Set(PrefName.Coins, coins, true);
+            Defines.Energy = energy;
+            CloudAndPrefs.MarkForSave = true;
+            StartedGame.BackToMenu();
+        }
+    }
 }
