@@ -707,7 +707,11 @@ public class Store
 
         IsRunning = false;
 
-        LastSuccessAction(true, LastError);
+        // A purchase that Unity IAP delivers before any Purchase call has no caller to answer.
+        if (LastSuccessAction != null)
+        {
+            LastSuccessAction(true, LastError);
+        }
     }
 
     #endregion
@@ -733,7 +737,7 @@ public class Store
             return string.Empty;
         }
 
-        var product = storeHelper.getProduct(obj.Identifier);
+        var product = storeHelper.HasProduct(obj.Identifier) ? storeHelper.getProduct(obj.Identifier) : null;
 
         if (product != null)
         {
