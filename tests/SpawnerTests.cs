@@ -1,7 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Gridv2;
+using Gridv2.GridEvents;
 using UnityEngine;
 using Xunit;
 
@@ -75,9 +77,10 @@ public class SpawnerTests : EngineTest, IDisposable
         }
     }
 
-    static Block Place(int x, int y, BlockType type)
+    static Block Place(int x, int y, BlockType type, Decoration special = null)
     {
-        Block b = Spawner.CreateBlock(BlockState.AtRest, type);
+        Block b = Spawner.CreateBlock(BlockState.AtRest, type, special);
+        b.IsSpecial = special != null;
         b.transform.position = new Vector3(x, y, 0);
         Grid.AddBlock(b);
         return b;
@@ -140,13 +143,8 @@ public class SpawnerTests : EngineTest, IDisposable
     public void ASpecialNextToASpecialRunsTheirCombo()
     {
         Play(null, null, ".....B");
-        Block one = Spawner.CreateBlock(BlockState.AtRest, BlockType.Blue, new Decoration_SM_P1(false));
-        Block two = Spawner.CreateBlock(BlockState.AtRest, BlockType.Green, new Decoration_SM_P1(true));
-        one.IsSpecial = two.IsSpecial = true;
-        one.transform.position = new Vector3(0, 0, 0);
-        two.transform.position = new Vector3(1, 0, 0);
-        Grid.AddBlock(one);
-        Grid.AddBlock(two);
+        Place(0, 0, BlockType.Blue, new Decoration_SM_P1(false));
+        Place(1, 0, BlockType.Green, new Decoration_SM_P1(true));
 
         EngineHost.Run(4f);
 
@@ -154,6 +152,97 @@ public class SpawnerTests : EngineTest, IDisposable
         Assert.Null(Grid.GetBlock(1, 0));
         Assert.True(Spawner.Score >= ScoreLookup.GetScore(ScoreType.P1P1));
         Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void AP2NextToAP1RunsTheCombosLinesOnTheP1()
+    {
+        Play(null, null, "B....G", ".....B", ".....G", ".....R");
+        // The P2 lands last, so the scan pairs it with the P1 beside it.
+        Place(0, 2, BlockType.Green, new Decoration_SM_P1(false));
+        Place(0, 1, BlockType.Red, new Decoration_SM_P2());
+
+        EngineHost.Run(4f);
+
+        // Rows 1 to 3 around the P1 clear; the green of row 0 stays.
+        Assert.Equal(BlockType.Green, Grid.GetBlock(5, 0).Type);
+        Assert.Equal(BlockType.Blue, Grid.GetBlock(0, 0).Type);
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void TwoBlocksBesideALandingCellGlowForAPieceOfTheirColour()
+    {
+        Play(null, null, "BGB...", "RR....");
+
+        EngineHost.Run(0.5f);
+
+        Assert.True(Grid.GetBlock(0, 1).IsGlowing);
+        Assert.True(Grid.GetBlock(1, 1).IsGlowing);
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void AMatchReachingTheTopRowClearsAfterThatRowWasSearched()
+    {
+        Play(null, null, "BG", "GB", "BG", "GB", "BG", "GB", "BG", "RG");
+        // The first piece lands on the top row of column 0 as its hold ends; the next comes at once.
+        Drop(-3, 0.1f);
+        Assert.Equal(BlockType.Red, Grid.GetBlock(0, 8).Type);
+
+        EngineHost.Drag(new Vector2(-2, 0));
+        EngineHost.Run(3f);
+
+        Assert.Null(Grid.GetBlock(0, 8));
+        Assert.Null(Grid.GetBlock(0, 7));
+        Assert.Null(Grid.GetBlock(1, 8));
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void EventsDueAtOneTimeKeepTheOrderTheyWereAddedIn()
+    {
+        GridEvent e = new GridEvent();
+        TimedEvent first = new TimedEvent(0.5f);
+        e.AddEvent(first);
+        e.AddEvent(new TimedEvent(0.5f));
+
+        Assert.Same(first, e.EventList.First.Value);
+    }
+
+    [Fact]
+    public void ABirthdayBlasterEndsHalfASecondAfterItsLastRankUp()
+    {
+        Play(null, null, "RBG");
+
+        BirthdayBlaster blaster = new BirthdayBlaster(new List<Vector2> { new Vector2(0, 0), new Vector2(1, 0), new Vector2(2, 0) });
+
+        Assert.Equal(0.4f + 0.4333f + 0.5f, blaster.EventList.Last.Value.StartTime, 3);
+    }
+
+    [Fact]
+    public async Task ATeleportWithFewerFreeCellsThanBlocksMovesOnlyAsManyAsFit()
+    {
+        Play(null, null, "RBGRBG", "GRBGRB", "BGRBGR", "RBGRBG", "GRBGRB", "BGRBGR", "RBGRBG", "GRBGR.");
+        List<Block> movers = new List<Block> { Grid.GetBlock(0, 0), Grid.GetBlock(1, 0) };
+        for (int x = 0; x < 6; x++)
+        {
+            for (int y = 0; y < 8; y++)
+            {
+                Block b = Grid.GetBlock(x, y);
+                if (b && !movers.Contains(b))
+                {
+                    b._Lives = 2;
+                }
+            }
+        }
+
+        Teleport teleport = new Teleport(movers);
+
+        // One cell, (5, 7), is free: one block moves, with its particle and its move.
+        Task<LinkedList<TimedEvent>> events = Task.Run(() => teleport.EventList);
+        Assert.Same(events, await Task.WhenAny(events, Task.Delay(5000)));
+        Assert.Equal(2, (await events).Count);
     }
 
     [Fact]

@@ -539,7 +539,7 @@ namespace Gridv2
             {
                 for (int x = 0; x < GRID_WIDTH; x++)
                 {
-                    for (int y = 0; y < GRID_HEIGHT-1; y++)
+                    for (int y = 0; y < GRID_HEIGHT; y++)
                     {
                         ExploredThisIter[x, y] = false;
                     }
@@ -547,7 +547,7 @@ namespace Gridv2
                  FindMatch(ref useBlocks, MatchedSeads[i].x, MatchedSeads[i].y, t, false);
 
                 // The +1 counts the piece that would land in the empty seed cell.
-                if ((useBlocks.Count +1) > 3)
+                if ((useBlocks.Count +1) >= MINIMUM_COMBO)
                 {
                     if (useBlocks.Count > bestBlocks.Count)
                     {
@@ -1340,9 +1340,7 @@ namespace Gridv2
         {
             for (int x = 0; x < GRID_WIDTH; x++)
             {
-                // The top row (GRID_HEIGHT-1) is not reset here. ResetGrid and SetGridAttributes
-                // allocate a fresh array, so that row starts false.
-                for (int y = 0; y < GRID_HEIGHT-1; y++)
+                for (int y = 0; y < GRID_HEIGHT; y++)
                 {
                     ExploredThisIter[x, y] = false;
                 }
@@ -1761,7 +1759,7 @@ namespace Gridv2
                 }
                 else if (sf is Decoration_SM_P1)
                 {
-                    ge=  RunSpecialMatch(1, s, f);
+                    ge=  RunSpecialMatch(1, f, s);
                 }
 
             }

@@ -132,13 +132,13 @@ namespace Gridv2
 		}
 
 		/// <summary>
-		/// Inserts before the first event whose start time is not earlier, so the list stays sorted
+		/// Inserts before the first event whose start time is later, so the list stays sorted
 		/// by start time and events with equal times keep the order they were added in.
 		/// </summary>
 		internal void AE(TimedEvent e)
 		{
 			var curr = Events.First;
-			while (curr != null && curr.Value.StartTime < e.StartTime)
+			while (curr != null && curr.Value.StartTime <= e.StartTime)
 				curr = curr.Next;
 			var node = new LinkedListNode<TimedEvent> (e);
 			if (curr == null)

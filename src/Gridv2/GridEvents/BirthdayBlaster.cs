@@ -21,9 +21,8 @@ namespace Gridv2.GridEvents
 				// The block is looked up when the events are built, not when they run.
 				AE (new TimedEventCall (time + 0.1f, (args) => { var b = (Block)args[0]; b.anim.Override ("SpOneUp", false); }, block));
 				AE (new TimedEventCall (time + 0.4333f, RankUp, block));
-				// Extends the sequence 0.5s past the latest event so far, which is the rank-up of
-				// this block.
-				AE (new TimedEvent (LastEventTime + 0.5f));
+				// Extends the sequence 0.5s past the rank-up of this block.
+				AE (new TimedEvent (time + 0.4333f + 0.5f));
 				time += 0.2f;
 			}
 			base.CreateEvents ();

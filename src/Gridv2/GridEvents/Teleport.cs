@@ -21,11 +21,22 @@ namespace Gridv2.GridEvents
         {
 
             List<Vector2> AllNew = new List<Vector2>();
-            for(int i = 0; i < Blocks.Count; i++)
+            int Free = 0;
+            for(int x = 0; x < Grid.GRID_WIDTH; x++)
+            {
+                for(int y = 0; y < Grid.GRID_HEIGHT - 1; y++)
+                {
+                    if(IsValidSpot(x, y))
+                    {
+                        Free++;
+                    }
+                }
+            }
+            for(int i = 0; i < Blocks.Count && i < Free; i++)
             {
                 Vector2 NewSpot;
-                // Keeps retrying until it finds a valid, unused cell, so it loops forever if there
-                // are fewer valid cells than blocks.
+                // Keeps retrying until it finds a valid, unused cell; only as many blocks move as
+                // there are valid cells, so one is always left to find.
                 do
                 {
                      NewSpot = new Vector2(UnityEngine.Random.Range(0, Grid.GRID_WIDTH), UnityEngine.Random.Range(0, Grid.GRID_HEIGHT - 1));
@@ -33,7 +44,7 @@ namespace Gridv2.GridEvents
 
                 AllNew.Add(NewSpot);
             }
-            for(int j = 0; j < Blocks.Count; j++)
+            for(int j = 0; j < AllNew.Count; j++)
             {
                 AE(new TimedEventCall(0, TimedEventCall.DefaultCreateParticle, 2f, "Teleport_1", Blocks[j]));
                 AE(new TimedEventCall(.2f, RunTele, Blocks[j], AllNew[j]));
