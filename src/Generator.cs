@@ -59,6 +59,14 @@ public class Generator<T> : GeneratorEngine where T : IFuel
 		{
 			num = ~num;
 		}
+		else
+		{
+			// A zero-weight node shares its bound with the node before it, which takes the hit.
+			while (num > 0 && CachedData[num - 1] == CachedData[num])
+			{
+				num--;
+			}
+		}
 		// Bounds are truncated, so the last one can fall below 999. Rolls past it land here and go
 		// to the last node. Example: weights 1,1,1 give bounds 333,666,999.
 		if (num >= GenerationNodes.Count)

@@ -978,7 +978,7 @@ namespace Gridv2
         {
             LinkedListNode<GridEvent> node = IterEvents.First;
 
-            while (node != null && node.Value.Priority > ge.Priority)
+            while (node != null && node.Value.Priority >= ge.Priority)
             {
                 node = node.Next;
             }

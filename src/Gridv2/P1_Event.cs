@@ -107,6 +107,13 @@ namespace GridEvents
                     }
                     Events.AddLast(new TimedEventCall(tt, MatchEvent.MatchBlock, b, b.Type, true));
                 }
+                // The start cell's search is left to the right-hand sweep.
+                else if(i != x)
+                {
+                    int cx = i;
+                    Block cb = b;
+                    Events.AddLast(new TimedEventCall(tt, args => {GridBonus.SearchAndUse(cx, y, cb.Type, 0.0f);}));
+                }
                 co++;
             }
             co = 0;
@@ -215,6 +222,13 @@ namespace GridEvents
                             Events.AddLast(new TimedEventCall(tt, TimedEventCall.DefaultCreateParticle, 2.0f, "Match", b));
                     }
                     Events.AddLast(new TimedEventCall(tt, MatchEvent.MatchBlock, b, b.Type, true));
+                }
+                // The start cell's search is left to the downward sweep.
+                else if(i != Special.Pos_Y)
+                {
+                    int cy = i;
+                    Block cb = b;
+                    Events.AddLast(new TimedEventCall(tt, args => {GridBonus.SearchAndUse(x, cy, cb.Type, 0.0f);}));
                 }
                 co++;
             }

@@ -50,7 +50,7 @@ namespace GridEvents
                 Block b = Grid.GetBlock(x, y, Grid.BlockReturn.GameBlock);
                 if(b == null)
                 {
-                    e.AE(new TimedEventCall(Base, TimedEventCall.DefaultFindSplat, x, y, BlockType.Rainbow));
+                    e.AE(new TimedEventCall(Base, TimedEventCall.DefaultFindSplat, x, y, SplatType));
                     continue;
                 }
                 if(b.Lives > 0)

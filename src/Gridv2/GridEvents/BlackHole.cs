@@ -42,7 +42,7 @@ namespace Gridv2.GridEvents
 			            positions.Add(b.transform.position + new Vector3(amount * side, 10 + 2 * i, 0));
 			            positions.Add(b.transform.position + new Vector3(amount * side * 2, 5 + 2 * i, 0));
 		            }
-		            Vector3 direction = (positions[positions.Count - 2] - positions[positions.Count - 1])
+		            Vector3 direction = (positions[positions.Count - 1] - positions[positions.Count - 2])
 			            .normalized;
 		            // The final point runs five units past the last one along the last segment's
 		            // direction.
