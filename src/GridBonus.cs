@@ -158,9 +158,8 @@ public static class GridBonus
 		{
 			for(int k = 0; k < Gridv2.Grid.GRID_HEIGHT; k++)
 			{
-				// Dying items are still saved here, because this reads the array directly rather
-				// than going through Get.
-				if(BonusSet[i,k] != null)
+				// Dying items are already counted in Current, so only live ones are saved.
+				if(Get(i, k) != null)
 				{
 					allInfo.Add(new Hashtable{
 						{"x", i},

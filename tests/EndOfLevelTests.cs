@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Gridv2;
+using MiniJSON;
 using UnityEngine;
 using Xunit;
 
@@ -126,6 +127,10 @@ public class EndOfLevelTests : EngineTest, IDisposable
         Assert.False(flicker.RunCondition());
 
         Assert.Equal("2 blocks to light", flicker.GetVisualStatus(ConditionStatus.Pause));
+        // Saved and loaded now, the level still counts the block already lit.
+        IDictionary save = new Hashtable();
+        flicker.Serialize(ref save);
+        Assert.Equal("1/3", new Condition.LightSwitch((IDictionary)Json.Deserialize(Json.Serialize(save))).Status);
         Assert.Empty(Errors);
     }
 
@@ -143,6 +148,27 @@ public class EndOfLevelTests : EngineTest, IDisposable
         Assert.False(GridBonus.IsClear());
 
         GridBonus.SearchAndUse(0, 0, BlockType.Red, 0f);
+        Assert.True(GridBonus.IsClear());
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void ASplatSavedAsItClearsStaysClearedWhenTheSaveLoads()
+    {
+        Play(null, null);
+        GridBonus.Clear();
+        GridBonus.Create(0, 0, BlockType.Red, 1);
+        GridBonus.Create(1, 0, BlockType.Blue, 1);
+        EngineHost.Run(0.1f);
+        GridBonus.SearchAndUse(0, 0, BlockType.Red, 1f);
+        IDictionary save = new Hashtable();
+        GridBonus.Serialize(ref save);
+
+        GridBonus.Deserialize((IDictionary)Json.Deserialize(Json.Serialize(save)));
+        EngineHost.Run(0.1f);
+
+        Assert.Null(GridBonus.Get(0, 0));
+        GridBonus.SearchAndUse(1, 0, BlockType.Blue, 0f);
         Assert.True(GridBonus.IsClear());
         Assert.Empty(Errors);
     }

@@ -57,7 +57,7 @@ namespace Condition
                 AddAnimStuff(Blocks[i]);
             }
             this.Blocks = Blocks;
-            total = Blocks.Count;
+            total = (int)hash["WC-Total"];
             Parser.Add("{m}", () => total.ToString("N0"));
             Parser.Add("{c}", () => (total - this.Blocks.Count).ToString("N0"));
             Parser.Add("{d}", () => Mathf.Clamp(this.Blocks.Count, 0, total).ToString("N0"));
@@ -318,8 +318,8 @@ namespace Condition
         }
 
         /// <summary>
-        /// Saved keys must match what the IDictionary constructor reads: WC-Pos, WC-Switch and
-        /// WC-SC.
+        /// Saved keys must match what the IDictionary constructor reads: WC-Pos, WC-Switch, WC-SC
+        /// and WC-Total.
         /// </summary>
         public override void Serialize(ref IDictionary hash)
         {
@@ -331,6 +331,7 @@ namespace Condition
             hash.Add("WC-Pos",coords);
             hash.Add("WC-Switch",Count);
             hash.Add("WC-SC",SpawnCount);
+            hash.Add("WC-Total",total);
             base.Serialize(ref hash);
         }
     }
