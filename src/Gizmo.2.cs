@@ -445,18 +445,18 @@ public class BombGenerator : Gizmo
                     if (count > all.Count)
                         count = all.Count;
                     List<UnityEngine.Vector2> poss = new List<UnityEngine.Vector2>();
-                    // Each loop pass is one try, not one pick: a drawn block that fails the check
-                    // stays in the list, so fewer than two positions can come back.
+                    // A drawn block leaves the list; one that fails the check does not use up a
+                    // pick, so two positions come back while enough blocks pass.
                     for (int i = 0; i < count; i++)
                     {
                         if (all.Count == 0)
                             break;
                         Block b = all[UnityEngine.Random.Range(0, all.Count)];
+                        all.Remove(b);
                         if(!b.IsFlicker && b.Multiplier == 1 && !b.IsSpecial)
-                        {
-                            all.Remove(b);
                             poss.Add(new UnityEngine.Vector2(b.Pos_X, b.Pos_Y));
-                        }
+                        else
+                            i--;
                     }
                     Gridv2.Grid.AddEvent(new Gridv2.GridEvents.BirthdayBlaster(poss));
                 }
@@ -518,13 +518,13 @@ public class SpecialGenerator : Gizmo
                         if (all.Count == 0)
                             break;
                         Block b = all[UnityEngine.Random.Range(0, all.Count)];
-                        // A rejected draw still uses up an attempt, so up to three positions may
-                        // be returned and possibly fewer.
+                        // A rejected draw leaves the list without using up a pick, so three
+                        // positions come back while enough blocks pass.
+                        all.Remove(b);
                         if (!b.IsFlicker && !b.IsBomb && b.Multiplier == 1)
-                        {
-                            all.Remove(b);
                             poss.Add(new UnityEngine.Vector2(b.Pos_X, b.Pos_Y));
-                        }
+                        else
+                            i--;
                     }
                     Gridv2.Grid.AddEvent(new Gridv2.GridEvents.GizmoSpecialCreator(poss));
                 }

@@ -56,13 +56,12 @@ public abstract class Gizmo
         Gizmo[] gs = new Gizmo[Ids.Length];
         for (int i = 0; i < Ids.Length; i++)
         {
-            // An id equal to AllGizmos.Length passes this check and then throws. Skipped ids leave
-            // null entries in the array.
-            if (Ids[i] > AllGizmos.Length)
+            // Ids outside AllGizmos are skipped, and their empty slots are left out below.
+            if (Ids[i] < 0 || Ids[i] >= AllGizmos.Length)
                 continue;
             gs[i] = AllGizmos[Ids[i]].Create();
         }
-        SetSelectedGizmos(gs);
+        SetSelectedGizmos(System.Array.FindAll(gs, g => g != null));
     }
 
     public static void SetSelectedGizmos(Gizmo[] Gizmos)

@@ -19,6 +19,7 @@ public class SpawnerTests : EngineTest, IDisposable
     public void Dispose()
     {
         Spawner.Clear(true);
+        Gizmo.SetSelectedGizmos(new int[0]);
         Debug.Logged = null;
         ScreenManager.currentState = string.Empty;
         ScreenManager.TSN = "Init";
@@ -41,6 +42,13 @@ public class SpawnerTests : EngineTest, IDisposable
         if (ParticleCatalog.ParticleLookup.Count == 0)
         {
             IEnumerator init = ParticleCatalog.Init();
+            while (init.MoveNext())
+            {
+            }
+        }
+        if (Animv2Def.Lookup.Count == 0)
+        {
+            IEnumerator init = Animv2Def.Init();
             while (init.MoveNext())
             {
             }
@@ -151,6 +159,41 @@ public class SpawnerTests : EngineTest, IDisposable
         Assert.Null(Grid.GetBlock(0, 0));
         Assert.Null(Grid.GetBlock(1, 0));
         Assert.True(Spawner.Score >= ScoreLookup.GetScore(ScoreType.P1P1));
+        Assert.Empty(Errors);
+    }
+
+    /// <summary>
+    /// The special generator boost on a flicker level: flickering blocks it draws are passed over,
+    /// and the three plain ones (no two side by side) become specials.
+    /// </summary>
+    [Fact]
+    public void TheSpecialGeneratorPassesOverFlickeringBlocksAndMakesThreeSpecials()
+    {
+        DefinesTests.LoadPrefs();
+        Play(null, null);
+        BlockType[] row = { BlockType.Red, BlockType.Blue, BlockType.Green, BlockType.Yellow, BlockType.Cyan, BlockType.Orange };
+        List<Block> lights = new List<Block>();
+        // Two rows with no colour side by side; all but row 0's even columns flicker.
+        for (int x = 0; x < 6; x++)
+        {
+            Block b = Place(x, 0, row[x]);
+            if (x % 2 == 1)
+            {
+                lights.Add(b);
+            }
+            lights.Add(Place(x, 1, row[(x + 3) % 6]));
+        }
+        Spawner.GameConditions = new Conditions(new Condition.LightSwitch(lights, 5), null);
+        Gizmo.SetSelectedGizmos(new[] { 8 });
+
+        EngineHost.Run(2.5f);
+
+        int specials = 0;
+        for (int x = 0; x < 6; x++)
+        {
+            specials += Grid.GetBlock(x, 0).IsSpecial ? 1 : 0;
+        }
+        Assert.Equal(3, specials);
         Assert.Empty(Errors);
     }
 
