@@ -181,7 +181,7 @@ public class Decoration
     }
 
     /// <summary>
-    /// Ids match the ID values set in each subclass constructor; 101 is the P1 variant with true,
+    /// Ids match the ID values set in each subclass constructor; 101 is the P1 variant with false,
     /// and 0 or unknown ids give null.
     /// </summary>
     public static Decoration LoadFromDecorationID(int id)
@@ -192,7 +192,7 @@ public class Decoration
                     return null;
                 }
             case 1:
-                return new Decoration_SM_P1(false);
+                return new Decoration_SM_P1(true);
             case 2:
                 return new Decoration_SM_P2();
             case 3:
@@ -202,7 +202,7 @@ public class Decoration
             case 5:
                 return new Decoration_BirthdayBlaster();
             case 101:
-                return new Decoration_SM_P1(true);
+                return new Decoration_SM_P1(false);
             default:
                 return null;
         }
@@ -263,12 +263,13 @@ public class Decoration_Bomb : Decoration, IRange
     {
         AttachedTo = b;
         anim = b.anim.GetComponent<Animation>();
-        if (anim == null || anim[AnimationName] == null)
+        if (anim != null && anim[AnimationName] != null)
         {
             anim[AnimationName].weight = 1;
             TotalTime = anim[AnimationName].length;
-            Console.LogError("Err");
         }
+        else
+            Console.LogError("Err");
     }
 
     public void UpdateSpeeds()

@@ -99,6 +99,11 @@ public class LevelParserTests : EngineTest, IDisposable
             Assert.Equal((BlockType)bs.Type, b.Type);
             Assert.Equal(bs.Mult, (int)b.Multiplier);
             Assert.Equal(bs.Lives, b.Lives);
+            // Id 1 is the vertical line special.
+            if (bs.DecorationId == 1)
+            {
+                Assert.True(((Decoration_SM_P1)b.Decoration).vert);
+            }
         }
         foreach (List<object> blocker in Items(file, "Blockers"))
         {

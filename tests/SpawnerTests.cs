@@ -163,6 +163,29 @@ public class SpawnerTests : EngineTest, IDisposable
     }
 
     /// <summary>
+    /// A rainbow special cleared in a group of rainbows zaps one colour from the board, so the
+    /// rainbows out of its row and column stay.
+    /// </summary>
+    [Fact]
+    public void ARainbowSpecialMatchedWithRainbowsZapsAColourAndLeavesTheRainbows()
+    {
+        Play(null, null);
+        Block special = Spawner.CreateBlock(BlockState.AtRest, BlockType.Red, new Decoration_SM_P3());
+        special.transform.position = new Vector3(0, 0, 0);
+        Grid.AddBlock(special);
+        foreach (int x in new[] { 1, 2, 5 })
+        {
+            Place(x, 0, BlockType.Rainbow);
+        }
+        Place(5, 1, BlockType.Rainbow);
+
+        EngineHost.Run(4f);
+
+        Assert.Equal(BlockType.Rainbow, Grid.GetBlock(5, 0)?.Type);
+        Assert.Empty(Errors);
+    }
+
+    /// <summary>
     /// The special generator boost on a flicker level: flickering blocks it draws are passed over,
     /// and the three plain ones (no two side by side) become specials.
     /// </summary>
