@@ -719,6 +719,11 @@ public class Block : MonoBehaviour, IColor
 
 	void Update()
 	{
+		if (FreezeTime > 0)
+		{
+			FreezeTime -= Time.deltaTime;
+		}
+
 		if (Multiplier != 1)
 		{
 			if(donutIdle)
@@ -1047,7 +1052,9 @@ public class Block : MonoBehaviour, IColor
 		SpriteVariationID = -1;
 		CachedLives = 1;
 		FreezeTime = 0;
-		// Setting None first makes the UserControlled request count as a real transition.
+		// Type goes first, so a block that was a blocker takes the request; setting None first
+		// makes the UserControlled request count as a real transition.
+		Type = BlockType.None;
 		state = BlockState.None;
 		this.SetState(BlockState.UserControlled);
 		this.fallingVelocity = 0;
@@ -1056,7 +1063,6 @@ public class Block : MonoBehaviour, IColor
 		Disposed = false;
 		IsSpecial = false;
 		_Decoration = null;
-		Type = BlockType.None;
 		isSlammed = false;
 		IsFlicker = false;
 		GetComponent<Collider>().enabled = true;
