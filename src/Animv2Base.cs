@@ -127,6 +127,7 @@ public class Animv2Base : MonoBehaviour
         ResetAnim();
         DefaultAnim = string.Empty;
         lockout = false;
+        needsParticle = false;
         GetComponent<Animation>().Stop();
         if (IdleParticle != null)
         {
@@ -325,7 +326,7 @@ public class Animv2Base : MonoBehaviour
             // Any other state waits in NextDef and Update switches to it on the next frame. Only
             // the speed is applied now, and only when the state name matches.
             NextDef = Next;
-            if (NextSpeed != speed)
+            if (this.speed != speed)
             {
                 if (state == currentDef.State_Name)
                     SetSpeed(speed);

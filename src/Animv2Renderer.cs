@@ -39,7 +39,7 @@ public class Animv2Renderer : MonoBehaviour
 		if (GetComponent<Animation>()[s] == null) return;
 		// A running override is cleared and the frame restored before the new one starts, so two
 		// overrides never stack.
-		if (PlayingSpecific != string.Empty) { Reset(true); Runner.ResetFrameToDefault(); }
+		if (PlayingSpecific != string.Empty) { string d = DefaultAnim; Reset(true); DefaultAnim = d; Runner.ResetFrameToDefault(); }
 		DebugAnim = s;
 	 	AnimDelay = delay;
 		currentDelay =0;
@@ -57,10 +57,11 @@ public class Animv2Renderer : MonoBehaviour
 	public void RemoveOverride(string s)
 	{
 		PlayingSpecific = string.Empty;
-		// Reset clears DefaultAnim, which lets the SetAnim call below take effect again.
+		// Reset clears DefaultAnim, which lets the SetAnim call below take the saved default again.
+		string d = DefaultAnim;
 		Reset(true);
 		Runner.ResetFrameToDefault();
-		SetAnim(DefaultAnim,DefaultDelay);
+		SetAnim(d,DefaultDelay);
 	
 	}
 	void OnEnable()

@@ -108,8 +108,8 @@ public class AudioCatelog
 	public static void RecycleFromMemory(string ID)
 	{
 		AudioEntry e = Defines[ID];
-		// Destroys the clip asset; GetAudioDefine reloads it on next access.
-		GameObject.Destroy(e.Audio);
+		// Unloads the clip asset, which the engine loads again when it is next played.
+		Resources.UnloadAsset(e.Audio);
 		Defines[ID] = e;
 		
 	}

@@ -162,8 +162,7 @@ public class ParticleCatalog
     }
 
     /// <summary>
-    /// Removing the last handler leaves the entry with a null Action, and LookForActionsOn still
-    /// calls it.
+    /// Removing the last handler drops the key's entry, so LookForActionsOn calls no empty Action.
     /// </summary>
     public static void RemoveAction(string key, System.Action<ParticleSystem> action)
     {
@@ -172,6 +171,7 @@ public class ParticleCatalog
             if (pa.NameContains == key)
             {
                 pa.Action -= action;
+                if (pa.Action == null) Actions.Remove(pa);
                 return;
             }
         }

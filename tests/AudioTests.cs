@@ -31,6 +31,16 @@ public class AudioTests : EngineTest
     }
 
     [Fact]
+    public void RecycledSoundPlaysAgainWhenNextAsked()
+    {
+        Drain(AudioCatelog.Init());
+        AudioLibrary.CreateAudio("WinBanner");
+        AudioCatelog.RecycleFromMemory("WinBanner");
+        EngineHost.Step();
+        Assert.True(AudioLibrary.CreateAudio("WinBanner").IsPlaying);
+    }
+
+    [Fact]
     public void EntryWrittenAndReadKeepsItsPath()
     {
         AudioEntry e = new AudioEntry();

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -10,6 +11,17 @@ public class ParticleTests : EngineTest
         while (e.MoveNext())
         {
         }
+    }
+
+    /// <summary>A piece's animated part as a Block carries it, with the Game sprites loaded.</summary>
+    static Animv2Base Piece()
+    {
+        if (Animv2Def.Lookup.Count == 0)
+            Drain(Animv2Def.Init());
+        AnimationLoader.SwapState("Game");
+        GameObject body = new GameObject("Anim");
+        body.transform.parent = new GameObject("Piece").transform;
+        return body.AddComponent<Animv2Base>();
     }
 
     [Fact]
@@ -50,15 +62,24 @@ public class ParticleTests : EngineTest
     }
 
     [Fact]
+    public void ParticleActionRunsOnItsNamedSystemsUntilRemoved()
+    {
+        if (ParticleCatalog.ParticleLookup.Count == 0)
+            Drain(ParticleCatalog.Init());
+        int runs = 0;
+        System.Action<ParticleSystem> count = ps => runs++;
+
+        ParticleCatalog.AddAction("Match", count);
+        ParticleCatalog.GetParticle("Match");
+        ParticleCatalog.RemoveAction("Match", count);
+        ParticleCatalog.GetParticle("Match");
+        Assert.Equal(1, runs);
+    }
+
+    [Fact]
     public void PieceStateShowsItsColouredFramesAndPoolsItsParts()
     {
-        if (Animv2Def.Lookup.Count == 0)
-            Drain(Animv2Def.Init());
-        AnimationLoader.SwapState("Game");
-        GameObject piece = new GameObject("Piece");
-        GameObject body = new GameObject("Anim");
-        body.transform.parent = piece.transform;
-        Animv2Base anim = body.AddComponent<Animv2Base>();
+        Animv2Base anim = Piece();
 
         anim.SetState("Default", BlockType.Red);
         Assert.Equal("RedBody", anim.GetChild("Body").Child.Sr.sprite.name);
@@ -75,5 +96,37 @@ public class ParticleTests : EngineTest
         Assert.Equal("RainbowBody", anim.GetChild("Body").Child.Sr.sprite.name);
         Assert.Equal("FriendMouth", anim.GetChild("Mouth").Child.Sr.sprite.name);
         Assert.Contains(part, anim.GetComponentsInChildren<Animv2Runner>());
+    }
+
+    /// <summary>
+    /// A part's clip comes back after overrides; the same state at a new speed takes it; a higher
+    /// state before the idle effects are due drops them.
+    /// </summary>
+    [Fact]
+    public void PieceStateKeepsItsPartClipsAndSpeedAndDropsIdleEffectsForAHigherState()
+    {
+        List<string> errors = new List<string>();
+        Debug.Logged = (type, text) => { if (type == LogType.Exception) errors.Add(text); };
+        try
+        {
+            Animv2Base anim = Piece();
+            anim.SetState("FallControl", BlockType.Red);
+            Animation mouth = anim.GetChild("Mouth").Child.GetComponent<Animation>();
+            anim.GetChild("Mouth").OverrideAnim("FailedImpact", 0);
+            anim.GetChild("Mouth").OverrideAnim("FailedSquish", 0);
+            anim.GetChild("Mouth").RemoveOverride("FailedSquish");
+            Assert.True(mouth.IsPlaying("Float"));
+
+            anim.SetState("FallControl", BlockType.Red, 2, 1, false, true);
+            Assert.Equal(2f, mouth["Float"].speed);
+
+            anim.SetState("Bomb", BlockType.Red);
+            EngineHost.Run(3.1f);
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            Debug.Logged = null;
+        }
     }
 }

@@ -164,6 +164,12 @@ namespace UnityEngine
             return result;
         }
 
+        /// <summary>Frees an asset's data, which the engine reads again when the asset is next used;
+        /// here the object is its data, so it stays as it is.</summary>
+        public static void UnloadAsset(Object assetToUnload)
+        {
+        }
+
         private static Object Pick(Object o, Type type)
         {
             if (type.IsInstanceOfType(o)) return o;
