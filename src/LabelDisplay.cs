@@ -69,10 +69,7 @@ public class LabelDisplay : MonoBehaviour
 
 
 		// A template opening with a brace puts keywords at even split indices instead of odd ones.
-		if(Gridv2.Grid.FastStartsWith( Default , "{" ))
-		{
-			isOddCommand = false;
-		}
+		isOddCommand = !Gridv2.Grid.FastStartsWith( Default , "{" );
 
 		// RemoveEmptyEntries drops the empty piece before a leading brace: "{e} left" splits to
 		// ["e", " left"].
@@ -159,7 +156,7 @@ public class LabelDisplay : MonoBehaviour
 				}
 				else
 				{
-					FullUpdate = FullUpdate || ReCache(split[i]);
+					FullUpdate |= ReCache(split[i]);
 					FirstBuild += UpdatedStrings[CurrentIndex];
 					CurrentIndex++;
 				}
@@ -172,7 +169,7 @@ public class LabelDisplay : MonoBehaviour
 				}
 				else
 				{
-					FullUpdate = FullUpdate || ReCache(split[i]);
+					FullUpdate |= ReCache(split[i]);
 					FirstBuild += UpdatedStrings[CurrentIndex];
 					CurrentIndex++;
 				}

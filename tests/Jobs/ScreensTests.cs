@@ -41,6 +41,42 @@ public class ScreensTests : IClassFixture<StartedGame>
         }
     }
 
+    /// <summary>
+    /// A label shown again fills every keyword that changed meanwhile, and takes a new text on a
+    /// language change: here the main menu's next-life label, "{tte}", given the lives text.
+    /// </summary>
+    [Fact]
+    public void LabelsFillEachChangedKeywordAndTakeTheTextOfANewLanguage()
+    {
+        GameObject both = new GameObject("Both");
+        both.AddComponent<UILabel>().text = "Coins {c}, last chances {l}";
+        both.AddComponent<LabelDisplay>();
+        LabelDisplay next = StartedGame.Part("Hud/Lives/NextLife").GetComponent<LabelDisplay>();
+        int coins = Defines.Coins, chances = Defines.LastChanceCount;
+        try
+        {
+            both.SetActive(false);
+            Defines.Coins = coins + 10;
+            Defines.LastChanceCount = chances + 1;
+            both.SetActive(true);
+            Assert.Equal("Coins " + (coins + 10).ToString("N0") + ", last chances " + (chances + 1), both.GetComponent<UILabel>().text);
+
+            next.LocalizationID = "LevelMenu_Lives";
+            LocalizationImporter.OnLocalizationChange();
+            EngineHost.Step();
+            Assert.Equal("Lives " + Defines.Energy, next.GetComponent<UILabel>().text);
+        }
+        finally
+        {
+            Defines.Coins = coins;
+            Defines.LastChanceCount = chances;
+            Object.Destroy(both);
+            next.LocalizationID = "LevelMenu_NextLife";
+            LocalizationImporter.OnLocalizationChange();
+            StartedGame.BackToMenu();
+        }
+    }
+
     /// <summary>Held, a boost screen's objective shows its tooltip with the level's target filled in; released, it hides.</summary>
     [Fact]
     public void TheObjectivesToolTipShowsItsConditionsText()
