@@ -50,7 +50,7 @@ public class AnimWrapMode : MonoBehaviour {
     void Update()
     {
         //if you disable the gameobject make sure the gameobject disables this object before you push play.
-        if (gameObject.activeSelf && !GetComponent<Animation>().isPlaying)
+        if (!string.IsNullOrEmpty(animName) && gameObject.activeSelf && !GetComponent<Animation>().isPlaying)
         {           
             GetComponent<Animation>().Play(animName);
         }

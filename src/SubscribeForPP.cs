@@ -36,11 +36,11 @@ public class SubscribeForPP : MonoBehaviour {
 			{
 				Object.Destroy(gameObject);
 			}
-
-			// Editing DebugSorting in the inspector pushes the new order through as an internal
-			// call.
-			if(CSort != DebugSorting) SetOrder(DebugSorting, true);
 		}
+
+		// Editing DebugSorting in the inspector pushes the new order through as an internal
+		// call.
+		if(CSort != DebugSorting) SetOrder(DebugSorting, true);
 	}
 
 	public void SetOrder(int o, bool inter = false)
