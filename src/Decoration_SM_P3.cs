@@ -48,7 +48,7 @@ public class Decoration_SM_P3 : Decoration
                 for (int j = 0; j < Gridv2.Grid.GRID_HEIGHT; j++)
                 {
                     Block b = Gridv2.Grid.GetBlock(i, j, Gridv2.Grid.BlockReturn.GameBlock);
-                    if(b && Gridv2.Grid.IsBasicColor(b.Type) && (!Looks.Contains(b.Type)))
+                    if(b && b.Type != BlockType.Rainbow && (!Looks.Contains(b.Type)))
                         Looks.Add(b.Type);
                 }
 
