@@ -130,7 +130,7 @@ public class BecauseChanges : MonoBehaviour
 	private bool needGizmoIcons;
 	public void RemoveIcon(string s)
 	{
-		TimedObject.Create(2, MuckBuddieParticles.GetParticle("GizmoIcon", Color.white, Icons[s].transform.localPosition, -1));
+		TimedObject.Create(2, MuckBuddieParticles.GetParticle("GizmoIcon", Color.white, Icons[s].transform.position, -1));
 		
 		Icons[s].GetComponent<Animation>().Play("BeGone");
 		iconToDestroy = s;
@@ -138,6 +138,7 @@ public class BecauseChanges : MonoBehaviour
 	
 	void ClearIcons ()
 	{
+		iconToDestroy = string.Empty;
 		if(Icons.Count > 0)
 		{
 			foreach(string s in Icons.Keys)

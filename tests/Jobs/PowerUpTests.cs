@@ -361,6 +361,32 @@ public class PowerUpTests : IClassFixture<StartedGame>
         }
     }
 
+    /// <summary>The score boost's time runs out in free play; the next free play runs without errors.</summary>
+    [Fact]
+    public void FreePlayAfterTheScoreBoostRanOutRunsWithoutErrors()
+    {
+        List<string> errors = new List<string>();
+        try
+        {
+            Start("-1", 3);
+            for (int i = 0; i < 300 && !BecauseChanges.Icons.ContainsKey("ScoreMult"); i++)
+            {
+                EngineHost.Step();
+            }
+            ((ScoreMultiplier)Gizmo.GetCurrent(3)).LifeTime = 0.1f;
+            EngineHost.Run(1f);
+            StartedGame.BackToMenu();
+            Debug.Logged = (type, text) => { if (type == LogType.Exception) errors.Add(text); };
+            Start("-1");
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            Debug.Logged = null;
+            BackToMenu();
+        }
+    }
+
     static bool Shows(int boost)
     {
         List<Block> board = new List<Block>();
