@@ -255,8 +255,8 @@ public UILabel DefaultDescription;
 					if (SwapTo.Length > i)
 					{
 						Buttons[i].SetId(SwapTo[i]);
-						// Boosts picked earlier start selected again.
-						if (LastActivated.Contains(SwapTo[i]) || FirstActivated.Contains(SwapTo[i]))
+						// Boosts picked earlier start selected again while any are left, at most two.
+						if ((LastActivated.Contains(SwapTo[i]) || FirstActivated.Contains(SwapTo[i])) && Gizmo.GetCount(SwapTo[i]) > 0 && Selected.Count < 2)
 						{
 							Buttons[i].SetEnabled(true);
 							if (!Selected.Contains(Buttons[i]))

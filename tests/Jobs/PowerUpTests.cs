@@ -361,6 +361,48 @@ public class PowerUpTests : IClassFixture<StartedGame>
         }
     }
 
+    /// <summary>
+    /// Reopened, a boost screen picks again the boosts picked or unlocked before: at most two, and
+    /// none that has run out.
+    /// </summary>
+    [Fact]
+    public void TheBoostScreenPicksAgainAtMostTwoRememberedBoostsThatAreLeft()
+    {
+        try
+        {
+            Start("51", 0, 3);
+            // As the unlock screen adds a boost it unlocks.
+            Gizmo_Selector.AddLastActivated(5);
+            Assert.Equal(new[] { 0, 3 }, Picked("51"));
+            Picked("22");
+            Defines.GizmoScoreMult = 0;
+            Assert.Equal(new[] { 0, 5 }, Picked("51"));
+        }
+        finally
+        {
+            Gizmo_Selector.FirstActivated.Clear();
+            Defines.GizmoScoreMult = 3;
+            BackToMenu();
+        }
+    }
+
+    /// <summary>Opens the level's boost screen, closing the one open, and gives the picked boosts.</summary>
+    static int[] Picked(string level)
+    {
+        StartedGame.BackToMenu();
+        ScreenManager.AddScreen("Gizmos", new Hashtable { { "Level", level }, { "Boosts", new int[0] } });
+        EngineHost.Run(1f);
+        List<int> picked = new List<int>();
+        foreach (GizsmoSelectButton b in ScreenManager.TopScreen.GetComponentsInChildren<GizsmoSelectButton>())
+        {
+            if (b.IsSelected)
+            {
+                picked.Add(b.GizmoId);
+            }
+        }
+        return picked.ToArray();
+    }
+
     /// <summary>The score boost's time runs out in free play; the next free play runs without errors.</summary>
     [Fact]
     public void FreePlayAfterTheScoreBoostRanOutRunsWithoutErrors()
