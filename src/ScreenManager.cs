@@ -240,7 +240,15 @@ public class ScreenManager
     public static void RemoveToScreenName(string obj,Action<ScreenDefinition> Callback = null, bool RunTransition = true)
     {
 
-        if (ScreenManager.Contains(obj))
+        if (TopScreenName == obj)
+        {
+            // The target is already on top: nothing is removed.
+            if (Callback != null)
+            {
+                Callback(null);
+            }
+        }
+        else if (ScreenManager.Contains(obj))
         {
             if (ActiveScreens.Count > 1)
             {
@@ -619,9 +627,8 @@ public class ScreenManager
         {           
 
             // When the transition screen is on top, depth is taken from the screen beneath it so
-            // the new screen stacks under the transition. TransitionDef must be non-null whenever
-            // a screen is already active.
-            if(TopScreenName == TransitionDef.ScreenName)
+            // the new screen stacks under the transition.
+            if(TransitionDef != null && TopScreenName == TransitionDef.ScreenName)
             {
                 if (ActiveScreens.Count == 1)
                 {
@@ -782,7 +789,7 @@ public class ScreenManager
         // order. The transition screen keeps z 1.
         for (int i = 0; i < ActiveScreens.Count; i++)
         {
-            if (ActiveScreens[i].name != TransitionDef.ScreenName)
+            if (TransitionDef == null || ActiveScreens[i].name != TransitionDef.ScreenName)
             {
                 Vector3 n = ActiveScreens[i].transform.position;
                 n.z = MaxDepth - i;

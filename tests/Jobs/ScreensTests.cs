@@ -140,4 +140,25 @@ public class ScreensTests : IClassFixture<StartedGame>
             StartedGame.BackToMenu();
         }
     }
+
+    /// <summary>Going back to the screen already on top keeps it and the ones below, and calls back.</summary>
+    [Fact]
+    public void RemovingDownToTheTopScreenKeepsItAndCallsBack()
+    {
+        try
+        {
+            StartedGame.Click("MainMenuGroup/Credits", 1f);
+            bool called = false;
+            ScreenManager.RemoveToScreenName("Credits", d => called = true);
+            EngineHost.Run(1f);
+
+            Assert.True(called);
+            Assert.Equal(2, ScreenManager.ScreenCount);
+            Assert.Equal("Credits", ScreenManager.TopScreen.name);
+        }
+        finally
+        {
+            StartedGame.BackToMenu();
+        }
+    }
 }
