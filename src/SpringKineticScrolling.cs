@@ -74,7 +74,7 @@ public class SpringKineticScrolling : MonoBehaviour
             scale = Vector3.Scale(scale, parent.localScale);
         }
         
-        return local;
+        return new Vector3(local.x / scale.x, local.y / scale.y, local.z / scale.z);
     }
 
     /// <summary>

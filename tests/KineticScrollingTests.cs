@@ -56,6 +56,37 @@ public class KineticScrollingTests : EngineTest
         Assert.Equal(100f, scroller.transform.localPosition.y, 0);
     }
 
+    /// <summary>An item on a spring trails its slot as far when the slot is scaled as when it is not.</summary>
+    [Fact]
+    public void SpringItemsTrailAScaledSlotAsFarAsAnUnscaledOne()
+    {
+        KineticScrolling[] lists = new KineticScrolling[2];
+        Transform[] items = new Transform[2];
+        for (int i = 0; i < 2; i++)
+        {
+            lists[i] = new GameObject("List").AddComponent<KineticScrolling>();
+            lists[i].GetFingerDown = () => false;
+            lists[i].MaxX = 1000f;
+            Transform slot = new GameObject("Slot").transform;
+            slot.parent = lists[i].transform;
+            slot.localPosition = new Vector3(10f, 0f, 0f);
+            slot.localScale = Vector3.one * (i + 1);
+            items[i] = new GameObject("Item").AddComponent<SpringKineticScrolling>().transform;
+            items[i].parent = slot;
+            items[i].localPosition = Vector3.zero;
+        }
+        EngineHost.Step();
+        foreach (KineticScrolling list in lists)
+        {
+            list.sliding = new Vector2(100f, 0f);
+        }
+        EngineHost.Step();
+
+        float lag = items[0].parent.position.x - items[0].position.x;
+        Assert.True(lag > 1f);
+        Assert.Equal(lag, items[1].parent.position.x - items[1].position.x, 3);
+    }
+
     [Fact]
     public void ReleasedItCoastsOnAndComesToRest()
     {
