@@ -51,8 +51,8 @@ public class ColorScreen : ScreenComponent
             // Removing the current colour guarantees the proposed colour differs from it.
             list.Remove(Spawner.Instance.NextCurrent.Type);
         }
-        // Throws if the list is empty, for example when the level allows only the current colour.
-        NewBlockColor = list[Random.Range(0, list.Count)];
+        // With no other colour allowed, the proposed colour stays the current one.
+        NewBlockColor = list.Count > 0 ? list[Random.Range(0, list.Count)] : Spawner.Instance.NextCurrent.Type;
         SetNewBlock();
         System.Collections.Generic.List<string> list2 = new System.Collections.Generic.List<string>();
         for (int i = 0; i < list.Count; i++)

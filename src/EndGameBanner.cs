@@ -156,9 +156,12 @@ public class EndGameBanner : ScreenComponent
 			{
 				num2 = Spawner.GameConditions.WC.GetProgress();
 			}
-			// On a loss, progress is scaled by score over the third star threshold; this needs
-			// StarsScores to have at least three entries.
-			num2 *= Mathf.Clamp((float)Spawner.Score / Spawner.StarsScores[2], 0f, 1f);
+			// On a loss, progress is scaled by score over the third star threshold, where the
+			// level has one.
+			if (Spawner.StarsScores != null && Spawner.StarsScores.Length > 2)
+			{
+				num2 *= Mathf.Clamp((float)Spawner.Score / Spawner.StarsScores[2], 0f, 1f);
+			}
 			num2 = (int)(num2 * 100f);
 		}
 		// Levels numbered 1000 and up return straight to the level menu.

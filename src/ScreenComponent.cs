@@ -120,7 +120,7 @@ public class ScreenComponent : MonoBehaviour
 					SBA.Stop();
 					SBA.Sample();
 				}
-				else if ((bool)GetComponent<Animation>())
+				else if ((bool)GetComponent<Animation>() && GetComponent<Animation>()[PlayAnimation] != null)
 				{
 					GetComponent<Animation>()[PlayAnimation].weight = 1f;
 					GetComponent<Animation>()[PlayAnimation].enabled = true;
