@@ -22,8 +22,9 @@ public class Button_Powerup : ScreenComponent
 	/// </summary>
 	public int StoreObj = -1;
 	/// <summary>
-	/// Static and shared: every instance subscribes in Awake, so invoking Used refreshes all
-	/// power-up buttons at once. It starts empty, so it can be invoked before any button has woken.
+	/// Static and shared: every instance subscribes in Awake until it is destroyed, so invoking Used
+	/// refreshes all power-up buttons at once. It starts empty, so it can be invoked before any
+	/// button has woken.
 	/// </summary>
 	public static Action Used = delegate { };
 	
@@ -51,12 +52,20 @@ public class Button_Powerup : ScreenComponent
 			Run();
 	}
 	
+	Action used;
+	
 	void Awake()
 	{
-		Used += () => 
+		used = () => 
 		{
 			UpdateState(true);
 		};
+		Used += used;
+	}
+	
+	void OnDestroy()
+	{
+		Used -= used;
 	}
 	
 	public override void OnUpdate ()

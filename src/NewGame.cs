@@ -12,7 +12,10 @@ public class NewGame : ScreenComponent
 	
 	void Start()
 	{
-		CloudAndPrefs.OnSync += UpdateButton;
+		if(QuestionMark && ismainmenu)
+		{
+			CloudAndPrefs.OnSync += UpdateButton;
+		}
 	}
 	
 	void Callback(ScreenDefinition def)

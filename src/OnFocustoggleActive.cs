@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class OnFocustoggleActive : ScreenComponent {
 	
-	int Type;
+	public int Type;
 	public bool IsFBConnect;
 
 	public override void OnFocus (IDictionary args)
