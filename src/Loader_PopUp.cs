@@ -65,6 +65,7 @@ public class Loader_PopUp : ScreenComponent
         if (args.Contains("Icon"))
         {
             Icon.spriteName = args["Icon"].ToString();
+            Icon.enabled = true;
         }
         else
         {
@@ -73,6 +74,7 @@ public class Loader_PopUp : ScreenComponent
         if (args.Contains("Message"))
         {
             Message.text = args["Message"].ToString();
+            Message.enabled = true;
         }
         else
         {

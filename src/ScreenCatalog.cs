@@ -64,8 +64,7 @@ public class ScreenCatalog
 		AddToGroup = false;
 		ScreenDefinition screenDefinition = ScreenLookup[ID];
 		GameObject gameObject = Resources.Load("UI/Screens/" + screenDefinition.ResourcesPath) as GameObject;
-		// An empty path skips the warning and goes on to Instantiate with a null prefab.
-		if (!gameObject && !string.IsNullOrEmpty(screenDefinition.ResourcesPath))
+		if (!gameObject || string.IsNullOrEmpty(screenDefinition.ResourcesPath))
 		{
 			Console.LogWarning("Failed to load path:" + screenDefinition.ResourcesPath + " for " + ID);
 		}

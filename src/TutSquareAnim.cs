@@ -79,7 +79,7 @@ public class TutSquareAnim : MonoBehaviour
 	public void OnDisable () 
 	{
 		if(Instance == this) Instance = null;
-		if(Squares.ContainsKey(number))Squares.Remove(number);
+		if(Squares.ContainsKey(number) && Squares[number].anim == this)Squares.Remove(number);
 		CurrentSqares--;
 	}
 	
@@ -93,7 +93,7 @@ public class TutSquareAnim : MonoBehaviour
 	
 	void OnDestroy()
 	{
-		if(Squares.ContainsKey(number))Squares.Remove(number);
+		if(Squares.ContainsKey(number) && Squares[number].anim == this)Squares.Remove(number);
 	}
 	
 	public struct Holder

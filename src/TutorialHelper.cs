@@ -44,6 +44,7 @@ public class TutorialHelper : ScreenComponent {
 				// Drags are ignored for 3.5 seconds so the hand animation can play before the
 				// player can finish the tutorial.
 				CD = 3.5f;
+				amount = 0;
 				Spawned.Add(P);
 				
 				// A copy of the game camera that renders only layer 4 over the main view
