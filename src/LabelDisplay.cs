@@ -22,11 +22,11 @@ public class LabelDisplay : MonoBehaviour
 		if(!Label)
 		{
 			Label = GetComponent<UILabel>();
-			// TruLast keeps the authored label text as the fallback when the localization lookup
+			// AuthoredText keeps the authored label text as the fallback when the localization lookup
 			// returns "???".
-			if(Label) TruLast = Label.text;
+			if(Label) AuthoredText = Label.text;
 		}
-		else TruLast = Label.text;
+		else AuthoredText = Label.text;
 		
 		// Rebuild the template whenever the language changes; OnDestroy removes this handler.
 		LocalizationImporter.OnLocalizationChange += ReEvaluateLocalization;
@@ -42,7 +42,7 @@ public class LabelDisplay : MonoBehaviour
 
 	string[] split = new string[]{};
 	bool isOddCommand = true;
-	string TruLast = string.Empty;
+	string AuthoredText = string.Empty;
 
 
 	void ReEvaluateLocalization()
@@ -64,7 +64,7 @@ public class LabelDisplay : MonoBehaviour
 		}
 		else
 		{
-			Default = TruLast;
+			Default = AuthoredText;
 		}
 
 
@@ -220,9 +220,9 @@ public class LabelDisplay : MonoBehaviour
 				return HasChanged;
 			}
 
-			bool HasChanged2 = CheckFloat( SecondsTillNextEnergy , string.Empty );
+			bool HasChangedEnergyTime = CheckFloat( SecondsTillNextEnergy , string.Empty );
 			
-			if(HasChanged2)
+			if(HasChangedEnergyTime)
 			{
 			System.TimeSpan span = System.TimeSpan.FromSeconds((float)CachedValues[CurrentIndex]); 
 
@@ -230,7 +230,7 @@ public class LabelDisplay : MonoBehaviour
 				// hour.
 				UpdatedStrings[CurrentIndex] = string.Format("{0:D2}:{1:D2}" , span.Minutes , span.Seconds);
 			}
-			return HasChanged2;
+			return HasChangedEnergyTime;
 
 		case "ttdc" :
 			if(UpdatedStrings[CurrentIndex] != DailyChallengeMAnager.TimeTillNext)
@@ -255,8 +255,8 @@ public class LabelDisplay : MonoBehaviour
 		case "tp" :
 			
 			
-			float Time = Gridv2.Grid.CurrentVars.TimePlayed;
-			bool HasChangedTime = CheckFloat( Time , string.Empty);
+			float TimePlayed = Gridv2.Grid.CurrentVars.TimePlayed;
+			bool HasChangedTime = CheckFloat( TimePlayed , string.Empty);
 
 			if(HasChangedTime)
 			{
@@ -274,10 +274,10 @@ public class LabelDisplay : MonoBehaviour
 			// plus 1.
 			if(Spawner.IgnoreLoseCondition)
 			{
-				bool HasChanged0 = string.Empty !=  UpdatedStrings[CurrentIndex];
-				if(HasChanged0)
+				bool HasChangedBlank = string.Empty !=  UpdatedStrings[CurrentIndex];
+				if(HasChangedBlank)
 				UpdatedStrings[CurrentIndex] = string.Empty;
-				return HasChanged0;
+				return HasChangedBlank;
 			}
 
 
@@ -299,18 +299,18 @@ public class LabelDisplay : MonoBehaviour
 			return HasChangedLC;
 
 		case "od" :
-			string din = string.Empty;
+			string DailyStatus = string.Empty;
 			
 			if(Spawner.GameConditions.WC != null)
-			din = Spawner.GameConditions.WC.GetVisualStatus(ConditionStatus.DailyChallenge);
+			DailyStatus = Spawner.GameConditions.WC.GetVisualStatus(ConditionStatus.DailyChallenge);
 			
 			
-			bool Has3Changed = din != UpdatedStrings[CurrentIndex];
+			bool HasChangedDaily = DailyStatus != UpdatedStrings[CurrentIndex];
 			
-			if(Has3Changed)
-				UpdatedStrings[CurrentIndex] = din;
+			if(HasChangedDaily)
+				UpdatedStrings[CurrentIndex] = DailyStatus;
 			
-			return Has3Changed;
+			return HasChangedDaily;
 			
 		case "wc" :
 			string WCstatus = string.Empty;
@@ -318,39 +318,39 @@ public class LabelDisplay : MonoBehaviour
 			if(Spawner.GameConditions.WC != null)
 				WCstatus = Spawner.GameConditions.WC.Status.ToString();
 			
-			bool HasChanged3 = WCstatus != UpdatedStrings[CurrentIndex];
+			bool HasChangedWC = WCstatus != UpdatedStrings[CurrentIndex];
 			
-			if(HasChanged3)
+			if(HasChangedWC)
 				UpdatedStrings[CurrentIndex] = WCstatus;
 			
-			return HasChanged3;
+			return HasChangedWC;
 			
 		case "cl" :
 
 			if(Spawner.IsFreeMode)
 			{
-				bool HasChanged8 = UpdatedStrings[CurrentIndex] != "free play";
-				if(HasChanged8)
+				bool HasChangedFreePlay = UpdatedStrings[CurrentIndex] != "free play";
+				if(HasChangedFreePlay)
 				UpdatedStrings[CurrentIndex] = "free play";
-				return HasChanged8;
+				return HasChangedFreePlay;
 			}
 			return CheckInt( Spawner.LoadedLevel , "N0" );
 			
 		case "lcl" :
 			
-			string CCLHello;
+			string LevelText;
 			
 			if(Spawner.IsFreeMode)
-				CCLHello = LocalizationImporter.Get("LabelDisplay_lcl_1");
+				LevelText = LocalizationImporter.Get("LabelDisplay_lcl_1");
 			else
-				CCLHello = LocalizationImporter.Get("LabelDisplay_lcl_2") + Spawner.LoadedLevel.ToString();
+				LevelText = LocalizationImporter.Get("LabelDisplay_lcl_2") + Spawner.LoadedLevel.ToString();
 			
-			bool HasChanged9 = UpdatedStrings[CurrentIndex] != CCLHello;
+			bool HasChangedLevel = UpdatedStrings[CurrentIndex] != LevelText;
 			
-			if(HasChanged9)
-				UpdatedStrings[CurrentIndex] = CCLHello;
+			if(HasChangedLevel)
+				UpdatedStrings[CurrentIndex] = LevelText;
 			
-			return HasChanged9;
+			return HasChangedLevel;
 			
 		case "ms" :
 			
@@ -466,19 +466,19 @@ public class LabelDisplay : MonoBehaviour
 
 		case "fba" :
 			
-			string FriendSTring = string.Empty;
+			string LastLevelText = string.Empty;
 			
 			if(LevelParser.LastLoadedLevel == "-1")
-				FriendSTring =  LocalizationImporter.Get("LabelDisplay_fba_1");
+				LastLevelText =  LocalizationImporter.Get("LabelDisplay_fba_1");
 			else
-				FriendSTring = LevelParser.LastLoadedLevel;
+				LastLevelText = LevelParser.LastLoadedLevel;
 			
-			 bool HasChanged10 = UpdatedStrings[CurrentIndex] != FriendSTring;
+			 bool HasChangedLastLevel = UpdatedStrings[CurrentIndex] != LastLevelText;
 			
-			if(HasChanged10)
-				UpdatedStrings[CurrentIndex] = FriendSTring;
+			if(HasChangedLastLevel)
+				UpdatedStrings[CurrentIndex] = LastLevelText;
 			
-			return HasChanged10;
+			return HasChangedLastLevel;
 			
 		case "ltg" :
 
@@ -506,14 +506,13 @@ public class LabelDisplay : MonoBehaviour
 	
 	bool CheckFloat(float tocheck , string Format)
 	{
-		float tested = tocheck;
 		// A null cache means first use, so the first check always counts as a change; the cached
 		// type must match the cast.
-		if(CachedValues[CurrentIndex] == null || (float)CachedValues[CurrentIndex] != tested)
+		if(CachedValues[CurrentIndex] == null || (float)CachedValues[CurrentIndex] != tocheck)
 		{
 			
-			UpdatedStrings[CurrentIndex] = tested.ToString(Format);
-			CachedValues[CurrentIndex] = tested;
+			UpdatedStrings[CurrentIndex] = tocheck.ToString(Format);
+			CachedValues[CurrentIndex] = tocheck;
 			return true;
 		}
 		return false;
@@ -521,12 +520,11 @@ public class LabelDisplay : MonoBehaviour
 	
 	bool CheckInt(int tocheck , string Format)
 	{
-		int tested = tocheck;
-		if(CachedValues[CurrentIndex] == null || (int)CachedValues[CurrentIndex] != tested)
+		if(CachedValues[CurrentIndex] == null || (int)CachedValues[CurrentIndex] != tocheck)
 		{
 			
-			UpdatedStrings[CurrentIndex] = tested.ToString(Format);
-			CachedValues[CurrentIndex] = tested;
+			UpdatedStrings[CurrentIndex] = tocheck.ToString(Format);
+			CachedValues[CurrentIndex] = tocheck;
 			return true;
 		}
 		return false;
