@@ -81,7 +81,7 @@ public class Animv2Base : MonoBehaviour
     /// Holds the resolved placeholder values for the current def. Each raw arg token maps to its
     /// parsed text, and the "LastIdle" entry holds an int. It is cleared on every SetState.
     /// </summary>
-    private IDictionary LA = new Hashtable();
+    private IDictionary ResolvedArgs = new Hashtable();
 
 
     /// <summary>
@@ -294,7 +294,7 @@ public class Animv2Base : MonoBehaviour
         this.CurrentColor = ColorState;
 
 
-        // Args must be resolved before InternalSetState, because SetAnim's ParseTunnel reads LA.
+        // Args must be resolved before InternalSetState, because SetAnim's ParseTunnel reads ResolvedArgs.
         LoadArgs(Next.Args);
         // When currentDef is null the state is applied here, so currentDef is no longer null for
         // the priority comparison below.
@@ -387,10 +387,9 @@ public class Animv2Base : MonoBehaviour
 
         // Runners named by the new def are rewound and kept. Runners not named are released unless
         // they came from AddChild.
-        Animv2Def nextVis = Next;
-        NextDef = nextVis;
-        if (nextVis.Event != null)
-            nextVis.Event(transform.root.gameObject.GetComponent<Block>());
+        NextDef = Next;
+        if (Next.Event != null)
+            Next.Event(transform.root.gameObject.GetComponent<Block>());
 
         ColorState = SavedType;
         speed = NextSpeed;
@@ -670,13 +669,13 @@ public class Animv2Base : MonoBehaviour
 
     public void CreateRunner(string name)
     {
-        var a = OPManager.Pool[RunnerRef].Instantiate<GameObject>();
-        a.name = name;
-        a.transform.parent = this.transform;
-        Animv2Runner r = a.GetComponent<Animv2Runner>();
+        var runnerObject = OPManager.Pool[RunnerRef].Instantiate<GameObject>();
+        runnerObject.name = name;
+        runnerObject.transform.parent = this.transform;
+        Animv2Runner r = runnerObject.GetComponent<Animv2Runner>();
         r.Base = this;
         LoadedRunners.Add(name, r);
-        r.Child.transform.parent = a.transform;
+        r.Child.transform.parent = runnerObject.transform;
 
         r.Reset(true);
     }
@@ -695,9 +694,9 @@ public class Animv2Base : MonoBehaviour
         StringBuilder sb = new StringBuilder(string.Empty);
         foreach (var a in split)
         {
-            if (LA.Contains(a))
+            if (ResolvedArgs.Contains(a))
             {
-                sb.Append(LA[a]);
+                sb.Append(ResolvedArgs[a]);
             }
             else {
                 Parse(a, ref sb);
@@ -708,14 +707,14 @@ public class Animv2Base : MonoBehaviour
 
     private void LoadArgs(IList list)
     {
-        LA.Clear();
+        ResolvedArgs.Clear();
         StringBuilder sb = new StringBuilder(string.Empty);
         for (int i = 0; i < list.Count; i++)
         {
             string a = list[i].ToString();
             Parse(a, ref sb);
             // A duplicate arg in the list makes Hashtable.Add throw.
-            LA.Add(a, sb.ToString());
+            ResolvedArgs.Add(a, sb.ToString());
             sb.Remove(0, sb.Length);
         }
     }
@@ -728,15 +727,15 @@ public class Animv2Base : MonoBehaviour
             case "Color":
                 // A colour that is not in Rainbow's flags leaves the value empty, so the token is
                 // dropped from the clip name.
-                string uhOh = string.Empty;
+                string colorName = string.Empty;
                 try
                 {
                     if (CurrentColor == BlockType.Rainbow)
                     {
-                        uhOh = "Rainbow";
+                        colorName = "Rainbow";
                     } else if(BlockType.Rainbow.Has(CurrentColor))
                     {
-                        uhOh = Block.TypeToName[CurrentColor];
+                        colorName = Block.TypeToName[CurrentColor];
                     }
 
                 }
@@ -744,20 +743,20 @@ public class Animv2Base : MonoBehaviour
                 {
                     Console.LogError("Error! Unknown color :" + CurrentColor, this.gameObject);
                 }
-                Result = uhOh;
+                Result = colorName;
                 break;
             case "color":
 
-                string LetsHope = string.Empty;
+                string lowerColorName = string.Empty;
                 try
                 {
                     if (CurrentColor == BlockType.Rainbow)
                     {
-                        LetsHope = "Rainbow".ToLower();
+                        lowerColorName = "Rainbow".ToLower();
                     }
                     else if (BlockType.Rainbow.Has(CurrentColor))
                     {
-                        LetsHope = Block.TypeToName[CurrentColor].ToLower();
+                        lowerColorName = Block.TypeToName[CurrentColor].ToLower();
                     }
 
                 }
@@ -765,7 +764,7 @@ public class Animv2Base : MonoBehaviour
                 {
                     Console.LogError("Error! Unknown color :" + CurrentColor, this.gameObject);
                 }
-                Result = LetsHope;
+                Result = lowerColorName;
                 break;
             //Checks if R aninmal is trying to wear a white block
             case "WhiteCheck":
@@ -789,16 +788,16 @@ public class Animv2Base : MonoBehaviour
                 break;
 
             case "CM":
-                string shouldBeRainbow = string.Empty;
+                string colorOrFriend = string.Empty;
                 try
                 {
                     if (CurrentColor == BlockType.Rainbow)
                     {
-                        shouldBeRainbow = "Friend";
+                        colorOrFriend = "Friend";
                     }
                     else if (BlockType.Rainbow.Has(CurrentColor))
                     {
-                        shouldBeRainbow = Block.TypeToName[CurrentColor];
+                        colorOrFriend = Block.TypeToName[CurrentColor];
                     }
 
                 }
@@ -806,7 +805,7 @@ public class Animv2Base : MonoBehaviour
                 {
                     Console.LogError("Error! Unknown color :" + CurrentColor, this.gameObject);
                 }
-                Result = shouldBeRainbow;
+                Result = colorOrFriend;
                 break;
         }
 
@@ -833,11 +832,11 @@ public class Animv2Base : MonoBehaviour
         {
             if (s.Substring(1) == "Idle")
             {
-                string Parameta = "LastIdle";
-                if (!LA.Contains(Parameta))
-                    LA.Add(Parameta, -1);
+                string lastIdleKey = "LastIdle";
+                if (!ResolvedArgs.Contains(lastIdleKey))
+                    ResolvedArgs.Add(lastIdleKey, -1);
 
-                int CurrentNumber = (int)LA[Parameta];
+                int lastIdle = (int)ResolvedArgs[lastIdleKey];
                 int i = UnityEngine.Random.Range(0, 100);
                 int n = -1;
                 if (i < 5)
@@ -858,16 +857,16 @@ public class Animv2Base : MonoBehaviour
                     n = 0;
                 }
 
-                if (CurrentNumber != 0)
+                if (lastIdle != 0)
                 {
-                    if (CurrentNumber == n)
+                    if (lastIdle == n)
                     {
                         n = 0;
                     }
                 }
 
                 Result = n +"Idle";
-                LA[Parameta] = n;
+                ResolvedArgs[lastIdleKey] = n;
 
             }
         }

@@ -11,7 +11,7 @@ public class Animv2Renderer : MonoBehaviour
 	private float AnimDelay = 0;
 	private string currentAnim = string.Empty;
 	private Transform Root;
-	private Transform Thist;
+	private Transform CachedTransform;
 	public bool SelfEnabled = true;
 
 	public bool Debuged;
@@ -26,7 +26,7 @@ public class Animv2Renderer : MonoBehaviour
 
 	void Awake()
 	{
-		Thist = transform;
+		CachedTransform = transform;
 	}
 	public void OverrideAnim(string s, float delay)
 	{
@@ -145,7 +145,7 @@ public class Animv2Renderer : MonoBehaviour
 	{
 		if (!Root)
 		{
-			Root = Thist.root;
+			Root = CachedTransform.root;
 		}
 		Vector3 pos = Root.position;
 		if (Runner.Base._Block != null)
@@ -158,9 +158,9 @@ public class Animv2Renderer : MonoBehaviour
 		// Sorting order falls as the root moves up or right, so higher rows draw behind lower ones
 		// and each row step (23) outweighs a column step (5); e.g. depth 2 at (3,4) gives
 		// -(2+92+15) = -109.
-		float val = -(depth + (pos.y * 23) + (pos.x * 5));
-		if (Sr.sortingOrder != (int)val)
-			Sr.sortingOrder = (int)val;
+		float order = -(depth + (pos.y * 23) + (pos.x * 5));
+		if (Sr.sortingOrder != (int)order)
+			Sr.sortingOrder = (int)order;
 	}
 	public void SetFrame(string s)
 	{

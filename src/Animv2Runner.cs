@@ -105,14 +105,14 @@ public class Animv2Runner : MonoBehaviour
  		Child.SetSpeed(speed);
 		// Offset lookup uses the frame after tunnel parsing, so overrides are keyed by the
 		// resolved name.
-		string tc = Base.ParseTunnel(c.Start_Frame);
+		string resolvedFrame = Base.ParseTunnel(c.Start_Frame);
 		if (Track)
 			Console.Log("Set Called");
 		// Priority is clip offset, then per-frame override, then per-clip-name base, then zero.
 		if (c.OffSet != Vector3.zero)
 		{ BaseOffset = c.OffSet; }
-		else if (Animv2Def.OverrideOffset.ContainsKey(tc))
-		{ BaseOffset = Animv2Def.OverrideOffset[tc]; }
+		else if (Animv2Def.OverrideOffset.ContainsKey(resolvedFrame))
+		{ BaseOffset = Animv2Def.OverrideOffset[resolvedFrame]; }
 		else if (Animv2Def.BaseOffsets.ContainsKey(c.Name))
 		{ BaseOffset = Animv2Def.BaseOffsets[c.Name]; }
 		else
@@ -123,7 +123,7 @@ public class Animv2Runner : MonoBehaviour
 		ResetTransform();
 
 		if (Track)
-			Console.Log(tc + ":" + transform.localPosition);
+			Console.Log(resolvedFrame + ":" + transform.localPosition);
 		// Depth is recomputed last so it uses the new Depth value.
 		RefreshDepth();
 	}
