@@ -11,18 +11,18 @@ public class AnimationSpawnParticle : MonoBehaviour
 	{
 		// Put the particle on this object's layer, inactive children included, so it is drawn by
 		// the same cameras as the animated object.
-		GameObject gameObject = MuckBuddieParticles.GetParticle(ParticleName, Color.white, base.transform.position, -1);
-		SetLayerOnAll(gameObject, base.gameObject.layer);
+		GameObject particle = MuckBuddieParticles.GetParticle(ParticleName, Color.white, transform.position, -1);
+		SetLayerOnAll(particle, gameObject.layer);
 		// The particle is handed to TimedObject with 2 seconds.
-		TimedObject.Create(2f, gameObject);
+		TimedObject.Create(2f, particle);
 	}
 
-	private static void SetLayerOnAll(GameObject obj, int layer)
+	private static void SetLayerOnAll(GameObject root, int layer)
 	{
-		Transform[] componentsInChildren = obj.GetComponentsInChildren<Transform>(true);
-		foreach (Transform transform in componentsInChildren)
+		Transform[] children = root.GetComponentsInChildren<Transform>(true);
+		foreach (Transform child in children)
 		{
-			transform.gameObject.layer = layer;
+			child.gameObject.layer = layer;
 		}
 	}
 

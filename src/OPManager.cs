@@ -77,7 +77,7 @@ public class OPManager
 
         public GameObject Copy()
         {
-            GameObject o = Object.Instantiate(Prefab) as GameObject;
+            GameObject o = Object.Instantiate(Prefab);
             ByCopy.Add(o, this);
             return o;
         }

@@ -99,7 +99,7 @@ public class ParticleCatalog
             return Loaded;
         }
 
-        Loaded = GameObject.Instantiate(Loaded) as GameObject;
+        Loaded = GameObject.Instantiate(Loaded);
         pd.System = Loaded;
 
         // Writes the definition back into the dictionary, which matters if ParticleDefinition is a
@@ -331,8 +331,8 @@ public class Zapper : MonoBehaviour
     /// </summary>
     public float Life;
     public float T;
-    public Vector3 o;
-    public Vector3 d;
+    public Vector3 Origin;
+    public Vector3 Dest;
 
     float dist;
     Vector3 scale;
@@ -360,8 +360,8 @@ public class Zapper : MonoBehaviour
 
     public void Init(float life, Vector3 origin, Vector3 dest)
     {
-        o = origin;
-        d = dest;
+        Origin = origin;
+        Dest = dest;
         T = life;
         Life = 0;
 
@@ -377,18 +377,18 @@ public class Zapper : MonoBehaviour
 
     public static Zapper Create(float Anim, float PersistLife, Vector3 origin, Vector3 Destination)
     {
-        GameObject gameObject = new GameObject("Zapper");
-        gameObject.transform.position = origin;
+        GameObject zapperObject = new GameObject("Zapper");
+        zapperObject.transform.position = origin;
 
-        GameObject obj = MuckBuddieParticles.GetParticle("ElectricBeam", Color.white, origin, 2);
-        obj.transform.parent = gameObject.transform;
+        GameObject beam = MuckBuddieParticles.GetParticle("ElectricBeam", Color.white, origin, 2);
+        beam.transform.parent = zapperObject.transform;
 
-        Zapper zap = gameObject.AddComponent<Zapper>();
+        Zapper zap = zapperObject.AddComponent<Zapper>();
         zap.Init(Anim, origin, Destination);
 
         // The root object is handed to TimedObject with PersistLife, which can differ from the
         // growth time Anim.
-        Gridv2.TimedObject.Create(PersistLife, gameObject);
+        Gridv2.TimedObject.Create(PersistLife, zapperObject);
 
         return zap;
     }

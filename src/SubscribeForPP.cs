@@ -13,7 +13,7 @@ public class SubscribeForPP : MonoBehaviour {
 	float LifeTime;
 	public bool IsPlaying;
 	public int DebugSorting;
-	int CSort;
+	int AppliedSorting;
 	bool overrided;
 	public void Init()
 	{
@@ -40,23 +40,23 @@ public class SubscribeForPP : MonoBehaviour {
 
 		// Editing DebugSorting in the inspector pushes the new order through as an internal
 		// call.
-		if(CSort != DebugSorting) SetOrder(DebugSorting, true);
+		if(AppliedSorting != DebugSorting) SetOrder(DebugSorting, true);
 	}
 
-	public void SetOrder(int o, bool inter = false)
+	public void SetOrder(int order, bool isInternal = false)
 	{
 		// Once the inspector value differs from the applied one, later outside SetOrder calls are
 		// ignored and the manual order is kept.
-		if(CSort != DebugSorting) overrided = true;
-		if(overrided && !inter) return;
+		if(AppliedSorting != DebugSorting) overrided = true;
+		if(overrided && !isInternal) return;
 
-		CSort = o;
-		DebugSorting = o;
+		AppliedSorting = order;
+		DebugSorting = order;
 		ParticleSystem[] systems = GetComponentsInChildren<ParticleSystem>();
 
 		foreach(ParticleSystem p in systems)
 		{
-			p.GetComponent<Renderer>().sortingOrder = o;
+			p.GetComponent<Renderer>().sortingOrder = order;
 		}
 	}
 
