@@ -28,10 +28,10 @@ public class AudioCatelog
 			List<object> des = new List<object>();
 			IEnumerator wait = Json.AsyncParser.BeginParse(ta.text, (o)=>{des = o as List<object>;});
 			while(wait.MoveNext()) yield return 0;
-			foreach (object i in des)
+			foreach (object item in des)
 			{
 				AudioEntry ae = new AudioEntry();
-				ae.Deserialize(i as Dictionary<string, object>);
+				ae.Deserialize(item as Dictionary<string, object>);
 				loaded.Add (ae);
 			}
 		}
@@ -44,37 +44,37 @@ public class AudioCatelog
 		if(MemoryManager.UseManager)
 			MemoryManager.SubscribeTypeHandler(0, LoadInstanceIntoMemory, RecycleFromMemory);
 		
-		foreach (AudioEntry i in loaded)
+		foreach (AudioEntry entry in loaded)
 		{
 			// Entries with no event name, the placeholder name, or an empty path are skipped.
-			if(i.EventName == string.Empty || i.EventName == "DefaultName" || i.ResourcesPath=="Audio/" || i.ResourcesPath == string.Empty)
+			if(entry.EventName == string.Empty || entry.EventName == "DefaultName" || entry.ResourcesPath=="Audio/" || entry.ResourcesPath == string.Empty)
 			{
 				continue;
 			}
 			if(MemoryManager.UseManager)
 			{
 				// Duplicate event names throw here.
-				Defines.Add(i.EventName, i);
+				Defines.Add(entry.EventName, entry);
 			}
 			else
 			{	
-				AudioClip clip = Resources.Load (i.ResourcesPath) as AudioClip;
+				AudioClip clip = Resources.Load (entry.ResourcesPath) as AudioClip;
 				// Outside play mode a missing clip is still registered.
 				if(!clip && Application.isPlaying)
 				{
-					if (!string.IsNullOrEmpty (i.ResourcesPath))
+					if (!string.IsNullOrEmpty (entry.ResourcesPath))
 					{
-						Console.LogWarning("Failed to load path:" + i.ResourcesPath + " for " + i.EventName);
+						Console.LogWarning("Failed to load path:" + entry.ResourcesPath + " for " + entry.EventName);
 					}
 					continue;
 				}
-				i.Audio = clip;
-				Defines.Add(i.EventName,i);
+				entry.Audio = clip;
+				Defines.Add(entry.EventName,entry);
 				if(Application.isEditor && !Application.isPlaying)
 				   continue;
 				// A muted, silent instance is created and destroyed after a second so the clip is
 				// warmed up before real use.
-				GameObject go =AudioInstance.Create(i,false);
+				GameObject go =AudioInstance.Create(entry,false);
 				go.GetComponent<AudioInstance>().Mute = true;
 				go.GetComponent<AudioInstance>().Volume=0;
 				GameObject.Destroy(go,1);
@@ -139,10 +139,10 @@ public class AudioCatelog
 		List<object> des = null;
 			
 		des = Json.Deserialize (ta.text) as List<object>;
-		foreach (object i in des)
+		foreach (object item in des)
 		{
 			AudioEntry ae = new AudioEntry();
-			ae.Deserialize(i as Dictionary<string, object>);
+			ae.Deserialize(item as Dictionary<string, object>);
 			loaded.Add (ae);
 		}
 		return loaded;

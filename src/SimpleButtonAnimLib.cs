@@ -33,19 +33,19 @@ public class SimpleButtonAnimLib : MonoBehaviour
 		{
 			if(!Lib)
 			{
-				GameObject g = Resources.Load("Animation/SimpleButtonAnim/SimpleButtonAnimLib") as GameObject;
-				if(!g) 
+				GameObject prefab = Resources.Load("Animation/SimpleButtonAnim/SimpleButtonAnimLib") as GameObject;
+				if(!prefab) 
 				{
 					Debug.LogError("Unable to load Prefab!");
 					return new CurveHolder[0];
 				}
-				SimpleButtonAnimLib ANIMLIB = g.GetComponent<SimpleButtonAnimLib>();
-				if(!ANIMLIB) 
+				SimpleButtonAnimLib component = prefab.GetComponent<SimpleButtonAnimLib>();
+				if(!component) 
 				{
 					Debug.LogError("Unable to load simpleanimlib!");
 					return new CurveHolder[0];
 				}
-				Lib = ANIMLIB;
+				Lib = component;
 			}
 			return Lib.ButtonAnims;
 		}
