@@ -135,8 +135,8 @@ public class AnimationLoader
 			if(StateRequired.Contains(CurrentlyLoaded[i])) continue;
 			if(!Master.ContainsKey(CurrentlyLoaded[i])) continue;
 			Target = CurrentlyLoaded[i];
-			Dictionary<string, Sprite> C = Master[Target];
-			foreach (KeyValuePair<string, Sprite> k in C)
+			Dictionary<string, Sprite> atlas = Master[Target];
+			foreach (KeyValuePair<string, Sprite> k in atlas)
 			{
 				Sprites.Remove(k.Key);
 			}

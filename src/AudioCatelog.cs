@@ -42,7 +42,7 @@ public class AudioCatelog
 		// keys in Add.
 		Defines.Clear();
 		if(MemoryManager.UseManager)
-			MemoryManager.SubscribeTypeHandler(0, LoadInstanceIntoMemory, RecycleFromMemory);
+			MemoryManager.SubscribeTypeHandler(MemoryLoader.Type.Audio, LoadInstanceIntoMemory, RecycleFromMemory);
 		
 		foreach (AudioEntry entry in loaded)
 		{

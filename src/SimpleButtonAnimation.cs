@@ -100,20 +100,20 @@ public class SimpleButtonAnimation : MonoBehaviour
 
 	public void Sample()
 	{
-		Vector3 t = Vector3.zero;
+		Vector3 value = Vector3.zero;
 
-		t.x = Holder.ScaleX.Evaluate(time);
-		t.y = Holder.ScaleY.Evaluate(time);
-		t.z = Holder.ScaleZ.Evaluate(time);
+		value.x = Holder.ScaleX.Evaluate(time);
+		value.y = Holder.ScaleY.Evaluate(time);
+		value.z = Holder.ScaleZ.Evaluate(time);
 
-		this.transform.localScale = t;
+		this.transform.localScale = value;
 
 		if(Holder.AnimatePosition)
 		{
-			t.x = Holder.PositionX.Evaluate(time);
-			t.y = Holder.PositionY.Evaluate(time);
-			t.z = Holder.PositionZ.Evaluate(time);
-			this.transform.localPosition = t;
+			value.x = Holder.PositionX.Evaluate(time);
+			value.y = Holder.PositionY.Evaluate(time);
+			value.z = Holder.PositionZ.Evaluate(time);
+			this.transform.localPosition = value;
 		}
 
 	}
