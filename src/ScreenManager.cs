@@ -100,14 +100,14 @@ public class ScreenManager
     {
         get
         {
-            return TSN;
+            return _TopScreenName;
         }
         private set
         {
-            TSN = value;
+            _TopScreenName = value;
         }
     }
-    public static string TSN = "Init";
+    public static string _TopScreenName = "Init";
 
     public static bool Contains(string name)
     {
@@ -187,8 +187,8 @@ public class ScreenManager
         ScreenCatalog.InitStates();
         if (Instant)
         {
-            t = ScriptPumpObj.Create("TempPump");
-            t.ONStart += () => { t.StartCoroutine(LoadSongsAfter()); };
+            songPump = ScriptPumpObj.Create("TempPump");
+            songPump.ONStart += () => { songPump.StartCoroutine(LoadSongsAfter()); };
         }
     }
 
@@ -205,7 +205,7 @@ public class ScreenManager
         ScreenManager.SongCheck();
 
 
-        UnityEngine.Object.Destroy(t.gameObject);
+        UnityEngine.Object.Destroy(songPump.gameObject);
     }
 
     public static void RemoveScreen(GameObject obj, Action<ScreenDefinition> Callback = null, bool RunTransition = true)
@@ -237,10 +237,10 @@ public class ScreenManager
 
     }
 
-    public static void RemoveToScreenName(string obj,Action<ScreenDefinition> Callback = null, bool RunTransition = true)
+    public static void RemoveToScreenName(string name,Action<ScreenDefinition> Callback = null, bool RunTransition = true)
     {
 
-        if (TopScreenName == obj)
+        if (TopScreenName == name)
         {
             // The target is already on top: nothing is removed.
             if (Callback != null)
@@ -248,16 +248,16 @@ public class ScreenManager
                 Callback(null);
             }
         }
-        else if (ScreenManager.Contains(obj))
+        else if (ScreenManager.Contains(name))
         {
             if (ActiveScreens.Count > 1)
             {
-                if (ActiveScreens[ScreenManager.ActiveScreens.Count - 2].name != obj)
+                if (ActiveScreens[ScreenManager.ActiveScreens.Count - 2].name != name)
                 {
                     // The target is deeper than one screen below the top. The request is stashed
                     // and CascadeRemove pops one screen per exit callback until the target is on
                     // top. Only one cascade can be pending at a time.
-                    CachedRemoveToScreenNameData = new object[] { obj, Callback, RunTransition };
+                    CachedRemoveToScreenNameData = new object[] { name, Callback, RunTransition };
 
                     BeginExit(TopScreen, CascadeRemove, RunTransition);
                     return;
@@ -269,7 +269,7 @@ public class ScreenManager
         }
         else
         {
-            Console.Log("Unable to remove to screen " + obj + " due to it not being present in the screen manager!");
+            Console.Log("Unable to remove to screen " + name + " due to it not being present in the screen manager!");
             if (Callback != null)
             {
                 Callback(null);
@@ -287,10 +287,10 @@ public class ScreenManager
             BeginExit(TopScreen, CascadeRemove,(bool)CachedRemoveToScreenNameData[2]);
         }else
         {
-            Action<ScreenDefinition> ac = (Action<ScreenDefinition>)CachedRemoveToScreenNameData[1];
-            if(ac != null)
+            Action<ScreenDefinition> callback = (Action<ScreenDefinition>)CachedRemoveToScreenNameData[1];
+            if(callback != null)
             {
-                ac(def);
+                callback(def);
             }
             CachedRemoveToScreenNameData = new object[0];
         }
@@ -791,24 +791,24 @@ public class ScreenManager
         {
             if (TransitionDef == null || ActiveScreens[i].name != TransitionDef.ScreenName)
             {
-                Vector3 n = ActiveScreens[i].transform.position;
-                n.z = MaxDepth - i;
-                ActiveScreens[i].transform.position = n;
+                Vector3 pos = ActiveScreens[i].transform.position;
+                pos.z = MaxDepth - i;
+                ActiveScreens[i].transform.position = pos;
             }
         }
     }
 
-    internal static GameObject GetScreen(string p)
+    internal static GameObject GetScreen(string name)
     {
-        if (LoadedScreens.ContainsKey(p))
+        if (LoadedScreens.ContainsKey(name))
         {
-            if (!LoadedScreens[p])
+            if (!LoadedScreens[name])
             {
-                ScreenDefinition def = ScreenCatalog.GetScreenDef(p);
+                ScreenDefinition def = ScreenCatalog.GetScreenDef(name);
                 SetUpScreen(def.ScreenName, def.ScreenObj);
             }
 
-            return LoadedScreens[p];
+            return LoadedScreens[name];
         }
         return null;
     }
@@ -821,5 +821,5 @@ public class ScreenManager
         }
     }
 
-    private static ScriptPumpObj t;
+    private static ScriptPumpObj songPump;
 }

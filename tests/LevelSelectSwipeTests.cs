@@ -8,7 +8,7 @@ public class LevelSelectSwipeTests : EngineTest
 
     public LevelSelectSwipeTests()
     {
-        ScreenManager.TSN = "LevelMenu";
+        ScreenManager._TopScreenName = "LevelMenu";
         LevelSelect.levelToGate.Clear();
         LevelSelect.PageNumbers.Clear();
         LevelSelect.chapterToPanel.Clear();
@@ -47,7 +47,7 @@ public class LevelSelectSwipeTests : EngineTest
     [Fact]
     public void GesturesOnAnotherScreenLeaveTheMap()
     {
-        ScreenManager.TSN = "Gizmos";
+        ScreenManager._TopScreenName = "Gizmos";
         EngineHost.Swipe("left");
         EngineHost.Drag(new Vector2(-8f, 0f));
         EngineHost.Run(0.5f);

@@ -22,7 +22,7 @@ public class SpawnerTests : EngineTest, IDisposable
         Gizmo.SetSelectedGizmos(new int[0]);
         Debug.Logged = null;
         ScreenManager.currentState = string.Empty;
-        ScreenManager.TSN = "Init";
+        ScreenManager._TopScreenName = "Init";
     }
 
     /// <summary>
@@ -63,7 +63,7 @@ public class SpawnerTests : EngineTest, IDisposable
         Initalizer.GridObj.AddComponent<MeshFilter>().mesh = new Mesh() { uv = new Vector2[4] };
         UnityEngine.Object.Instantiate(Resources.Load("Scene/Spawner"));
         ScreenManager.currentState = "Game";
-        ScreenManager.TSN = "GameView";
+        ScreenManager._TopScreenName = "GameView";
         Spawner.Clear(true);
         Grid.SetGridAttributes(6, 8);
         Generator<BlockDefinition> colors = GeneratorEngine.AddGenerator<BlockDefinition>("BD");
