@@ -23,9 +23,9 @@ public class ScreenComponent : MonoBehaviour
 
 	private bool CheckForEvent;
 
-	private float calcStuff;
+	private float clickTime;
 
-	private bool cachedE = true;
+	private bool cachedEnabled = true;
 
 	private SimpleButtonAnimation _SBA;
 
@@ -54,7 +54,7 @@ public class ScreenComponent : MonoBehaviour
 			}
 			// Kept in sync so that Update does not raise OnEnableChange a second time for the same
 			// change.
-			cachedE = DefaultEnabled;
+			cachedEnabled = DefaultEnabled;
 		}
 	}
 
@@ -74,34 +74,34 @@ public class ScreenComponent : MonoBehaviour
 	public void Update()
 	{
 		// Catches DefaultEnabled changes that bypass IsEnabled, such as Inspector edits.
-		if (cachedE != DefaultEnabled)
+		if (cachedEnabled != DefaultEnabled)
 		{
 			OnEnableChange();
-			cachedE = DefaultEnabled;
+			cachedEnabled = DefaultEnabled;
 		}
 		if (PlayAnimation != string.Empty && (CheckForPlay || CheckForEvent))
 		{
-			float num = 0f;
-			if ((bool)SBA)
+			float animTime = 0f;
+			if (SBA)
 			{
-				num = SBA.time;
+				animTime = SBA.time;
 			}
-			else if ((bool)GetComponent<Animation>() && GetComponent<Animation>()[PlayAnimation] != null)
+			else if (GetComponent<Animation>() && GetComponent<Animation>()[PlayAnimation] != null)
 			{
-				num = GetComponent<Animation>()[PlayAnimation].time;
+				animTime = GetComponent<Animation>()[PlayAnimation].time;
 			}
-			bool flag = false;
-			if ((bool)SBA)
+			bool isPlaying = false;
+			if (SBA)
 			{
-				flag = SBA.enabled;
+				isPlaying = SBA.enabled;
 			}
-			else if ((bool)GetComponent<Animation>() && GetComponent<Animation>()[PlayAnimation] != null)
+			else if (GetComponent<Animation>() && GetComponent<Animation>()[PlayAnimation] != null)
 			{
-				flag = GetComponent<Animation>().IsPlaying(PlayAnimation);
+				isPlaying = GetComponent<Animation>().IsPlaying(PlayAnimation);
 			}
 			// The click is raised once playback passes the threshold. Buttons unlock first, so
 			// Clicked may lock them again.
-			if (LockButtonsWhilePlayingAnimation && calcStuff <= num && CheckForEvent)
+			if (LockButtonsWhilePlayingAnimation && clickTime <= animTime && CheckForEvent)
 			{
 				CheckForEvent = false;
 				ScreenManager.EnableButtonsOn(base.gameObject, true);
@@ -109,18 +109,18 @@ public class ScreenComponent : MonoBehaviour
 			}
 			if (Main_Debug)
 			{
-				Console.Log(CheckForPlay + ":" + num + ":" + calcStuff, base.gameObject);
+				Console.Log(CheckForPlay + ":" + animTime + ":" + clickTime, base.gameObject);
 			}
 			// Once playback ends, the pose is snapped to the final frame and the clip disabled, so
 			// the button rests on its last pose.
-			if (!flag)
+			if (!isPlaying)
 			{
-				if ((bool)SBA)
+				if (SBA)
 				{
 					SBA.Stop();
 					SBA.Sample();
 				}
-				else if ((bool)GetComponent<Animation>() && GetComponent<Animation>()[PlayAnimation] != null)
+				else if (GetComponent<Animation>() && GetComponent<Animation>()[PlayAnimation] != null)
 				{
 					GetComponent<Animation>()[PlayAnimation].weight = 1f;
 					GetComponent<Animation>()[PlayAnimation].enabled = true;
@@ -157,19 +157,19 @@ public class ScreenComponent : MonoBehaviour
 		// immediately.
 		if (PlayAnimation != string.Empty && !CheckForPlay)
 		{
-			if ((bool)SBA)
+			if (SBA)
 			{
-				calcStuff = SBA.MaxTime * AnimationWaitRatio;
+				clickTime = SBA.MaxTime * AnimationWaitRatio;
 			}
-			else if ((bool)GetComponent<Animation>() && GetComponent<Animation>()[PlayAnimation] != null)
+			else if (GetComponent<Animation>() && GetComponent<Animation>()[PlayAnimation] != null)
 			{
-				calcStuff = GetComponent<Animation>()[PlayAnimation].length * AnimationWaitRatio;
+				clickTime = GetComponent<Animation>()[PlayAnimation].length * AnimationWaitRatio;
 			}
 			else
 			{
 				// With no animation, the threshold is 0. When buttons are locked, the click then
 				// fires on the next Update.
-				calcStuff = 0f;
+				clickTime = 0f;
 			}
 			CheckForPlay = true;
 			if (LockButtonsWhilePlayingAnimation)
@@ -181,11 +181,11 @@ public class ScreenComponent : MonoBehaviour
 			{
 				Clicked();
 			}
-			if ((bool)SBA)
+			if (SBA)
 			{
 				SBA.Play();
 			}
-			else if ((bool)GetComponent<Animation>() && (bool)GetComponent<Animation>()[PlayAnimation])
+			else if (GetComponent<Animation>() && GetComponent<Animation>()[PlayAnimation])
 			{
 				GetComponent<Animation>()[PlayAnimation].time = 0f;
 				GetComponent<Animation>()[PlayAnimation].weight = 1f;
