@@ -64,7 +64,7 @@ public class Bombscreen : ScreenComponent
 			// with the game's other particles.
 			ps[i].GetComponent<ParticleSystem>().GetComponent<Renderer>().sortingLayerName = "GameParticles";
 		}
-		if ((bool)Close)
+		if (Close)
 		{
 			NotifyEvents.Create(Close, "ShortButton").OnClickEvent = delegate
 			{
@@ -73,7 +73,7 @@ public class Bombscreen : ScreenComponent
 				ScreenManager.RemoveScreen(gameObject, null, true);
 			};
 		}
-		if ((bool)Accept)
+		if (Accept)
 		{
 			NotifyEvents.Create(Accept, "ShortButton").OnClickEvent = delegate
 			{
@@ -143,8 +143,8 @@ public class Bombscreen : ScreenComponent
 		{
 			Reload = false;
 			Block block = null;
-			GameObject gameObject = null;
-			System.Collections.Generic.Dictionary<Vector2, GameObject> dictionary = new System.Collections.Generic.Dictionary<Vector2, GameObject>();
+			GameObject marker = null;
+			System.Collections.Generic.Dictionary<Vector2, GameObject> markers = new System.Collections.Generic.Dictionary<Vector2, GameObject>();
 			Vector3 position;
 			for (int i = 0; i < Gridv2.Grid.GRID_WIDTH; i++)
 			{
@@ -154,14 +154,14 @@ public class Bombscreen : ScreenComponent
 					// A cell gets a marker if it holds a game block or a bonus, or both.
 					if (!(block == null) || !(GridBonus.Get(i, j) == null))
 					{
-						gameObject = NGUITools.AddChild(base.gameObject, PrefabChild);
-						gameObject.SetActive(true);
+						marker = NGUITools.AddChild(gameObject, PrefabChild);
+						marker.SetActive(true);
 						position = WorldToUI(new Vector3(i, j));
-						dictionary.Add(new Vector2(i, j), gameObject);
+						markers.Add(new Vector2(i, j), marker);
 						// Keeps the clone's own depth so only x and y follow the grid cell.
-						position.z = gameObject.transform.position.z;
-						gameObject.transform.position = position;
-						Spawned.Add(gameObject);
+						position.z = marker.transform.position.z;
+						marker.transform.position = position;
+						Spawned.Add(marker);
 					}
 				}
 			}
@@ -169,25 +169,25 @@ public class Bombscreen : ScreenComponent
 			{
 				// Start value 100 acts as an upper bound; any cell farther than this from the
 				// centre is never preselected.
-				float num = 100f;
-				float num2 = 0f;
-				GameObject gameObject2 = null;
+				float nearestDistance = 100f;
+				float distance = 0f;
+				GameObject nearest = null;
 				// Integer division: for a 7 by 9 grid the centre is (3, 4).
-				Vector2 vector = new Vector2(Gridv2.Grid.GRID_WIDTH / 2, (Gridv2.Grid.GRID_HEIGHT - 1) / 2);
-				foreach (System.Collections.Generic.KeyValuePair<Vector2, GameObject> item in dictionary)
+				Vector2 centre = new Vector2(Gridv2.Grid.GRID_WIDTH / 2, (Gridv2.Grid.GRID_HEIGHT - 1) / 2);
+				foreach (System.Collections.Generic.KeyValuePair<Vector2, GameObject> cell in markers)
 				{
-					num2 = Vector2.Distance(item.Key, vector);
+					distance = Vector2.Distance(cell.Key, centre);
 					// Strict less-than, so on equal distances the first cell met in dictionary
 					// order wins.
-					if (!(num2 >= num))
+					if (!(distance >= nearestDistance))
 					{
-						num = num2;
-						gameObject2 = item.Value;
+						nearestDistance = distance;
+						nearest = cell.Value;
 					}
 				}
-				if ((bool)gameObject2)
+				if (nearest)
 				{
-					gameObject2.GetComponent<Button_BombSelection>().Clicked();
+					nearest.GetComponent<Button_BombSelection>().Clicked();
 				}
 			}
 		}
