@@ -13,7 +13,7 @@ public class CircleBackgroundTutorial : ScreenComponent
 
 	public float MaxFade = 10f;
 
-	private float CCM;
+	private float CachedCircleMag;
 
 	public int refreshTimes = 2;
 
@@ -31,16 +31,16 @@ public class CircleBackgroundTutorial : ScreenComponent
 
 	public override void OnFocus(System.Collections.IDictionary args)
 	{
-		// Opens with a small spotlight; CCM is set equal so Update does not rescale it straight
-		// away.
-		CCM = CircleMag = 0.05f;
+		// Opens with a small spotlight; CachedCircleMag is set equal so Update does not rescale it
+		// straight away.
+		CachedCircleMag = CircleMag = 0.05f;
 		GetComponent<Renderer>().sharedMaterial.SetFloat("_Mag", CircleMag);
 		base.OnFocus(args);
 	}
 
 	private void Update()
 	{
-		if ((bool)Pos && !levelTutorial)
+		if (Pos && !levelTutorial)
 		{
 			// Only counts down; the value is not read anywhere else in this class.
 			refreshTimes--;
@@ -51,9 +51,9 @@ public class CircleBackgroundTutorial : ScreenComponent
 		{
 			GetComponent<Renderer>().sharedMaterial.SetVector("_VectorPos", new Vector4(Dest.x, Dest.y, 0f, 0f));
 		}
-		if (CircleMag != CCM)
+		if (CircleMag != CachedCircleMag)
 		{
-			CCM = CircleMag;
+			CachedCircleMag = CircleMag;
 			// Maps CircleMag 0..1 onto MinFade..MaxFade; with 0.05 and 10, 0.5 gives 5.025.
 			GetComponent<Renderer>().sharedMaterial.SetFloat("_Mag", CircleMag * (MaxFade - MinFade) + MinFade);
 		}
@@ -62,15 +62,15 @@ public class CircleBackgroundTutorial : ScreenComponent
 	public void SetupFade(float mag, Vector3 pos, bool isGameAnchor)
 	{
 		// Chained assignment: all three take the old MaxFade before MaxFade is set to mag.
-		CCM = CircleMag = MinFade = MaxFade;
+		CachedCircleMag = CircleMag = MinFade = MaxFade;
 		MaxFade = mag;
 		Dest = pos;
 		if (isGameAnchor)
 		{
 			// Game-world anchors are converted to UI coordinates; only x and y are taken.
-			Vector3 vector = WorldToUI(Dest);
-			Dest.y = vector.y;
-			Dest.x = vector.x;
+			Vector3 uiPos = WorldToUI(Dest);
+			Dest.y = uiPos.y;
+			Dest.x = uiPos.x;
 		}
 	}
 

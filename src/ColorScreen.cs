@@ -40,30 +40,30 @@ public class ColorScreen : ScreenComponent
     {
         SetCurrentBlock();
         // Default palette, used when the loaded level gives no allowed list for "Last".
-        System.Collections.Generic.List<BlockType> list = new System.Collections.Generic.List<BlockType> { BlockType.Red, BlockType.Blue, BlockType.Green, BlockType.Yellow, BlockType.Cyan, BlockType.Pink, BlockType.Orange };
+        System.Collections.Generic.List<BlockType> allowed = new System.Collections.Generic.List<BlockType> { BlockType.Red, BlockType.Blue, BlockType.Green, BlockType.Yellow, BlockType.Cyan, BlockType.Pink, BlockType.Orange };
         if (LevelParser.Loaded_Allowed("Last") != null)
         {
             // Copied so that removing the current colour does not change the level's own list.
-            list = new System.Collections.Generic.List<BlockType>(LevelParser.Loaded_Allowed("Last"));
+            allowed = new System.Collections.Generic.List<BlockType>(LevelParser.Loaded_Allowed("Last"));
         }
-        if (list.Contains(Spawner.Instance.NextCurrent.Type))
+        if (allowed.Contains(Spawner.Instance.NextCurrent.Type))
         {
             // Removing the current colour guarantees the proposed colour differs from it.
-            list.Remove(Spawner.Instance.NextCurrent.Type);
+            allowed.Remove(Spawner.Instance.NextCurrent.Type);
         }
         // With no other colour allowed, the proposed colour stays the current one.
-        NewBlockColor = list.Count > 0 ? list[Random.Range(0, list.Count)] : Spawner.Instance.NextCurrent.Type;
+        NewBlockColor = allowed.Count > 0 ? allowed[Random.Range(0, allowed.Count)] : Spawner.Instance.NextCurrent.Type;
         SetNewBlock();
-        System.Collections.Generic.List<string> list2 = new System.Collections.Generic.List<string>();
-        for (int i = 0; i < list.Count; i++)
+        System.Collections.Generic.List<string> allowedNames = new System.Collections.Generic.List<string>();
+        for (int i = 0; i < allowed.Count; i++)
         {
-            list2.Add(list[i].ToString());
+            allowedNames.Add(allowed[i].ToString());
         }
         for (int j = 0; j < Colors.Length; j++)
         {
             // Buttons are matched to allowed colours by GameObject name, which must equal the
             // BlockType name.
-            if (list2.Contains(Colors[j].name))
+            if (allowedNames.Contains(Colors[j].name))
             {
                 Colors[j].GetComponentInChildren<Button_ColorSelection>().IsEnabled = true;
                 SetAlpha(Colors[j], 1f);
@@ -77,14 +77,14 @@ public class ColorScreen : ScreenComponent
         }
     }
 
-    UISprite[] s;
+    UISprite[] sprites;
 
     private void SetAlpha(GameObject go, float a)
     {
-        s = go.GetComponentsInChildren<UISprite>();
-        for (int i = 0; i < s.Length; i++)
+        sprites = go.GetComponentsInChildren<UISprite>();
+        for (int i = 0; i < sprites.Length; i++)
         {
-            s[i].alpha = a;
+            sprites[i].alpha = a;
         }
     }
 

@@ -129,40 +129,40 @@ public class EndGameBanner : ScreenComponent
 			{
 				turnsData = "S-" + (Spawner.GameConditions.LC as Condition.Timed).TimeRemaining;
 			}
-			int num = 0;
+			int stars = 0;
 			if (Spawner.StarsScores != null)
 			{
 				for (int i = 0; i < Spawner.StarsScores.Length; i++)
 				{
 					if (Spawner.Score >= Spawner.StarsScores[i])
 					{
-						num++;
+						stars++;
 					}
 				}
 			}
 			else
 			{
-				num = -1;
+				stars = -1;
 			}
 		}
 		else
 		{
-			float num2;
+			float progress;
 			if (Spawner.GameConditions.WC is Condition.Score)
 			{
-				num2 = 1f;
+				progress = 1f;
 			}
 			else
 			{
-				num2 = Spawner.GameConditions.WC.GetProgress();
+				progress = Spawner.GameConditions.WC.GetProgress();
 			}
 			// On a loss, progress is scaled by score over the third star threshold, where the
 			// level has one.
 			if (Spawner.StarsScores != null && Spawner.StarsScores.Length > 2)
 			{
-				num2 *= Mathf.Clamp((float)Spawner.Score / Spawner.StarsScores[2], 0f, 1f);
+				progress *= Mathf.Clamp((float)Spawner.Score / Spawner.StarsScores[2], 0f, 1f);
 			}
-			num2 = (int)(num2 * 100f);
+			progress = (int)(progress * 100f);
 		}
 		// Levels numbered 1000 and up return straight to the level menu.
 		if (LoadedLevel >= 1000)

@@ -55,23 +55,23 @@ public class FBListingPagenation : MonoBehaviour
 		// Three extra invisible dots pad the end so the last real ones can reach the centre.
 		for (int i = 0; i < amount + 3; i++)
 		{
-			GameObject gameObject = NGUITools.AddChild(Dragger, Prefab);
-			gameObject.SetActive(true);
-			gameObject.transform.localPosition = new Vector3((float)i * Spacing, 0f, 0f);
-			UIWidget componentInChildren = gameObject.GetComponentInChildren<UIWidget>();
+			GameObject circle = NGUITools.AddChild(Dragger, Prefab);
+			circle.SetActive(true);
+			circle.transform.localPosition = new Vector3((float)i * Spacing, 0f, 0f);
+			UIWidget widget = circle.GetComponentInChildren<UIWidget>();
 			if (i == indexOfPlayer)
 			{
-				componentInChildren.color = PlayerColor;
+				widget.color = PlayerColor;
 			}
 			else
 			{
-				componentInChildren.color = NonPlayerColor;
+				widget.color = NonPlayerColor;
 			}
 			if (i >= amount)
 			{
-				componentInChildren.color = new Color(1f, 1f, 1f, 0f);
+				widget.color = new Color(1f, 1f, 1f, 0f);
 			}
-			Circles.Add(gameObject);
+			Circles.Add(circle);
 		}
 		// For 10 entries with spacing 20, MinX is -180.
 		MinX = -1 * (amount - 1) * Spacing;
@@ -80,27 +80,27 @@ public class FBListingPagenation : MonoBehaviour
 
 	public void UpdateCompleteness(float r)
 	{
-		float num = 0f;
-		float num2 = 0f;
+		float offset = 0f;
+		float distance = 0f;
 		// r of 0 gives MaxX and r of 1 gives MinX.
-		float num3 = Mathf.Lerp(MaxX, MinX, r);
+		float start = Mathf.Lerp(MaxX, MinX, r);
 		float total = 0f;
 		for (int i = 0; i < Circles.Count; i++)
 		{
-			num = (float)i * Spacing + num3;
-			num2 = Mathf.Clamp(Mathf.Abs(num) / MaxDistanceForLooks, 0f, 1f);
+			offset = (float)i * Spacing + start;
+			distance = Mathf.Clamp(Mathf.Abs(offset) / MaxDistanceForLooks, 0f, 1f);
 			// Fully out-of-range dots shrink to a near-zero scale.
-			Circles[i].transform.localScale = ((num2 == 1f) ? 0.001f : ScaleCurve.Evaluate(num2)) * Vector3.one;
+			Circles[i].transform.localScale = ((distance == 1f) ? 0.001f : ScaleCurve.Evaluate(distance)) * Vector3.one;
 			if (i < amount)
 			{
-				Circles[i].GetComponentInChildren<UIWidget>().alpha = AlphaCurve.Evaluate(num2);
+				Circles[i].GetComponentInChildren<UIWidget>().alpha = AlphaCurve.Evaluate(distance);
 			}
 			// Dots are repacked edge to edge by their scaled width, so the initial spacing
 			// positions are overwritten.
-			float num4 = Spacing * Circles[i].transform.localScale.x / 2f;
-			total += num4;
+			float halfWidth = Spacing * Circles[i].transform.localScale.x / 2f;
+			total += halfWidth;
 			Circles[i].transform.localPosition = new Vector3(total, 0f, 0f);
-			total += num4;
+			total += halfWidth;
 		}
 		// -1 skips recentring the dragger.
 		if (r != -1)
