@@ -41,13 +41,13 @@ public class ScreenCatalog
 			}
 			else
 			{
-				GameObject gameObject = Resources.Load(definition.ResourcesPath) as GameObject;
-				if (!gameObject)
+				GameObject prefab = Resources.Load(definition.ResourcesPath) as GameObject;
+				if (!prefab)
 				{
 					Console.LogWarning("Failed to load path:" + definition.ResourcesPath + " for " + definition.ScreenName);
 					continue;
 				}
-				definition.ScreenObj = gameObject;
+				definition.ScreenObj = prefab;
 				ScreenLookup.Add(definition.ScreenName, definition);
 				Names.Add(definition.ScreenName);
 			}
@@ -63,18 +63,18 @@ public class ScreenCatalog
 	{
 		AddToGroup = false;
 		ScreenDefinition screenDefinition = ScreenLookup[ID];
-		GameObject gameObject = Resources.Load("UI/Screens/" + screenDefinition.ResourcesPath) as GameObject;
-		if (!gameObject || string.IsNullOrEmpty(screenDefinition.ResourcesPath))
+		GameObject screen = Resources.Load("UI/Screens/" + screenDefinition.ResourcesPath) as GameObject;
+		if (!screen || string.IsNullOrEmpty(screenDefinition.ResourcesPath))
 		{
 			Console.LogWarning("Failed to load path:" + screenDefinition.ResourcesPath + " for " + ID);
 		}
 		else
 		{
-			gameObject = UnityEngine.Object.Instantiate(gameObject);
-			screenDefinition.ScreenObj = gameObject;
+			screen = UnityEngine.Object.Instantiate(screen);
+			screenDefinition.ScreenObj = screen;
 		}
 		ScreenLookup[ID] = screenDefinition;
-		return gameObject;
+		return screen;
 	}
 
 	public static void RecycleFromMemory(string ID)
@@ -88,20 +88,20 @@ public class ScreenCatalog
 
 	public static void InitStates()
 	{
-		List<string> list = new List<string>();
+		List<string> states = new List<string>();
 		foreach (ScreenDefinition definition in Props.Definitions)
 		{
 			// Collects each distinct state once, using the same filter as Init, so each state
 			// object is hidden a single time.
-			if (!(definition.ScreenName == string.Empty) && !(definition.ScreenName == "DefaultName") && definition.ResourcesPath != null && !list.Contains(definition.StateName))
+			if (!(definition.ScreenName == string.Empty) && !(definition.ScreenName == "DefaultName") && definition.ResourcesPath != null && !states.Contains(definition.StateName))
 			{
-				list.Add(definition.StateName);
+				states.Add(definition.StateName);
 			}
 		}
-		foreach (string item in list)
+		foreach (string state in states)
 		{
-			GameObject stateObject = GetStateObject(item);
-			if ((bool)stateObject)
+			GameObject stateObject = GetStateObject(state);
+			if (stateObject)
 			{
 				stateObject.SetActive(false);
 			}
@@ -118,19 +118,19 @@ public class ScreenCatalog
 		{
 			return CachedStateObjectList[State];
 		}
-		GameObject gameObject = GameObject.Find(Props.StateObjects[State]);
-		if (!gameObject)
+		GameObject stateObject = GameObject.Find(Props.StateObjects[State]);
+		if (!stateObject)
 		{
 			Console.LogWarning("Unable to find object for state : " + State + " and name " + Props.StateObjects[State]);
 			return null;
 		}
 		if (CachedStateObjectList.ContainsKey(State))
 		{
-			CachedStateObjectList[State] = gameObject;
+			CachedStateObjectList[State] = stateObject;
 		}
 		else
 		{
-			CachedStateObjectList.Add(State, gameObject);
+			CachedStateObjectList.Add(State, stateObject);
 		}
 		return CachedStateObjectList[State];
 	}

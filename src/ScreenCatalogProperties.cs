@@ -22,21 +22,21 @@ public class ScreenCatalogProperties : iJSON
 	public void Deserialize(IDictionary obj)
 	{
 		StateObjects.Clear();
-		IDictionary obj2 = obj["StateObjects"] as IDictionary;
-		foreach (DictionaryEntry item in obj2)
+		IDictionary stateObjects = obj["StateObjects"] as IDictionary;
+		foreach (DictionaryEntry item in stateObjects)
 		{
 			// A repeated state key throws from Add. Null values also throw here because of
 			// ToString.
 			StateObjects.Add(item.Key.ToString(), item.Value.ToString());
 		}
 		Definitions.Clear();
-		IList list = obj["Definitions"] as IList;
-		foreach (object item2 in list)
+		IList definitions = obj["Definitions"] as IList;
+		foreach (object entry in definitions)
 		{
 			ScreenDefinition screenDefinition = new ScreenDefinition();
 			// An entry that is not a Dictionary<string, object> arrives as null, and
 			// ScreenDefinition.Deserialize then throws.
-			screenDefinition.Deserialize(item2 as Dictionary<string, object>);
+			screenDefinition.Deserialize(entry as Dictionary<string, object>);
 			Definitions.Add(screenDefinition);
 		}
 	}
