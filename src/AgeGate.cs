@@ -179,23 +179,23 @@ public class AgeGate : MonoBehaviour {
 	
 	GameObject CreateAge(string name)
 	{
-		GameObject obj = NGUITools.AddChild(Scroller, Template);
-		obj.transform.parent = Scroller.transform;
-		obj.SetActive(true);
-		obj.transform.localScale = Template.transform.localScale;
-		obj.GetComponentInChildren<UILabel>().text = name;
-		obj.name = name;
-		return obj;
+		GameObject entry = NGUITools.AddChild(Scroller, Template);
+		entry.transform.parent = Scroller.transform;
+		entry.SetActive(true);
+		entry.transform.localScale = Template.transform.localScale;
+		entry.GetComponentInChildren<UILabel>().text = name;
+		entry.name = name;
+		return entry;
 	}
 	
 	public void ResetAndSet(List<GameObject> Children, float Spacing)
 	{
 		float y = 0;
-		GameObject obj;
+		GameObject child;
 		for(int i = 0; i < Children.Count; ++i)
 		{
-			obj = Children[i];
-			obj.transform.localPosition = new Vector3(0, y, 0);
+			child = Children[i];
+			child.transform.localPosition = new Vector3(0, y, 0);
 			y += Spacing;
 		}
 		

@@ -13,13 +13,13 @@ public class Button_Gizmo_Assist : ScreenComponent {
 	}
 	
 	public override void OnFocus (IDictionary args) {
-		bool temp = true;
+		bool showFbAssist = true;
 		if(args.Contains("HideFBAssist"))
-			temp = false;
+			showFbAssist = false;
 		bool DoNotHide = args.Contains("Win") && (bool)args["Win"];
 		int Levels = int.Parse(args["Level"].ToString());
 		
-		Set(DoNotHide,string.Empty,Levels,!temp);
+		Set(DoNotHide,string.Empty,Levels,!showFbAssist);
 		// A pending request to open the assist opens it straight away, once.
 		if(LevelSelect.openFBA) {
 			LevelSelect.openFBA = false;

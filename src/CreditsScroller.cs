@@ -14,7 +14,7 @@ public class CreditsScroller : ScreenComponent
 
 	public float MaxY;
 
-	private bool DTI;
+	private bool Pressed;
 
 	private bool AutoScroll;
 
@@ -33,7 +33,7 @@ public class CreditsScroller : ScreenComponent
 		// moving and does not coast.
 		Scroller.GetFingerDown = delegate
 		{
-			if (!DTI)
+			if (!Pressed)
 			{
 				return AutoScroll;
 			}
@@ -43,14 +43,14 @@ public class CreditsScroller : ScreenComponent
 
 	private void OnPress(bool pressed)
 	{
-		DTI = pressed;
+		Pressed = pressed;
 	}
 
-	private void OnDrag(Vector2 dec)
+	private void OnDrag(Vector2 delta)
 	{
 		// Direction masks the drag so only the chosen axis moves.
-		dec = Vector2.Scale(dec, Direction);
-		Scroller.OnDrag(dec);
+		delta = Vector2.Scale(delta, Direction);
+		Scroller.OnDrag(delta);
 		AutoScroll = false;
 		AutoRamp = 0f;
 		// After any manual drag, auto-scroll never resumes until the screen is focused again.
@@ -59,7 +59,7 @@ public class CreditsScroller : ScreenComponent
 
 	public override void OnUpdate()
 	{
-		if (!(DTI || AutoScroll))
+		if (!(Pressed || AutoScroll))
 		{
 			if (Timer <= 0f)
 			{

@@ -12,12 +12,12 @@ public class DragNotify : MonoBehaviour
 		ToNotify.BroadcastMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
 	}
 	
-	public void OnPress(bool b)
+	public void OnPress(bool pressed)
 	{
-		ToNotify.BroadcastMessage("OnPress", b, SendMessageOptions.DontRequireReceiver);
+		ToNotify.BroadcastMessage("OnPress", pressed, SendMessageOptions.DontRequireReceiver);
 	}
-	public void OnDragBelowThresh(Vector2 D)
+	public void OnDragBelowThresh(Vector2 delta)
 	{
-		ToNotify.BroadcastMessage("OnDragBelowThresh", D, SendMessageOptions.DontRequireReceiver);
+		ToNotify.BroadcastMessage("OnDragBelowThresh", delta, SendMessageOptions.DontRequireReceiver);
 	}
 }

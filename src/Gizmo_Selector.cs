@@ -328,11 +328,11 @@ public UILabel DefaultDescription;
 		// Free play starts without energy; otherwise the add-energy screen opens.
 		if (Defines.Energy>0 || Level == "-1")
 		{
-			var temp = new List<int>();
+			var gizmoIds = new List<int>();
 
 			foreach (var s in Selected)
 			{
-				temp.Add(s.GizmoId);
+				gizmoIds.Add(s.GizmoId);
 
 				if (FirstActivated.Contains(s.GizmoId))
 				{
@@ -345,7 +345,7 @@ public UILabel DefaultDescription;
 			 FirstActivated.Clear();
 
 			//Called Everytimes It tries to play a game
-			Gizmo.SetSelectedGizmos(temp.ToArray());
+			Gizmo.SetSelectedGizmos(gizmoIds.ToArray());
 			
 			// Seed and condition are set before Clear and load so the level starts with the
 			// current challenge.

@@ -47,7 +47,7 @@ public class InboxMessageDisplay : ScreenComponent {
 		size.x *= Label.transform.localScale.x;
 		size.y *= Label.transform.localScale.y;
 
-		var BackCenter = Vector3.one;
+		var BackSize = Vector3.one;
 
 		float ButtonPosition;
 
@@ -57,29 +57,29 @@ public class InboxMessageDisplay : ScreenComponent {
 		
 		// Width is the text plus 50 each side, at least 280; 100-wide text gives 280, 300 gives
 		// 400.
-		BackCenter.x = side*2+size.x;
-		if (BackCenter.x<280){
-			BackCenter.x=280;
+		BackSize.x = side*2+size.x;
+		if (BackSize.x<280){
+			BackSize.x=280;
 		}
 		
 		
 		// Height leaves 67 for the button and 40 padding below the text.
-		BackCenter.y = ButtonPosition+size.y + 67 + 40;
-		Background.transform.localScale = BackCenter;
+		BackSize.y = ButtonPosition+size.y + 67 + 40;
+		Background.transform.localScale = BackSize;
 		
 		// The background's pivot is on its left edge, so it shifts by half its width to center.
-		Background.transform.localPosition = new Vector3(-BackCenter.x/2,0,0);
+		Background.transform.localPosition = new Vector3(-BackSize.x/2,0,0);
 		
 		
 		Label.text = Message;
 		
-		var BP = Vector3.zero;
-		BP.y = -BackCenter.y+67;
-		CloseButton.transform.localPosition = BP;
+		var CloseButtonPos = Vector3.zero;
+		CloseButtonPos.y = -BackSize.y+67;
+		CloseButton.transform.localPosition = CloseButtonPos;
 		
 		// Lifts the popup by half its height plus 50 so the whole box stays centered with the
 		// button below.
-		transform.localPosition = new Vector3(0,BackCenter.y/2+50,0);
+		transform.localPosition = new Vector3(0,BackSize.y/2+50,0);
 
 
 		base.OnFocus(args);

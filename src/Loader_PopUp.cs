@@ -17,7 +17,7 @@ public class Loader_PopUp : ScreenComponent
     Vector3 ButtonCenter;
 
     Action<int> Callback;
-    int called;
+    int clickedId;
 
     public override void OnFocus(IDictionary args)
     {
@@ -89,13 +89,13 @@ public class Loader_PopUp : ScreenComponent
     /// </summary>
     public void Click(int id)
     {
-        called = id;
+        clickedId = id;
         ScreenManager.RemoveScreen(gameObject, OnTransFinish, true);
     }
 
     public void OnTransFinish(ScreenDefinition def)
     {
-        Callback(called);
+        Callback(clickedId);
     }
 
     /// <summary>

@@ -74,9 +74,9 @@ public class NewGame : ScreenComponent
 	/// </summary>
 	void UpdateButton()
 	{
-		bool q = Defines.IsFreePlayUnlocked;
+		bool unlocked = Defines.IsFreePlayUnlocked;
 		
-		QuestionMark.SetActive(!q);
-		Cloud.SetActive(q);
+		QuestionMark.SetActive(!unlocked);
+		Cloud.SetActive(unlocked);
 	}
 }

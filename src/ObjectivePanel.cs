@@ -14,7 +14,7 @@ public class ObjectivePanel : ScreenComponent
 
     public Transform IconPosition;
     GameObject Icon;
-    Quaternion q;
+    Quaternion iconRotation;
 
     public int state = -1;
     public float IdleTime;
@@ -32,7 +32,7 @@ public class ObjectivePanel : ScreenComponent
         {
             // The spawned icon's rotation is reapplied every frame while entering, so the Enter
             // animation doesn't turn it.
-            q = Icon.transform.rotation;
+            iconRotation = Icon.transform.rotation;
         }
         panel.enabled = false;
         state = -1;
@@ -56,7 +56,7 @@ public class ObjectivePanel : ScreenComponent
             case 0:
                 if (Icon)
                 {
-                    Icon.transform.rotation = q;
+                    Icon.transform.rotation = iconRotation;
                 }
                 if (!anim.IsPlaying(Enter))
                 {

@@ -24,7 +24,7 @@ public class PositionTutorialChecker : Decoration
     static List<GameObject> LastArrows;
     static int LastNumber;
     static Vector2 LastID;
-    public PositionTutorialChecker(List<Vector3> Pos, int TutorialTemp, int num, Vector2 ID, bool reset = false, List<GameObject> Arrows = null)
+    public PositionTutorialChecker(List<Vector3> Pos, int TutorialTemp, int number, Vector2 ID, bool reset = false, List<GameObject> Arrows = null)
     {
         // The null check replaces the parameter, which the destroy lambda below captures, so that
         // lambda and the Arrows field point at the same list.
@@ -35,7 +35,7 @@ public class PositionTutorialChecker : Decoration
         this.TutorialTemp = TutorialTemp;
         ExpectedPositions = Pos;
         Reset = reset;
-        this.number = num;
+        this.number = number;
         this.ID = ID;
 		
         OnRegister += OnReg;
@@ -119,11 +119,11 @@ public class PositionTutorialChecker : Decoration
     /// <summary>
     /// An unknown id does nothing.
     /// </summary>
-    public static void RunTurnOn(int y)
+    public static void RunTurnOn(int id)
     {
-        if (IdLookup.ContainsKey(y))
+        if (IdLookup.ContainsKey(id))
         {
-            PositionTutorialChecker ptc = IdLookup[y];
+            PositionTutorialChecker ptc = IdLookup[id];
             if (ptc.Arrows.Count > 0)
             {
                 foreach (GameObject g in ptc.Arrows)
