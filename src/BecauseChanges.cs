@@ -35,10 +35,10 @@ public class BecauseChanges : MonoBehaviour
 	public static void StartFreeze()
 	{
 		AudioInstance ai = AudioLibrary.CreateAudio("FreezeTime");
-		GameObject obj = MuckBuddieParticles.GetParticle("TimeFreezer", Color.white, Active.TimeFreezePosition.position, -1);
-		obj.transform.parent = Active.TimeFreezePosition;
-		obj.transform.localPosition = Vector2.zero;
-		TimedObject.Create(15, obj);
+		GameObject particle = MuckBuddieParticles.GetParticle("TimeFreezer", Color.white, Active.TimeFreezePosition.position, -1);
+		particle.transform.parent = Active.TimeFreezePosition;
+		particle.transform.localPosition = Vector2.zero;
+		TimedObject.Create(15, particle);
 		TimedObject.Create(15, ai.gameObject);
 		
 	}
@@ -231,7 +231,7 @@ public class BecauseChanges : MonoBehaviour
 					}
 					else
 					{
-						Active.SetProgress(starOneRat + (starTwoRat - starOneRat) * ((float)(CachedScore - starOneScore) / ((float)starTwoScore - (float)starOneScore)));
+						Active.SetProgress(starOneRat + (starTwoRat - starOneRat) * ((CachedScore - starOneScore) / ((float)starTwoScore - (float)starOneScore)));
 					}
 				}
 				else if(currentIndex == 1)
@@ -242,12 +242,12 @@ public class BecauseChanges : MonoBehaviour
 					}
 					else
 					{
-						Active.SetProgress(starOneRat * ((float)CachedScore/(float)starOneScore));
+						Active.SetProgress(starOneRat * (CachedScore/(float)starOneScore));
 					}
 				}
 				else
 				{
-					Active.SetProgress(starOneRat * ((float)CachedScore / (float)starOneScore));
+					Active.SetProgress(starOneRat * (CachedScore / (float)starOneScore));
 				}
 			}
 		}
@@ -286,27 +286,27 @@ public class BecauseChanges : MonoBehaviour
 		{
 			needGizmoIcons = false;
 			
-			GameObject obj;
+			GameObject icon;
 			// A single gizmo takes the third slot. Several fill the slots from the first.
 			if(Spawner.ActiveGizmos.Count == 1)
 			{
-				obj  = ButtonCatalog.Get(IconPos[2].transform, Spawner.ActiveGizmos[0]);
+				icon  = ButtonCatalog.Get(IconPos[2].transform, Spawner.ActiveGizmos[0]);
 				
-				Icons.Add(Spawner.ActiveGizmos[0], obj);
+				Icons.Add(Spawner.ActiveGizmos[0], icon);
 				
-				obj.GetComponent<Animation>().Play("Become");
-				obj.GetComponent<Animation>().PlayQueued("BoostIdle2");
+				icon.GetComponent<Animation>().Play("Become");
+				icon.GetComponent<Animation>().PlayQueued("BoostIdle2");
 			}
 			else
 			{
 				for(int i = 0; i < Spawner.ActiveGizmos.Count; ++i)
 				{
-					obj  = ButtonCatalog.Get(IconPos[i].transform, Spawner.ActiveGizmos[i]);
+					icon  = ButtonCatalog.Get(IconPos[i].transform, Spawner.ActiveGizmos[i]);
 					
-					Icons.Add(Spawner.ActiveGizmos[i], obj);
+					Icons.Add(Spawner.ActiveGizmos[i], icon);
 					
-					obj.GetComponent<Animation>().Play("Become");
-					obj.GetComponent<Animation>().PlayQueued("BoostIdle2");
+					icon.GetComponent<Animation>().Play("Become");
+					icon.GetComponent<Animation>().PlayQueued("BoostIdle2");
 				}
 			}
 			

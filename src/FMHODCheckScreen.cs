@@ -13,23 +13,23 @@ public class FMHODCheckScreen : ScreenComponent
 
 	private void Awake()
 	{
-		if ((bool)Close)
+		if (Close)
 		{
 			// += adds a handler rather than replacing one, so it runs once per Awake.
 			NotifyEvents.Create(Close, "ShortButton").OnClickEvent += delegate
 			{
-				if ((bool)FMHODParticle)
+				if (FMHODParticle)
 				{
 					Object.Destroy(FMHODParticle);
 				}
 				ScreenManager.RemoveScreen(gameObject, null, true);
 			};
 		}
-		if ((bool)Accept)
+		if (Accept)
 		{
 			NotifyEvents.Create(Accept, "ShortButton").OnClickEvent += delegate
 			{
-				if ((bool)FMHODParticle)
+				if (FMHODParticle)
 				{
 					Object.Destroy(FMHODParticle);
 				}
@@ -50,7 +50,7 @@ public class FMHODCheckScreen : ScreenComponent
 
 	private void OnBackButton()
 	{
-		if ((bool)FMHODParticle)
+		if (FMHODParticle)
 		{
 			Object.Destroy(FMHODParticle);
 		}

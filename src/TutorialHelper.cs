@@ -49,9 +49,9 @@ public class TutorialHelper : ScreenComponent {
 				
 				// A copy of the game camera that renders only layer 4 over the main view
 				// (depth-only clear, depth 1), so the hand set to layer 4 draws on top.
-				GameObject Camera = UnityEngine.Object.Instantiate(Initalizer.MainGameCamera.gameObject) as GameObject;
-				Console.Log(Camera.transform.localPosition +":"+ Camera.transform.position +":"+ Initalizer.MainGameCamera.transform.position,Initalizer.MainGameCamera);
-				UnityEngine.Camera cam = Camera.GetComponent<UnityEngine.Camera>();
+				GameObject cameraCopy = UnityEngine.Object.Instantiate(Initalizer.MainGameCamera.gameObject);
+				Console.Log(cameraCopy.transform.localPosition +":"+ cameraCopy.transform.position +":"+ Initalizer.MainGameCamera.transform.position,Initalizer.MainGameCamera);
+				UnityEngine.Camera cam = cameraCopy.GetComponent<UnityEngine.Camera>();
 				cam.clearFlags = CameraClearFlags.Depth;
 				cam.depth = 1;
 				cam.cullingMask = (1 << 4);
@@ -73,9 +73,9 @@ public class TutorialHelper : ScreenComponent {
 				}
 				Spawned.Add(P);
 				
-				Camera = UnityEngine.Object.Instantiate(Initalizer.MainGameCamera.gameObject) as GameObject;
-				Console.Log(Camera.transform.localPosition +":"+ Camera.transform.position +":"+ Initalizer.MainGameCamera.transform.position,Initalizer.MainGameCamera);
-				cam = Camera.GetComponent<UnityEngine.Camera>();
+				cameraCopy = UnityEngine.Object.Instantiate(Initalizer.MainGameCamera.gameObject);
+				Console.Log(cameraCopy.transform.localPosition +":"+ cameraCopy.transform.position +":"+ Initalizer.MainGameCamera.transform.position,Initalizer.MainGameCamera);
+				cam = cameraCopy.GetComponent<UnityEngine.Camera>();
 				cam.clearFlags = CameraClearFlags.Depth;
 				cam.depth = 1;
 				cam.cullingMask = (1 << 4);

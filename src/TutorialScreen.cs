@@ -19,7 +19,7 @@ public class TutorialScreen : ScreenComponent {
 	
 	public override void OnFocus(IDictionary args) {
 		Console.Log(args["TTID"].ToString());
-		VisualStuff.TutorialStage Details = VisualStuff.TutorialStageLookup[(string)args["TTID"].ToString()];
+		VisualStuff.TutorialStage Details = VisualStuff.TutorialStageLookup[args["TTID"].ToString()];
 		// Showing this stage marks the listed tutorials as known, so they will not be triggered
 		// later.
 		if(Details.LockOutTutorials != null && Details.LockOutTutorials.Count > 0) {
