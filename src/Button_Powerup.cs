@@ -73,7 +73,7 @@ public class Button_Powerup : ScreenComponent
 		// OnUpdate runs every frame, so this check repeats each frame while on level 7 with both
 		// flags set.
 		if(Type == B_P_Type.KingBuddy_StaticDischarge && (BoolLookup.Get(BoolType.UnlockedStaticDischarge) && 
-			BoolLookup.Get(BoolType.AllowInGamePowerUps) && Defines.CurrentLevel == 7))
+			BoolLookup.Get(BoolType.AllowInGamePowerUps) && Defines.CurrentLevel == VisualStuff.Tutorial_InGameBoost_Level))
 		{
 			TutorialScreen.CheckForTutorial("Powerup", 53);
 		}
