@@ -159,7 +159,7 @@ public class BecauseChanges : MonoBehaviour
 		CachedProgress = Progress = 0;
 		Scores = Spawner.StarsScores;
 		
-		PanelData tFrom = Active;
+		PanelData previous = Active;
 		if(Spawner.IsFreeMode)
 		{
 			ClearIcons();
@@ -176,8 +176,8 @@ public class BecauseChanges : MonoBehaviour
 			SetStarsPos(Scores);
 		}
 		
-		if(tFrom != null && tFrom != Active)
-			tFrom.Panel.gameObject.SetActive(false);
+		if(previous != null && previous != Active)
+			previous.Panel.gameObject.SetActive(false);
 		
 		Active.Reset();
 		Active.Panel.gameObject.SetActive(true);

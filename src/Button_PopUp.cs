@@ -12,21 +12,21 @@ public class Button_PopUp : ScreenComponent
     /// <summary>
     /// Text wins over sprite. Without "Text", the entry must contain "Sprite".
     /// </summary>
-    public void Set(IDictionary d, Loader_PopUp parent, int ID)
+    public void Set(IDictionary entry, Loader_PopUp parent, int ID)
     {
         this.parent = parent;
         Sprite.enabled = false;
         Text.enabled = false;
         this.ID = ID;
-        if (d.Contains("Text"))
+        if (entry.Contains("Text"))
         {
             Text.enabled = true;
-            Text.text = d["Text"].ToString();
+            Text.text = entry["Text"].ToString();
         }
         else
         {
             Sprite.enabled = true;
-            Sprite.spriteName = d["Sprite"].ToString();
+            Sprite.spriteName = entry["Sprite"].ToString();
         }
     }
 

@@ -79,12 +79,12 @@ public class ColorScreen : ScreenComponent
 
     UISprite[] sprites;
 
-    private void SetAlpha(GameObject go, float a)
+    private void SetAlpha(GameObject go, float alpha)
     {
         sprites = go.GetComponentsInChildren<UISprite>();
         for (int i = 0; i < sprites.Length; i++)
         {
-            sprites[i].alpha = a;
+            sprites[i].alpha = alpha;
         }
     }
 

@@ -65,24 +65,24 @@ public class GenericTutorial : ScreenComponent
 
 
 
-		var posi = pos.position;
+		var itemPos = pos.position;
 
 		// Keep this screen's own depth so the item stays in its layer.
-		posi.z = transform.position.z;
+		itemPos.z = transform.position.z;
 
 		switch(Type)
 		{
 		case 0:
-			CherryBomb.transform.position = posi;
+			CherryBomb.transform.position = itemPos;
 			break;
 		case 1:
-			FriendAssist3.transform.position = posi;
+			FriendAssist3.transform.position = itemPos;
 			break;
 		case 2:
-			FriendAssist20.transform.position = posi;
+			FriendAssist20.transform.position = itemPos;
 			break;
 		case 3:
-			Gizmo.transform.position = posi;
+			Gizmo.transform.position = itemPos;
 			break;
 		}
 		base.OnUpdate();

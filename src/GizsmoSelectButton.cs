@@ -123,9 +123,9 @@ public class GizsmoSelectButton : ScreenComponent
 		UpdateState();
 	}
 	
-	public void SetEnabled (bool b)
+	public void SetEnabled (bool selected)
 	{
-		IsSelected = b;
+		IsSelected = selected;
 		UpdateState();
 	}
 	

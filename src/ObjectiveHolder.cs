@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ObjectiveHolder : MonoBehaviour {
     GameObject Icon;
-    GameObject Icon2;
+    GameObject RewardIcon;
     public Transform IconPosition;
     public Transform RewardPosition;
     public UILabel Description;
@@ -25,9 +25,9 @@ public class ObjectiveHolder : MonoBehaviour {
         {
             Destroy(Icon);
         }
-        if (Icon2)
+        if (RewardIcon)
         {
-            Destroy(Icon2);
+            Destroy(RewardIcon);
         }
         if (LabelType == ConditionStatus.DailyChallenge)
         {
@@ -50,7 +50,7 @@ public class ObjectiveHolder : MonoBehaviour {
                     Description.text = con.GetVisualStatus(LabelType);
 
                     if(RewardPosition)
-                        Icon2 = ButtonCatalog.Get(RewardPosition, DailyChallengeMAnager.GetButtonNameForReward());
+                        RewardIcon = ButtonCatalog.Get(RewardPosition, DailyChallengeMAnager.GetButtonNameForReward());
                 }
                 else
                 {

@@ -7,9 +7,9 @@ using System.Collections.Generic;
 /// </summary>
 public static class ScreenArgsLookUp
 {
-	public static IDictionary GetArgs(ScreenArgsLookupType t)
+	public static IDictionary GetArgs(ScreenArgsLookupType type)
 	{
-		switch (t)
+		switch (type)
 		{
 			case ScreenArgsLookupType.None:
 				// None gives an empty set rather than null. Only values outside the enum reach the

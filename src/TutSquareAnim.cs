@@ -62,14 +62,14 @@ public class TutSquareAnim : MonoBehaviour
 			// first empty cell's marker plays idle, and the count plus 10 ends the loop.
 			while(Squares.ContainsKey(i)) 
 			{
-				Holder a = Squares[i];
-				if(Gridv2.Grid.GetBlock((int)a.Pos.y, (int)a.Pos.z, Gridv2.Grid.BlockReturn.GameBlock) != null)
+				Holder square = Squares[i];
+				if(Gridv2.Grid.GetBlock((int)square.Pos.y, (int)square.Pos.z, Gridv2.Grid.BlockReturn.GameBlock) != null)
 				{
 					i++;
 				}
 				else
 				{
-					a.anim.PlayAnim("TutNumberIdle");
+					square.anim.PlayAnim("TutNumberIdle");
 					i = Squares.Count + 10;
 				}
 			}

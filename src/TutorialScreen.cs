@@ -76,10 +76,10 @@ public class TutorialScreen : ScreenComponent {
 			if(Details.Anchor != VisualStuff.TutStageAnchor.Game) {
 				// Anchor enum values are shifted down by one to map onto UIAnchor.Side; a value
 				// that yields -1 maps to side 8.
-				int i = (int)Details.Anchor-1;
-				if(i < 0)
-					i = 8;
-				p = UIAnchor.GetAnchorOffset((UIAnchor.Side)i,UICamera.mainCamera.pixelRect);
+				int side = (int)Details.Anchor-1;
+				if(side < 0)
+					side = 8;
+				p = UIAnchor.GetAnchorOffset((UIAnchor.Side)side,UICamera.mainCamera.pixelRect);
 				p.z = UICamera.mainCamera.WorldToScreenPoint(this.transform.position).z;
 				p = UICamera.mainCamera.ScreenToWorldPoint(p);
 				p.x += (Details.HandPos.x * this.transform.root.localScale.x);
