@@ -293,9 +293,9 @@ public UILabel DefaultDescription;
 	}
 
 	/// <summary>
-	/// Despite the name this fills FirstActivated; boost 10 is never added.
+	/// Boost 10 is never added.
 	/// </summary>
-	public static void AddLastActivated(int id)
+	public static void AddFirstActivated(int id)
 	{
 		if (!FirstActivated.Contains(id) && id!=10)
 		{

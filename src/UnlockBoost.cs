@@ -27,7 +27,7 @@ public class UnlockBoost : ScreenComponent {
 				// lookup, which would otherwise throw.
 				if(Products[i].Type != StoreDefinitions.ProductType.StaticDischarge && Products[i].Type != StoreDefinitions.ProductType.ColorSwap) {
 					int gid = Gizmo.ReversePtLookup[Products[i].Type];
-					Gizmo_Selector.AddLastActivated(gid);
+					Gizmo_Selector.AddFirstActivated(gid);
 				}
 				CloudAndPrefs.MarkForSave = true;
 			} else if(Products[i].Overlay) {

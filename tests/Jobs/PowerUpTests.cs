@@ -372,7 +372,7 @@ public class PowerUpTests : IClassFixture<StartedGame>
         {
             Start("51", 0, 3);
             // As the unlock screen adds a boost it unlocks.
-            Gizmo_Selector.AddLastActivated(5);
+            Gizmo_Selector.AddFirstActivated(5);
             Assert.Equal(new[] { 0, 3 }, Picked("51"));
             Picked("22");
             Defines.GizmoScoreMult = 0;
