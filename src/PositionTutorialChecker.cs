@@ -13,7 +13,7 @@ public class PositionTutorialChecker : Decoration
     private bool Reset;
     private Vector2 ID;
     private List<GameObject> Arrows = new List<GameObject>();
-    private int TutorialTemp = -1;
+    private int TutorialOnActivate = -1;
     private int number = -1;
     /// <summary>
     /// These statics keep the last failed placement so ReInsert can rebuild the same checker, and
@@ -24,15 +24,15 @@ public class PositionTutorialChecker : Decoration
     static List<GameObject> LastArrows;
     static int LastNumber;
     static Vector2 LastID;
-    public PositionTutorialChecker(List<Vector3> Pos, int TutorialTemp, int number, Vector2 ID, bool reset = false, List<GameObject> Arrows = null)
+    public PositionTutorialChecker(List<Vector3> Pos, int TutorialOnActivate, int number, Vector2 ID, bool reset = false, List<GameObject> Arrows = null)
     {
         // The null check replaces the parameter, which the destroy lambda below captures, so that
         // lambda and the Arrows field point at the same list.
         if (Arrows == null)
             Arrows = new List<GameObject>();
         this.Arrows = Arrows;
-        Console.Log("OK :" + TutorialTemp);
-        this.TutorialTemp = TutorialTemp;
+        Console.Log("OK :" + TutorialOnActivate);
+        this.TutorialOnActivate = TutorialOnActivate;
         ExpectedPositions = Pos;
         Reset = reset;
         this.number = number;
@@ -54,13 +54,13 @@ public class PositionTutorialChecker : Decoration
 
     void Activate()
     {
-        Console.Log("Activate: " + TutorialTemp + " ; " + Arrows.Count);
+        Console.Log("Activate: " + TutorialOnActivate + " ; " + Arrows.Count);
         Console.Log(AttachedTo, AttachedTo);
-        if (TutorialTemp != -1)
+        if (TutorialOnActivate != -1)
         {
-				ScreenManager.AddScreen("Tutorial", new System.Collections.Hashtable() { { "TTID", TutorialTemp } });
+				ScreenManager.AddScreen("Tutorial", new System.Collections.Hashtable() { { "TTID", TutorialOnActivate } });
 
-            Spawner.tutorialID = TutorialTemp;
+            Spawner.tutorialID = TutorialOnActivate;
         }
         Console.Log(ID + ":" + Reset + ":" + MiniJSON.Json.Serialize(IdLookup));
         // A nonzero ID.y shows the arrows registered under that id; this is skipped for reinserted
