@@ -58,12 +58,12 @@ public class DailyChallengeMAnager {
         {
             // The seed changes every two-hour slot of the local clock, so each slot yields its own
             // challenge; for example day 10, 13:30 gives slot 6 and seed 1000 - 36 = 964.
-            int a = DateTime.Now.DayOfYear;
-            int b = (DateTime.Now.Hour * 60 + DateTime.Now.Minute) / MinuteCD;
+            int day = DateTime.Now.DayOfYear;
+            int slot = (DateTime.Now.Hour * 60 + DateTime.Now.Minute) / MinuteCD;
 
-            // a*a*a stays far below int range for any day of the year (366 cubed is about 49
-            // million), so Abs only matters when b*b exceeds a*a*a on the first days of January.
-            return Mathf.Abs(a * a * a - b * b);
+            // day*day*day stays far below int range for any day of the year (366 cubed is about 49
+            // million), so Abs only matters when slot*slot exceeds it on the first days of January.
+            return Mathf.Abs(day * day * day - slot * slot);
         }
     }
 
@@ -72,31 +72,31 @@ public class DailyChallengeMAnager {
     {
         get
         {
-            int a = (DateTime.Now.Hour * 60 + DateTime.Now.Minute) / MinuteCD;
-            int b = DateTime.Now.DayOfYear;
+            int slot = (DateTime.Now.Hour * 60 + DateTime.Now.Minute) / MinuteCD;
+            int day = DateTime.Now.DayOfYear;
             // Slot 11 is the last of the twelve two-hour slots, so the next seed rolls over to
             // slot 0 of the following day-of-year value.
-            if (a == (24 / 2) - 1)
+            if (slot == (24 / 2) - 1)
             {
-                a = 0;
-                b++;
+                slot = 0;
+                day++;
             }
             else
             {
-                a++;
+                slot++;
             }
             // Must use the same formula as Seed, or the preview of the next challenge would not
             // match what Seed produces once the slot starts.
-            return Mathf.Abs((b * b * b) - (a * a));
+            return Mathf.Abs((day * day * day) - (slot * slot));
         }
     }
 
 
 
 
-    private static int lastSeconds = 0;
-    private static int lastsecondT = 0;
-    private static string LastSecondS;
+    private static int cachedSecondsLeft = 0;
+    private static int secondsLeft = 0;
+    private static string cachedTimeLeft;
 
 
     public static string TimeTillNext
@@ -106,25 +106,25 @@ public class DailyChallengeMAnager {
             DateTime time = DateTime.Now;
             // Rounds the current minute up to the next two-hour boundary; at 13:30 the boundary is
             // 14:00, so 1800 seconds remain.
-            int n = time.Hour * 60 + time.Minute;
-            n = n / MinuteCD;
-            n = n + 1;
-            n = n * MinuteCD;
+            int slotEnd = time.Hour * 60 + time.Minute;
+            slotEnd = slotEnd / MinuteCD;
+            slotEnd = slotEnd + 1;
+            slotEnd = slotEnd * MinuteCD;
             int timeAsSeconds = time.Hour * 3600 + time.Minute * 60 + time.Second;
-            lastsecondT = n * 60 - timeAsSeconds;
+            secondsLeft = slotEnd * 60 - timeAsSeconds;
             // The formatted string is rebuilt only when the remaining second count changes, so
             // repeated reads within one second reuse the cached text.
-            if(lastsecondT != lastSeconds)
+            if(secondsLeft != cachedSecondsLeft)
             {
-                DateTime b;
+                DateTime left;
                 // Adding the remaining seconds to the zero DateTime turns a count below two hours
                 // into hours, minutes and seconds for display.
-                b = new DateTime();
-                b = b.AddSeconds(lastsecondT);
-                LastSecondS = b.Hour.ToString("D0") + ":" + b.Minute.ToString("D2") + ":" + b.Second.ToString("D2");
-                lastSeconds = lastsecondT;
+                left = new DateTime();
+                left = left.AddSeconds(secondsLeft);
+                cachedTimeLeft = left.Hour.ToString("D0") + ":" + left.Minute.ToString("D2") + ":" + left.Second.ToString("D2");
+                cachedSecondsLeft = secondsLeft;
             }
-            return LastSecondS;
+            return cachedTimeLeft;
             
         }
     }
@@ -306,7 +306,7 @@ public class DailyChallengeMAnager {
 
     /// <summary>
     /// Each group is a difficulty tier; min and max bound the target value of a condition, with max
-    /// exclusive as GRR floors.
+    /// exclusive as RangeFromRatio floors.
     /// </summary>
     public static List<List<ConditionData>> Groups = new List<List<ConditionData>>()
     {
@@ -505,7 +505,7 @@ public class DailyChallengeMAnager {
             }
             else
             {
-                int GeneratedRandomNumberRelativeToMinandMax = GRR(GetRatio(seed), cd.min, cd.max);
+                int GeneratedRandomNumberRelativeToMinandMax = RangeFromRatio(GetRatio(seed), cd.min, cd.max);
                 switch (cd.Type)
                 {
                     case ConditionType.BoardClear:
@@ -561,24 +561,24 @@ public class DailyChallengeMAnager {
         // The type of the challenge in play, which the next slot's draw rejects; the local copy
         // keeps the preview from changing the live state.
         int LastCD = DailyChallengeMAnager.LastCD;
-        int oldSeed;
+        int conditionSeed;
         ConditionData cd;
-        GetConditionData(seed, out oldSeed, out cd);
+        GetConditionData(seed, out conditionSeed, out cd);
         // Repeats the same rejection loop as the current challenge so the preview matches what
         // will actually be generated.
         while (cd.Type == (ConditionType)LastCD)
         {
             seed++;
-            GetConditionData(seed, out oldSeed, out cd);
+            GetConditionData(seed, out conditionSeed, out cd);
         }
         ICondition cond = null;
         if (cd.Type == ConditionType.Colors)
         {
-            cond = GenerateColors(ref oldSeed, cd.min, cd.max);
+            cond = GenerateColors(ref conditionSeed, cd.min, cd.max);
         }
         else
         {
-            int GeneratedRandomNumberRelativeToMinandMax = GRR(GetRatio(oldSeed), cd.min, cd.max);
+            int GeneratedRandomNumberRelativeToMinandMax = RangeFromRatio(GetRatio(conditionSeed), cd.min, cd.max);
             switch (cd.Type)
             {
                 case ConditionType.BoardClear:
@@ -703,12 +703,12 @@ public class DailyChallengeMAnager {
         {
             seed = now;
             //Dificulty level random
-            int DLR = GRR(GetRatio(seed), 0, Groups.Count);
+            int difficulty = RangeFromRatio(GetRatio(seed), 0, Groups.Count);
             seed++;
 
             // The reward uses seed + 2, a different ratio than the condition pick, so reward and
             // condition vary independently.
-            AwardID = RewardIds[DLR][(int)Mathf.Floor(GetRatio(seed + 2) * RewardIds[DLR].Count)];
+            AwardID = RewardIds[difficulty][(int)Mathf.Floor(GetRatio(seed + 2) * RewardIds[difficulty].Count)];
             {
                 StoreDefinitions.ProductType prod = (StoreDefinitions.ProductType)Store.GetObject(AwardID + 50).GameEnumType;
                 // Falls back to reward 1 when the product's unlock high score is still zero, so a
@@ -718,7 +718,7 @@ public class DailyChallengeMAnager {
                     AwardID = 1;
                 }
             }
-            cd = Groups[DLR][(int)Mathf.Floor(GetRatio(seed) * Groups[DLR].Count)];
+            cd = Groups[difficulty][(int)Mathf.Floor(GetRatio(seed) * Groups[difficulty].Count)];
             seed++;
         }
 
@@ -729,13 +729,13 @@ public class DailyChallengeMAnager {
             int rand = 0;
             for (int c = 0; c < 3; c++)
             {
-                rand = GRR(GetRatio(seed), 0, Colors.Count);
+                rand = RangeFromRatio(GetRatio(seed), 0, Colors.Count);
                 seed += 1;
                 RandomColors.Add(Colors[rand]);
                 Colors.RemoveAt(rand);
             }
 
-            int amount = GRR(GetRatio(seed), min, max);
+            int amount = RangeFromRatio(GetRatio(seed), min, max);
             seed += 1;
             List<int> Amounts = new List<int>();
             int goal = 0;
@@ -744,7 +744,7 @@ public class DailyChallengeMAnager {
                 // The first two colors each take 20% to 40% of what remains and the third gets the
                 // rest; with amount 100 and ratios giving 300 then 250, the targets are 30, 17 and
                 // 53.
-                goal = Mathf.FloorToInt((GRR(GetRatio(seed), 200, 400) / 1000f) * amount);
+                goal = Mathf.FloorToInt((RangeFromRatio(GetRatio(seed), 200, 400) / 1000f) * amount);
                 amount -= goal;
                 seed += 1;
                 Amounts.Add(goal);
@@ -767,7 +767,7 @@ public class DailyChallengeMAnager {
     }
 
     //Generated Random Number
-    public static int GRR(float ratio, int min, int max)
+    public static int RangeFromRatio(float ratio, int min, int max)
     {
         // max is excluded whenever ratio is below 1, so the result lies in [min, max - 1].
         return (int)Mathf.Floor(min + (max - min) * ratio);
@@ -775,8 +775,6 @@ public class DailyChallengeMAnager {
 
     public static ICondition GetCondition()
     {
-        ICondition ret = Generated;
-
-        return ret;
+        return Generated;
     }
 }
