@@ -385,11 +385,10 @@ public class LevelSelect : MonoBehaviour
 	{
 		int chapter = LevelSelect.levelToChapter[LevelSelect.CurrentLevel];
 		this.CachedPosX = this.LSCamera.transform.localPosition.x;
-		int num = Mathf.Abs(chapter - LevelSelect.CurrentPageChapter);
-		bool flag = playButton;
-		if (num > 0)
+		int chaptersToCross = Mathf.Abs(chapter - LevelSelect.CurrentPageChapter);
+		if (chaptersToCross > 0)
 		{
-			this.TimeToTransition = 0.2f * (float)num;
+			this.TimeToTransition = 0.2f * chaptersToCross;
 			this.transitionTime = 0f;
 			LevelSelect.transitionChapters = true;
 		}
@@ -403,7 +402,7 @@ public class LevelSelect : MonoBehaviour
 			this.wrongChapter = false;
 			this.UnlockNextLevel();
 		}
-		else if (flag)
+		else if (playButton)
 		{
 			this.GizmoScreen();
 		}
@@ -418,10 +417,10 @@ public class LevelSelect : MonoBehaviour
 		int lastChapter = this.LastChapter;
 		this.TempPosX = this.LSCamera.transform.localPosition.x;
 		// LastChapter is a page key, and page c + 1 holds chapter c.
-		int num = Mathf.Abs(lastChapter - 1 - LevelSelect.CurrentPageChapter);
-		if (num > 0)
+		int chaptersToCross = Mathf.Abs(lastChapter - 1 - LevelSelect.CurrentPageChapter);
+		if (chaptersToCross > 0)
 		{
-			this.TimeToTransition = 0.2f * (float)num;
+			this.TimeToTransition = 0.2f * chaptersToCross;
 			this.transitionTime = 0f;
 			this.transitionLastChapter = true;
 		}
@@ -606,8 +605,8 @@ public class LevelSelect : MonoBehaviour
 		}
 		for (int j = LevelSelect.CurrentLevel + 1; j < LevelSelect.MaxLevel; j++)
 		{
-			string key2 = j.ToString();
-			LevelSelect.levelToButton[key2].LevelSelectUnlocked = false;
+			string key = j.ToString();
+			LevelSelect.levelToButton[key].LevelSelectUnlocked = false;
 		}
 	}
 
@@ -636,8 +635,8 @@ public class LevelSelect : MonoBehaviour
 		}
 		if (i == 2)
 		{
-			Vector3 position2 = LevelSelect.levelToButton[LevelSelect.CurrentLevelName].transform.position;
-			TimedObject.Create(3f, MuckBuddieParticles.GetParticle("LevelReady", Color.white, position2, -1));
+			Vector3 position = LevelSelect.levelToButton[LevelSelect.CurrentLevelName].transform.position;
+			TimedObject.Create(3f, MuckBuddieParticles.GetParticle("LevelReady", Color.white, position, -1));
 		}
 	}
 
@@ -703,8 +702,8 @@ public class LevelSelect : MonoBehaviour
 	{
 		if (paywall != -1)
 		{
-			int num = paywall * 16;
-			for (int i = 1; i <= num; i++)
+			int lastLevel = paywall * 16;
+			for (int i = 1; i <= lastLevel; i++)
 			{
 				Defines.SetLevelScore(i, 200000);
 			}
@@ -712,8 +711,7 @@ public class LevelSelect : MonoBehaviour
 		}
 		else
 		{
-			int num2 = 32;
-			for (int j = 1; j <= num2; j++)
+			for (int j = 1; j <= 32; j++)
 			{
 				Defines.SetLevelScore(j, 200000);
 			}
@@ -736,16 +734,16 @@ public class LevelSelect : MonoBehaviour
 	{
 		for (int i = 0; i < LevelSelect.MaxLevel; i++)
 		{
-			int num = LevelSelect.ChapterArr.BinarySearch(i);
-			if (num < 0)
+			int chapter = LevelSelect.ChapterArr.BinarySearch(i);
+			if (chapter < 0)
 			{
-				num = ~num + 1;
+				chapter = ~chapter + 1;
 			}
 			else
 			{
-				num += 2;
+				chapter += 2;
 			}
-			LevelSelect.levelToChapter.Add(i, num);
+			LevelSelect.levelToChapter.Add(i, chapter);
 		}
 	}
 
