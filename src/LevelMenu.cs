@@ -82,7 +82,7 @@ public class LevelMenu : ScreenComponent
     #endregion
 
 
-    private bool FistAd = false;
+    private bool FirstFocusSeen = false;
     private bool waitOne = false;
     private static bool ShownAd = false;
     #region Override Functions
@@ -124,9 +124,9 @@ public class LevelMenu : ScreenComponent
 
         // The first focus never sets up an ad. Later focuses set one up unless a level transition
         // is running or "IgnoreAd" is passed.
-        if (!FistAd)
+        if (!FirstFocusSeen)
         {
-            FistAd = true;
+            FirstFocusSeen = true;
         }
         else
         {
@@ -187,11 +187,11 @@ public class LevelMenu : ScreenComponent
         // Zero is also skipped, because only positive level numbers open the Gizmos screen.
         if (ImmediateGizmo > 0)
         {
-            string s = ImmediateGizmo.ToString();
-            string ba = LevelParser.LoadLevelInfo(s);
+            string level = ImmediateGizmo.ToString();
+            LevelParser.LoadLevelInfo(level);
             string screen = "Gizmos";
             IDictionary args = new Hashtable();
-            args.Add("Level", s);
+            args.Add("Level", level);
             args.Add("Boosts", new int[] { });
             ScreenManager.AddScreen(screen,args);
             ImmediateGizmo = -1;
@@ -336,28 +336,28 @@ public class LevelMenu : ScreenComponent
     /// Also toggles the level select buttons and the hide button's rotation to match the chapter
     /// animation.
     /// </summary>
-    private void SetState(bool s, int i)
+    private void SetState(bool show, int chapter)
     {
-        SetLSButtonState(s);
-        if (s)
+        SetLSButtonState(show);
+        if (show)
         {
-            LevelSelect.chapterToAnimation[i].Play("ChapterIn");
+            LevelSelect.chapterToAnimation[chapter].Play("ChapterIn");
             Button_HideLS.RotateButton(false);
         }
         else
         {
-            LevelSelect.chapterToAnimation[i].Play("ChapterOut");
+            LevelSelect.chapterToAnimation[chapter].Play("ChapterOut");
             Button_HideLS.RotateButton(true);
         }
     }
 
-    public void SetLSButtonState(bool s)
+    public void SetLSButtonState(bool enable)
     {
         // Buttons are only toggled while this screen is on top, so pop-ups above it keep their own
         // button state.
         if (ScreenManager.TopScreenName == gameObject.name)
         {
-            if (!s)
+            if (!enable)
             {
                 ScreenManager.DisableButtonsOn(LevelSelectGroupNoHideLS, false);
             }
@@ -425,21 +425,21 @@ public class LevelMenu : ScreenComponent
     #endregion
 
     /// <summary>
-    /// t means the menu is up. Switching it toggles the hud items and asks the level select to
+    /// onMenu means the menu is up. Switching it toggles the hud items and asks the level select to
     /// slide back in.
     /// </summary>
-    public void HideHud(bool t, bool mainmenu)
+    public void HideHud(bool onMenu, bool mainmenu)
     {
         MainMenuGroup.SetActive(mainmenu);
         if (DailyChallengteSpark)
-            DailyChallengteSpark.gameObject.SetActive(Defines.IsFreePlayUnlocked && DailyChallengeMAnager.AllowDailyChallenge() && !t);
-        OnMenu = t;
-        if (prevBool != t)
+            DailyChallengteSpark.gameObject.SetActive(Defines.IsFreePlayUnlocked && DailyChallengeMAnager.AllowDailyChallenge() && !onMenu);
+        OnMenu = onMenu;
+        if (prevBool != onMenu)
         {
-            prevBool = t;
+            prevBool = onMenu;
             updateLevelMenu = true;
         }
-        if (t)
+        if (onMenu)
         {
             if (!LevelSelect.unhideLS)
             {
