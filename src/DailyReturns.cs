@@ -15,7 +15,7 @@ public class DailyReturns : ScreenComponent {
     private float Timer;
     private GameObject Icon;
     public int Gift;
-    private static bool checkeded = false;
+    private static bool checkedForReturn = false;
     private int[] Possibles = new int[] { 1, 14, 15, 13, 11, 7, 2 };
     private int last;
     /// <summary>
@@ -23,20 +23,20 @@ public class DailyReturns : ScreenComponent {
     /// </summary>
     public static void CheckForReturn()
     {
-        if (checkeded)
+        if (checkedForReturn)
             return;
 
-        checkeded = true;
+        checkedForReturn = true;
 
-        int last = PlayerPrefs.GetInt("DR_DOY", -1);
+        int lastDay = PlayerPrefs.GetInt("DR_DOY", -1);
         // On first run today's day is stored, so no gift shows on the very first launch.
-        if(last == -1)
+        if(lastDay == -1)
         {
-            last = DateTime.Now.DayOfYear;
-            PlayerPrefs.SetInt("DR_DOY", last);
+            lastDay = DateTime.Now.DayOfYear;
+            PlayerPrefs.SetInt("DR_DOY", lastDay);
             PlayerPrefs.Save();
         }
-        if (last != DateTime.Now.DayOfYear)
+        if (lastDay != DateTime.Now.DayOfYear)
         {
             // Returns before storing the new day, so the gift is offered on a later launch once
             // that high score is nonzero.
@@ -55,28 +55,28 @@ public class DailyReturns : ScreenComponent {
         waitingTap = false;
         Shown = false;
         // Weights: 1 and 14 and 15 get 20% each, 13 and 11 get 15% each, 7 gets 5%, 2 gets 5%.
-        float Possibal = Random.Range(0, 100);
-        if (Possibal < 20)
+        float roll = Random.Range(0, 100);
+        if (roll < 20)
         {
             Gift = 1;
         }
-        else if (Possibal < 40)
+        else if (roll < 40)
         {
             Gift = 14;
         }
-        else if (Possibal < 60)
+        else if (roll < 60)
         {
             Gift = 15;
         }
-        else if (Possibal < 75)
+        else if (roll < 75)
         {
             Gift = 13;
         }
-        else if (Possibal < 90)
+        else if (roll < 90)
         {
             Gift = 11;
         }
-        else if(Possibal < 95)
+        else if(roll < 95)
         {
             Gift = 7;
         }
@@ -84,19 +84,19 @@ public class DailyReturns : ScreenComponent {
         {
             Gift = 2;
         }
-        StoreDefinitions.ProductType pt = (StoreDefinitions.ProductType)Store.GetObject(Gift + 50).GameEnumType;
+        StoreDefinitions.ProductType product = (StoreDefinitions.ProductType)Store.GetObject(Gift + 50).GameEnumType;
         
-        bool ziggy = false;
-        if (pt == StoreDefinitions.ProductType.ForkZapper && MB_Analytics.LookAndGetPersistant("FreePlayPlay") < 3)
+        bool notYetUnlocked = false;
+        if (product == StoreDefinitions.ProductType.ForkZapper && MB_Analytics.LookAndGetPersistant("FreePlayPlay") < 3)
         {
-            ziggy = true;
+            notYetUnlocked = true;
         }
-        else if (VisualStuff.ReverseUnlock.ContainsKey(pt) && Defines.GetHighScore(VisualStuff.ReverseUnlock[pt])== 0)
+        else if (VisualStuff.ReverseUnlock.ContainsKey(product) && Defines.GetHighScore(VisualStuff.ReverseUnlock[product])== 0)
         {
-            ziggy = true;
+            notYetUnlocked = true;
         }
         // A gift whose product is not yet unlocked for the player is replaced by 1 or 15.
-        if (ziggy)
+        if (notYetUnlocked)
         {
             if(Defines.GetHighScore(VisualStuff.ReverseUnlock[StoreDefinitions.ProductType.ColorSwap]) > 0)
             {
@@ -150,15 +150,15 @@ public class DailyReturns : ScreenComponent {
 
     private int GetRandom()
     {
-        int Rand = Random.Range(0, Possibles.Length);
+        int index = Random.Range(0, Possibles.Length);
         // Avoids showing the same icon twice in a row while cycling; needs at least two entries in
         // Possibles or it never ends.
-        while (Rand == last)
+        while (index == last)
         {
-            Rand = Random.Range(0, Possibles.Length);
+            index = Random.Range(0, Possibles.Length);
         }
-        last = Rand;
-        return Possibles[Rand];
+        last = index;
+        return Possibles[index];
     }
 
     public override void Clicked()

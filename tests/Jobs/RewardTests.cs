@@ -29,7 +29,7 @@ public class RewardTests : IClassFixture<StartedGame>
     /// <summary>The start's check for the daily gift, as a new start of the game runs it.</summary>
     static void StartAgain()
     {
-        typeof(DailyReturns).GetField("checkeded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        typeof(DailyReturns).GetField("checkedForReturn", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         DailyReturns.CheckForReturn();
         EngineHost.Run(1f);
     }
