@@ -41,15 +41,15 @@ public class FBA_Reward : ScreenComponent
 		ToLS = args.Contains("ToLS") && (bool)args["ToLS"];
 		Replay = args.Contains("Replay") && (bool)args["Replay"];
 		// Removes any icon left from a previous visit before making a new one.
-		if ((bool)Icon)
+		if (Icon)
 		{
 			Object.Destroy(Icon);
 		}
-		if ((bool)IconPosition)
+		if (IconPosition)
 		{
 			Icon = ButtonCatalog.Get(IconPosition, DailyChallengeMAnager.GetButtonNameForReward());
 		}
-		else if ((bool)Win)
+		else if (Win)
 		{
 			Win.SetActive(Won);
 			Lose.SetActive(!Won);

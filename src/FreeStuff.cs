@@ -33,7 +33,7 @@ public class FreeStuff
         {
             if (!AllowedRewards.Contains("-3"))
                 AllowedRewards.Add("-3", new Hashtable() { { "r", "thanks for coming back!" },
-                    { "t", (int)5 } });
+                    { "t", 5 } });
 
         }
         

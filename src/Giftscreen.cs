@@ -18,14 +18,14 @@ public class Giftscreen : ScreenComponent {
 		var id = GetRandomId();
 
         //check if we are going to give them a forkzapper
-         var t = (StoreDefinitions.ProductType)Store.GetObject(id + 50).GameEnumType;
+         var product = (StoreDefinitions.ProductType)Store.GetObject(id + 50).GameEnumType;
 
-        if(t == StoreDefinitions.ProductType.ForkZapper && MB_Analytics.LookAndGetPersistant("FreePlayPlay") < 3)
+        if(product == StoreDefinitions.ProductType.ForkZapper && MB_Analytics.LookAndGetPersistant("FreePlayPlay") < 3)
         {
             id = 3;
         }
-        else if(VisualStuff.ReverseUnlock.ContainsKey(t) //science only
-           && Defines.GetHighScore(VisualStuff.ReverseUnlock[t]) == 0) //and they don't have science
+        else if(VisualStuff.ReverseUnlock.ContainsKey(product) //science only
+           && Defines.GetHighScore(VisualStuff.ReverseUnlock[product]) == 0) //and they don't have science
         {
                 id = 3;
         }
