@@ -18,9 +18,9 @@ public class Button_Challenges : ScreenComponent {
 		selected = false;
 		idle = false;
 		// The icon's name minus every "C" picks its idle animation suffix.
-		s = name.Replace("C",string.Empty);
+		idleSuffix = name.Replace("C",string.Empty);
 	}
-	private string s;
+	private string idleSuffix;
 	public override void OnUpdate () {
 		// On the first update after enabling, the first unfinished challenge is selected.
 		if(!selected) {
@@ -31,7 +31,7 @@ public class Button_Challenges : ScreenComponent {
 			idle = false;
 			// challengeName must parse as an int; a non-numeric name throws.
 			if(Defines.GetChallengeScore(int.Parse(challengeName)) == 0)
-				holder.GetComponent<Animation>().Play("BoostIdle"+s);
+				holder.GetComponent<Animation>().Play("BoostIdle"+idleSuffix);
 		}
 		// Keeps the collider disabled on completed challenges even if something re-enables it.
 		if(GetComponent<Collider>().enabled && turnOff == true)
@@ -39,9 +39,9 @@ public class Button_Challenges : ScreenComponent {
 	}
 	
 	private void SetSelected() {
-		foreach(Button_Challenges C in LoadChallengeIcons.Icons) {
-			if(Defines.GetChallengeScore(int.Parse(C.challengeName)) == 0) {
-				parent.Select(C);
+		foreach(Button_Challenges icon in LoadChallengeIcons.Icons) {
+			if(Defines.GetChallengeScore(int.Parse(icon.challengeName)) == 0) {
+				parent.Select(icon);
 				if(!parent.playbutton.activeSelf && !parent.unlockButton.activeSelf)
 					parent.playbutton.SetActive(true);
 				ChallengeGizmos.Instance.ChangeToGizmos();

@@ -8,10 +8,10 @@ public class Button_MoveToNextPage : ScreenComponent {
 		// Without a score on level 1, the first level starts directly.
 		if(Defines.GetHighScore(1) == 0) {
 			Spawner.Clear(true);
-			string shit = string.Empty;
+			string error = string.Empty;
 				LevelParser.StartLevelTransition("1");
-			if(shit != string.Empty)
-				Console.LogError(shit);
+			if(error != string.Empty)
+				Console.LogError(error);
 		} else {
 			LevelSelect.playButton = true;
 			

@@ -6,7 +6,7 @@ public class Chapters : MonoBehaviour
     public Transform Levels;
     public Animation chapterAnimations;
     public GameObject Extras;
-    int x;
+    int page;
     bool LastActive = true;
 	// Use this for initialization
 	void Awake()
@@ -17,17 +17,17 @@ public class Chapters : MonoBehaviour
         if (Gridv2.Grid.FastStartsWith(name, "Chapter"))//if its a level
         {
             string number = name.Replace("Chapter", string.Empty);
-            x = int.Parse(number);
-            LevelSelect.chapterToPanel.Add(x, Levels.GetComponent<UIPanel>());
-            LevelSelect.chapterToAnimation.Add(x, chapterAnimations);
+            page = int.Parse(number);
+            LevelSelect.chapterToPanel.Add(page, Levels.GetComponent<UIPanel>());
+            LevelSelect.chapterToAnimation.Add(page, chapterAnimations);
         }
         else if (Gridv2.Grid.FastStartsWith(name, "MainMenu"))
         {
             string number = name.Replace("MainMenu", string.Empty);
-            x = int.Parse(number);
+            page = int.Parse(number);
         }
         // Throws if two pages end up with the same number.
-        LevelSelect.PageNumbers.Add(x, this);
+        LevelSelect.PageNumbers.Add(page, this);
     }
 
     public void SetActive(bool active)

@@ -73,16 +73,16 @@ public class LevelSelectButton : ScreenComponent
     public override void Clicked ()  {
         // Taps are ignored while swipe navigation has the buttons locked.
         if (IsUnlocked && LevelSelectSwipe.buttonsLocked == false) {
-            string s = LevelParser.LoadLevelInfo (name, false);
+            string error = LevelParser.LoadLevelInfo (name, false);
             // An empty string means the level loaded; any other text is the error message.
-            if (s == string.Empty) {
+            if (error == string.Empty) {
                 string screenName = "Gizmos";
                 Hashtable screenParams = new Hashtable ();
                 screenParams.Add ("Level", name);
                 screenParams.Add("Boosts", new int[0]);
                 ScreenManager.AddScreen (screenName, screenParams);
             } else {
-                Debug.LogError (s);
+                Debug.LogError (error);
             }
         }
     }
