@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using Rando = UnityEngine.Random;
 using UnityEngine;
 
 public class Achievements
@@ -66,12 +65,10 @@ public class Achievements
     /// </summary>
     public static void LoadPassives(ref Gridv2.GridInstanceVars vars)
     {
-        var temp = vars;
         foreach (Achievement a in AchieveLookup.Values)
         {
-            a.LoadPassives(ref temp);
+            a.LoadPassives(ref vars);
         }
-        vars = temp;
     }
 
     /// <summary>
