@@ -23,9 +23,9 @@ public class Button_HideLS : ScreenComponent {
 		}
 	}
 	
-	public static void RotateButton(bool b) {
+	public static void RotateButton(bool hidden) {
 		// Needs Start to have run, otherwise _instance is null.
-		if(b)
+		if(hidden)
 			_instance.gameObject.transform.localEulerAngles = new Vector3(0,0,180);
 		else
 			_instance.gameObject.transform.localEulerAngles = Vector3.zero;

@@ -48,20 +48,20 @@ public class Giftscreen : ScreenComponent {
         var prob = 100f;
         var minProbToNonResource = 30f;
 
-        var diff = Mathf.Clamp(Defines.Energy, 0, maxEnergy);
-        diff /= maxEnergy;
-        diff = minProbToNonResource + (prob - minProbToNonResource) * (1.0f - diff);
+        var threshold = Mathf.Clamp(Defines.Energy, 0, maxEnergy);
+        threshold /= maxEnergy;
+        threshold = minProbToNonResource + (prob - minProbToNonResource) * (1.0f - threshold);
 
 		// Range with ints gives whole numbers from 0 to 99.
 		float rand = UnityEngine.Random.Range(0,100);
-		if (rand < diff)
+		if (rand < threshold)
 		{
 			return 12;
 		}
 
 		// Rescales what is left above the threshold to 0..1; at 0 energy the first branch always
 		// returns, so this never divides by zero.
-		var rand2 = (rand - diff) / (100 - diff);
+		var rand2 = (rand - threshold) / (100 - threshold);
 
 
 

@@ -27,18 +27,18 @@ public class PageTabulation : ScreenComponent {
 	public PaywallStartTab tab;
 	void Start () {		
 		_instance = this;
-		foreach(Transform AllTabsinInfo in TabsTest)
+		foreach(Transform page in TabsTest)
 		{
-			if(!AllTabsinInfo) continue;
+			if(!page) continue;
 			// Only the parent named startingTab stays active; if none matches, all are hidden and
 			// activeTab keeps its old value.
-			if(AllTabsinInfo.transform.parent.name == startingTab)
+			if(page.transform.parent.name == startingTab)
 			{
-				AllTabsinInfo.transform.parent.gameObject.SetActive(true);
-				activeTab = AllTabsinInfo.transform.parent.name;
+				page.transform.parent.gameObject.SetActive(true);
+				activeTab = page.transform.parent.name;
 			}
 			else{
-				AllTabsinInfo.transform.parent.gameObject.SetActive(false);
+				page.transform.parent.gameObject.SetActive(false);
 			}
 		}
 
@@ -49,16 +49,16 @@ public class PageTabulation : ScreenComponent {
 		// focus resets to startingTab.
 		if(!playingChallenge)
 		{
-			foreach(Transform AllTabsinInfo in TabsTest)
+			foreach(Transform page in TabsTest)
 			{
-				if(!AllTabsinInfo) continue;
-				if(AllTabsinInfo.transform.parent.name == startingTab)
+				if(!page) continue;
+				if(page.transform.parent.name == startingTab)
 				{
-					AllTabsinInfo.transform.parent.gameObject.SetActive(true);
-					activeTab = AllTabsinInfo.transform.parent.name;
+					page.transform.parent.gameObject.SetActive(true);
+					activeTab = page.transform.parent.name;
 				}
 				else{
-					AllTabsinInfo.transform.parent.gameObject.SetActive(false);
+					page.transform.parent.gameObject.SetActive(false);
 				}
 			}
 			tab.SetDefaultScale();
@@ -81,34 +81,34 @@ public class PageTabulation : ScreenComponent {
 	}
 	public void HideTab(string animName)
 	{
-		foreach(Transform AllTabsinInfo in TabsTest)
+		foreach(Transform page in TabsTest)
 		{
-			if(!AllTabsinInfo) continue;
-			if(AllTabsinInfo.transform.parent.name == activeTab)
+			if(!page) continue;
+			if(page.transform.parent.name == activeTab)
 			{
-				AllTabsinInfo.transform.parent.GetComponent<Animation>().Play(animName);
+				page.transform.parent.GetComponent<Animation>().Play(animName);
 			}
 		}
 	}
 	public void SwitchTabs()
 	{
-		foreach(Transform AllTabsinInfo in TabsTest)
+		foreach(Transform page in TabsTest)
 		{
-			if(!AllTabsinInfo) continue;
-			if(targetTab == AllTabsinInfo.transform.parent.name)
+			if(!page) continue;
+			if(targetTab == page.transform.parent.name)
 			{
-				AllTabsinInfo.transform.parent.gameObject.SetActive(true);
+				page.transform.parent.gameObject.SetActive(true);
 				// Widgets of the newly shown tab get an immediate Update call after activation.
-				var AllWidgetsInOurActiveTab = AllTabsinInfo.transform.parent.gameObject.GetComponentsInChildren<UIWidget>();
+				var AllWidgetsInOurActiveTab = page.transform.parent.gameObject.GetComponentsInChildren<UIWidget>();
 				foreach(var widget in AllWidgetsInOurActiveTab)
 				{
 				widget.Update();
 				}
-				activeTab = AllTabsinInfo.transform.parent.name;
+				activeTab = page.transform.parent.name;
 			}
 			else
 			{
-				AllTabsinInfo.transform.parent.gameObject.SetActive(false);
+				page.transform.parent.gameObject.SetActive(false);
 			}
 		}
 	}
@@ -116,36 +116,36 @@ public class PageTabulation : ScreenComponent {
 	{
 		// Switch first, so animName plays on the target tab rather than the one leaving.
 		SwitchTabs();
-		foreach(Transform AllTabsinInfo in TabsTest)
+		foreach(Transform page in TabsTest)
 		{
-			if(!AllTabsinInfo) continue;
-			if(AllTabsinInfo.transform.parent.name == activeTab)
+			if(!page) continue;
+			if(page.transform.parent.name == activeTab)
 			{
-				AllTabsinInfo.transform.parent.GetComponent<Animation>().Play(animName);
+				page.transform.parent.GetComponent<Animation>().Play(animName);
 			}
 		}	
 	}
 	public void PlayPageAnimations()
 	{
-		foreach(Transform AllTabsinInfo in TabsTest)
+		foreach(Transform page in TabsTest)
 		{
-			if(!AllTabsinInfo) continue;
-			if(AllTabsinInfo.transform.parent.name == activeTab)
+			if(!page) continue;
+			if(page.transform.parent.name == activeTab)
 			{
 				// Clip name is the tab name plus "Anim", played on the TabsTest transform itself,
 				// not its parent.
-				AllTabsinInfo.GetComponent<Animation>().Play(activeTab + "Anim");
+				page.GetComponent<Animation>().Play(activeTab + "Anim");
 			}
 		}	
 	}
 	public void HidePageItems()
 	{
-		foreach(Transform AllTabsinInfo in TabsTest)
+		foreach(Transform page in TabsTest)
 		{
-			if(!AllTabsinInfo) continue;
-			if(AllTabsinInfo.transform.parent.name == activeTab)
+			if(!page) continue;
+			if(page.transform.parent.name == activeTab)
 			{
-				AllTabsinInfo.GetComponent<Animation>().Play(activeTab + "Hide");
+				page.GetComponent<Animation>().Play(activeTab + "Hide");
 			}
 		}	
 	}
