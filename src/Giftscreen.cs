@@ -61,11 +61,11 @@ public class Giftscreen : ScreenComponent {
 
 		// Rescales what is left above the threshold to 0..1; at 0 energy the first branch always
 		// returns, so this never divides by zero.
-		var rand2 = (rand - threshold) / (100 - threshold);
+		var ratio = (rand - threshold) / (100 - threshold);
 
 
 
-        return StaticRandom(rand2);
+        return StaticRandom(ratio);
            
         
 	}
