@@ -225,28 +225,28 @@ public class CloudAndPrefs
 		for (int i = 0; i < keys.Count; i++) //handle new added values to existing objects
 		{
 			object key = keys[i];
-			object NLocal = Local[key];
+			object localValue = Local[key];
 			if (Cloud.Contains(key)) //existing keys
 			{
 				if (!Server.Contains(key))
-					Server.Add(key, NLocal);
-				object Ccloud = Cloud[key];
-				object NNewCloud = NLocal;
-				object NCloud = Server[key];
+					Server.Add(key, localValue);
+				object cloudValue = Cloud[key];
+				object mergedLocal = localValue;
+				object baselineValue = Server[key];
 
-				if (Combine(ref Ccloud, ref NNewCloud, ref NCloud))
+				if (Combine(ref cloudValue, ref mergedLocal, ref baselineValue))
 				{
 					Changed = true;
-					Cloud[key] = Ccloud;
+					Cloud[key] = cloudValue;
 				}
 			}
 			else //new keys
 			{
 				if (Server.Contains(key))
 				{
-					Server[key] = NLocal;
+					Server[key] = localValue;
 				}
-				Cloud.Add(key, NLocal);
+				Cloud.Add(key, localValue);
 				Changed = true;
 			}
 		}
@@ -421,9 +421,9 @@ public class CloudAndPrefs
 		DebugCloud(CGV);
 		if (CGV != string.Empty)
 		{
-			Dictionary<string, object> LCGV = (Dictionary<string, object>)Json.Deserialize(CGV);
+			Dictionary<string, object> storedValues = (Dictionary<string, object>)Json.Deserialize(CGV);
 			CachedGameValues.Clear();
-			foreach (KeyValuePair<string, object> V in LCGV)
+			foreach (KeyValuePair<string, object> V in storedValues)
 			{
 				object value = V.Value;
 
@@ -490,30 +490,30 @@ public class CloudAndPrefs
 		DebugCloud("Saving Prefs to Local");
 		// The values are copied under the lock, so serialisation does not run over a dictionary
 		// that Set could be changing.
-		Dictionary<string, object> CGVSS = new Dictionary<string, object>();
+		Dictionary<string, object> gameValues = new Dictionary<string, object>();
 		lock (CachedGameValues)
 		{
 			foreach (KeyValuePair<string, object> V in CachedGameValues)
 			{
-				CGVSS.Add(V.Key, V.Value);
+				gameValues.Add(V.Key, V.Value);
 			}
 		}
 
-		DebugCloud("CloudAndPrefs_CGV:\n" + Json.Serialize(CGVSS));
-		PlayerPrefs.SetString("CloudAndPrefs_CGV", Json.Serialize(CGVSS));
+		DebugCloud("CloudAndPrefs_CGV:\n" + Json.Serialize(gameValues));
+		PlayerPrefs.SetString("CloudAndPrefs_CGV", Json.Serialize(gameValues));
 		DebugCloud("CloudAndPrefs_CCV:\n" + Json.Serialize(CachedCloudValues));
 		PlayerPrefs.SetString("CloudAndPrefs_CCV", Json.Serialize(CachedCloudValues));
 		MarkForSave = false;
 	}
 
-	public static void SyncCloudReceive(IDictionary rm)
+	public static void SyncCloudReceive(IDictionary received)
 	{
 		// Guards against re-entry. A second call made while a sync is running is dropped, not
 		// queued.
 		if (SyncRunning)
 			return;
 		SyncRunning = true;
-		IDictionary DServer = rm;
+		IDictionary DServer = received;
 		List<string> Updated = new List<string>();
 		if (DServer.Contains("CurrentChapter") && CachedCloudValues.Contains("CurrentChapter") && CachedGameValues.ContainsKey("CurrentChapter"))
 		{
@@ -562,13 +562,13 @@ public class CloudAndPrefs
 									DServer[Key] = GetDefaultValue(Key);
 								}
 
-								object NLocal = DServer[Key];
-								object NNewCloud = Local;
-								object NCloud = CachedCloudValues[Key];
+								object serverValue = DServer[Key];
+								object localValue = Local;
+								object baselineValue = CachedCloudValues[Key];
 
 
 
-								DebugCloud("Checking Changes for " + Key + ":" + NLocal + ":" + NNewCloud + ":" + NCloud);
+								DebugCloud("Checking Changes for " + Key + ":" + serverValue + ":" + localValue + ":" + baselineValue);
 
 								// While a reset is pending, reset keys keep the local default and
 								// skip the merge, so old cloud progress cannot come back.
@@ -587,39 +587,39 @@ public class CloudAndPrefs
 
 								// The argument order maps the server value to Cloud, the game
 								// value to Local and the cached cloud value to the baseline.
-								if(Combine(ref NLocal, ref NNewCloud, ref NCloud))
+								if(Combine(ref serverValue, ref localValue, ref baselineValue))
 								{
-									DebugCloud("Change found! New value: " + NLocal + ":" + NLocal.GetType());
+									DebugCloud("Change found! New value: " + serverValue + ":" + serverValue.GetType());
 
 									// Merged numbers are clamped to the range 0 to 99, which also
 									// limits inventory counts and chapter values that come from a
 									// merge.
-									if(NLocal is int && (int)NLocal < 0)
+									if(serverValue is int && (int)serverValue < 0)
 									{
-										NLocal = 0;
+										serverValue = 0;
 									}
-									else if(NLocal is int && (int)NLocal > 99)
+									else if(serverValue is int && (int)serverValue > 99)
 									{
-										NLocal = 99;
+										serverValue = 99;
 									}
-									else if (NLocal is float && (float)NLocal < 0)
+									else if (serverValue is float && (float)serverValue < 0)
 									{
-										NLocal = 0f;
+										serverValue = 0f;
 									}
-									else if (NLocal is float && (float)NLocal > 99)
+									else if (serverValue is float && (float)serverValue > 99)
 									{
-										NLocal = 99f;
+										serverValue = 99f;
 									}
 
 									Updated.Add(Key);
-									DServer[Key] = NLocal;
-									DebugCloud("GAME:"  + NLocal + ":" + DServer[Key]);
+									DServer[Key] = serverValue;
+									DebugCloud("GAME:"  + serverValue + ":" + DServer[Key]);
 									CachedGameValues[Key] = DServer[Key];
 
-									DebugCloud("Cloud:" + NLocal + ":" + DServer[Key]);
+									DebugCloud("Cloud:" + serverValue + ":" + DServer[Key]);
 									CachedCloudValues[Key] = DServer[Key];
 
-									DebugCloud("After:" + NLocal + ":" + DServer[Key]);
+									DebugCloud("After:" + serverValue + ":" + DServer[Key]);
 
 									DebugCloud("Saved:" + DServer[Key] + ":" + CachedCloudValues[Key]);
 
@@ -628,7 +628,7 @@ public class CloudAndPrefs
 										if(Key == PrefName.CurrentChapter.ToString())
 										{
 											BreakData[3] = DServer[Key];
-											BreakData[4] = NLocal;
+											BreakData[4] = serverValue;
 											BreakData[5] = CachedCloudValues[Key];
 										}
 									}
@@ -661,8 +661,8 @@ public class CloudAndPrefs
 			Set(PrefName.ResetDataFlag, false);
 			if(Get<bool>(PrefName.AllowFriendGates) == false)
 			{
-				IList l = Get<List<string>>(PrefName.FriendGateMids);
-				if(l.Count > 0)
+				IList friendGateMids = Get<List<string>>(PrefName.FriendGateMids);
+				if(friendGateMids.Count > 0)
 				{
 					Get<List<string>>(PrefName.FriendGateMids).Clear();
 					if (!Updated.Contains(PToN[PrefName.FriendGateMids]))
@@ -685,14 +685,14 @@ public class CloudAndPrefs
 		// There are 16 levels per chapter. Level 20 gives (19 / 16) + 1 = 2 with remainder 3, so
 		// the chapter is corrected to 2. At a chapter's first level (1, 17, 33 and so on) the
 		// remainder is 0, and the chapter is left unchanged.
-		int Chap = (Defines.CurrentLevel - 1) / 16 + 1;
+		int chapter = (Defines.CurrentLevel - 1) / 16 + 1;
 		bool Zeroed = ((Defines.CurrentLevel - 1) % 16 == 0);
-		Console.Log("Double Checking Chapter " +  Defines.CurrentChapter + ":" + Defines.CurrentLevel + ":" + Chap + ":" + Zeroed);
+		Console.Log("Double Checking Chapter " +  Defines.CurrentChapter + ":" + Defines.CurrentLevel + ":" + chapter + ":" + Zeroed);
 
-		if (!Zeroed && Defines.CurrentChapter != Chap)
+		if (!Zeroed && Defines.CurrentChapter != chapter)
 		{
-			DebugCloud("Current Chapter Issue! " + Defines.CurrentChapter + ":" + Chap + ":" + Defines.CurrentLevel);
-			Defines.CurrentChapter = Chap;
+			DebugCloud("Current Chapter Issue! " + Defines.CurrentChapter + ":" + chapter + ":" + Defines.CurrentLevel);
+			Defines.CurrentChapter = chapter;
 		}
 	}
 
@@ -707,16 +707,16 @@ public class CloudAndPrefs
 	/// </summary>
 	private static void ConvertList(IList Default, string pname)
 	{
-		Type Type = Default.GetType().GetGenericArguments()[0];
-		Type nd = typeof(List<>).MakeGenericType(new System.Type[] { Type });
-		IList Null = (IList)Activator.CreateInstance(nd);
+		Type elementType = Default.GetType().GetGenericArguments()[0];
+		Type listType = typeof(List<>).MakeGenericType(new System.Type[] { elementType });
+		IList converted = (IList)Activator.CreateInstance(listType);
 
-		IList msg = (CachedGameValues)[pname] as IList;
-		foreach (object M in msg)
+		IList stored = (CachedGameValues)[pname] as IList;
+		foreach (object item in stored)
 		{
-			Null.Add(Convert.ChangeType(M, Type));
+			converted.Add(Convert.ChangeType(item, elementType));
 		}
-		CachedGameValues[pname] = Null;
+		CachedGameValues[pname] = converted;
 	}
 	
 	public static void Set(PrefName pname, object obj, bool Force = false)
@@ -919,15 +919,15 @@ public class CloudAndPrefs
 	/// </summary>
 	private static IDictionary CreateDefault()
 	{
-		IDictionary DF = new Hashtable();
+		IDictionary defaults = new Hashtable();
 
 		foreach (var V in CloudAndPrefs.PrefProp)
 		{
 			if ((bool)CloudAndPrefs.PrefProp[V.Key]["SavedInCloud"])
 			{
-				DF.Add(V.Key, GetDefaultValue(V.Key));
+				defaults.Add(V.Key, GetDefaultValue(V.Key));
 			}
 		}
-		return DF;
+		return defaults;
 	}
 }
