@@ -13,7 +13,7 @@ public class InitialManifest
     /// Seconds left until the next retry. Zero or less means no retry is pending.
     /// </summary>
     private static float RefreshTime = 0;
-    private static Dictionary<string, PropertyInfo> Serialize = new Dictionary<string, PropertyInfo>();
+    private static Dictionary<string, PropertyInfo> ManifestProperties = new Dictionary<string, PropertyInfo>();
 
     public static Action<bool> OnManifestUpdated = new Action<bool>((s) => { });
 
@@ -116,8 +116,8 @@ public class InitialManifest
 
     /// <summary>
     /// The serializers must be registered before any download, because Deserialize only applies
-    /// keys found in Serialize. OnUpdate is also hooked before the first attempt, so a failure can
-    /// schedule its retry.
+    /// keys found in ManifestProperties. OnUpdate is also hooked before the first attempt, so a
+    /// failure can schedule its retry.
     /// </summary>
     public static IEnumerator Init()
     {
@@ -185,60 +185,60 @@ public class InitialManifest
         }
     }
 
-    private static void AddSerialization(string compress, PropertyInfo pi)
+    private static void AddSerialization(string key, PropertyInfo property)
     {
-        if (pi == null)
+        if (property == null)
             return;
 
         // The first registration wins, and duplicates are only logged.
-        if (Serialize.ContainsKey(compress))
+        if (ManifestProperties.ContainsKey(key))
         {
-            Console.Log("Serialize Inital Manifest already contains Key " + compress);
+            Console.Log("Serialize Inital Manifest already contains Key " + key);
             return;
         }
 
 
-        Serialize.Add(compress, pi);
+        ManifestProperties.Add(key, property);
     }
 
     private static void Deserialize(string Text)
     {
-        IDictionary dic = Json.Deserialize(Text) as IDictionary;
+        IDictionary manifest = Json.Deserialize(Text) as IDictionary;
 
-        foreach (KeyValuePair<string, PropertyInfo> ss in Serialize)
+        foreach (KeyValuePair<string, PropertyInfo> entry in ManifestProperties)
         {
-            if (dic.Contains(ss.Key))
+            if (manifest.Contains(entry.Key))
             {
-                ApplyProperty(ss.Value, dic[ss.Key]);
+                ApplyProperty(entry.Value, manifest[entry.Key]);
             }
         }
     }
 
     private static string TextSerialize()
     {
-        IDictionary dic = new Hashtable();
+        IDictionary manifest = new Hashtable();
 
-        foreach (KeyValuePair<string, PropertyInfo> ss in Serialize)
+        foreach (KeyValuePair<string, PropertyInfo> entry in ManifestProperties)
         {
             // These are static getters, so the target is ignored, just as it is in ApplyProperty.
-            dic.Add(ss.Key, ss.Value.GetValue(ss.Value, null));
+            manifest.Add(entry.Key, entry.Value.GetValue(entry.Value, null));
         }
 
-        return Json.Serialize(dic);
+        return Json.Serialize(manifest);
     }
 
-    private static void ApplyProperty(PropertyInfo pi, object p)
+    private static void ApplyProperty(PropertyInfo property, object value)
     {
         // The JSON value must have exactly the property's type, with no conversion. Any mismatch
         // leaves the default in place.
-        if (pi.PropertyType != p.GetType())
+        if (property.PropertyType != value.GetType())
         {
-            Console.Log(pi.PropertyType + ":" + p.GetType());
+            Console.Log(property.PropertyType + ":" + value.GetType());
             Console.LogError("Type mismatch in Inital Manifest! Update Required?");
             return;
         }
 
         // The properties are static, so the target argument passed here is ignored.
-        pi.SetValue(pi, p, null);
+        property.SetValue(property, value, null);
     }
 }
