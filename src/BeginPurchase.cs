@@ -73,8 +73,7 @@ public class BeginPurchase: ScreenComponent
 		{
 		case 0: //Success
 			AudioLibrary.CreateAudio("PurchaseComplete");
-			string str = "SuccessPurchase";
-			ScreenManager.AddScreen(str, new System.Collections.Hashtable() {{"Temp", true}});
+			ScreenManager.AddScreen("SuccessPurchase", new System.Collections.Hashtable() {{"Temp", true}});
 			break;
 		case 1: //ERROR
 			ScreenManager.AddScreen("CheckConnection");

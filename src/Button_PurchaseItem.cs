@@ -39,11 +39,10 @@ public class Button_PurchaseItem : ScreenComponent
 		// All buttons under the root stay disabled until OnFinish, which re-enables them on
 		// success and failure alike.
 		ScreenManager.DisableButtonsOn(gameObject.transform.root.gameObject);
-		string screen = "Loader";
 		Hashtable table = new Hashtable();
 		table.Add ("ID", ItemToPurchase);
 		table.Add ("CB", new Action<bool>(OnFinish));
-		ScreenManager.AddScreen(screen, table);
+		ScreenManager.AddScreen("Loader", table);
 	}
 	
 	void OnFinish(bool success)

@@ -13,15 +13,15 @@ using System;
 /// </summary>
 public class DelegateHolder<T>
 {
-    Action<T> t;
-    public DelegateHolder(Action<T> del)
+    Action<T> callback;
+    public DelegateHolder(Action<T> callback)
     {
-        t = del;
+        this.callback = callback;
     }
-    public void Invoke(T b)
+    public void Invoke(T value)
     {
-        if(t != null)
-            t.Invoke(b);
+        if(callback != null)
+            callback.Invoke(value);
     }
 }
 public class LoadPurchaseOverlay : ScreenComponent
@@ -40,7 +40,7 @@ public class LoadPurchaseOverlay : ScreenComponent
     public GameObject PurchaseButton;
 
     int ObjID;
-    DelegateHolder<bool> d;
+    DelegateHolder<bool> successCallback;
 
     void Awake()
     {
@@ -63,12 +63,12 @@ public class LoadPurchaseOverlay : ScreenComponent
         }
         if (args.Contains("SuccessCallback"))
         {
-            d = (DelegateHolder<bool>)args["SuccessCallback"];
+            successCallback = (DelegateHolder<bool>)args["SuccessCallback"];
             
         }
         else
         {
-            d = null;
+            successCallback = null;
         }
         //Set overlay and cost
         Refresh();
@@ -93,15 +93,15 @@ public class LoadPurchaseOverlay : ScreenComponent
         // Skips price updates from the store event while this screen is not shown.
         if (!transform.root.gameObject.activeInHierarchy)
             return;
-        StoreObj go = Store.GetObject(ObjID);
+        StoreObj storeObj = Store.GetObject(ObjID);
         for (int i = 0; i < Products.Count; i++)
         {
-            if ((int)Products[i].PT == go.GameEnumType)
+            if ((int)Products[i].PT == storeObj.GameEnumType)
             {
                 Products[i].Overlay.SetActive(true);
                 if (Store.isIAPCached)
                 {
-                    CostLabel.text = Store.GetCurrencyAmount(go.GameID);
+                    CostLabel.text = Store.GetCurrencyAmount(storeObj.GameID);
                 }
                 else
                 {
@@ -129,12 +129,11 @@ public class LoadPurchaseOverlay : ScreenComponent
             ScreenManager.DisableButtonsOn(gameObject, true);
             Console.Log("Beginning Purchase");
             //Spawn in the loader (misc, loading, purchase)
-            string screen = "Loader";
             //Tell the IAP System to purchase our item
             IDictionary args = new Hashtable();
             args.Add("ID", ObjID);
             args.Add("CB", new Action<bool>(CallBack));
-            ScreenManager.AddScreen(screen,args);
+            ScreenManager.AddScreen("Loader",args);
         }
         else
         {
@@ -150,8 +149,8 @@ public class LoadPurchaseOverlay : ScreenComponent
         {
             // A failed purchase keeps the overlay open with buttons enabled so the user can retry.
             ScreenManager.RemoveScreen(transform.root.gameObject, null, true);
-            if (d != null)
-                d.Invoke(true);
+            if (successCallback != null)
+                successCallback.Invoke(true);
            
         }
     }
