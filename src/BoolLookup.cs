@@ -33,10 +33,10 @@ public class BoolLookup
 		case BoolType.GridObjectAtRow7 :
 			return false;
 		case BoolType.ScoreMultActive :
-			ScoreMultiplier s = Gizmo.GetCurrent(Gizmo.Gizmos.ScoreMult) as ScoreMultiplier;
+			ScoreMultiplier scoreMultiplier = Gizmo.GetCurrent(Gizmo.Gizmos.ScoreMult) as ScoreMultiplier;
 			// No current score-multiplier gizmo counts as inactive.
-			if(s == null) return false;
-			return s.LifeTime > 0;
+			if(scoreMultiplier == null) return false;
+			return scoreMultiplier.LifeTime > 0;
 		case BoolType.AmbientMuted:
 			return AudioLibrary.GetIsMutted(AudioType.Ambient);
 		case BoolType.SFXMuted:

@@ -110,9 +110,9 @@ public class MB_Analytics
 
     //  Get Persistant Data
     //-------------------------------------------------------------------------------------------------------------------------------
-    public static int LookAndGetPersistant(string PAth)
+    public static int LookAndGetPersistant(string Path)
     {
-        string[] PathString = PAth.Split('-');
+        string[] PathString = Path.Split('-');
         System.Collections.IDictionary pointer = PersistantData;
         if (null == PersistantData)
         {

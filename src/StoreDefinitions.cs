@@ -410,11 +410,11 @@ public class StoreDefinitions
 
                 break;
             case StoreError.NotEnoughCurrency:
-                StoreObj nec = (StoreObj)obj;
+                StoreObj storeObj = (StoreObj)obj;
 
-                Currency CnT = Store.GetCurrency(nec.CurrencyID);
+                Currency currency = Store.GetCurrency(storeObj.CurrencyID);
 
-                Console.LogWarning("Unable to purchase Store obj with id '" + nec.GameID + "' => Not Enough Currency => Currency Type '" + CnT.CurrencyName + "' currently have '" + CnT.Retrieval() + "' need '" + nec.Cost + "'");
+                Console.LogWarning("Unable to purchase Store obj with id '" + storeObj.GameID + "' => Not Enough Currency => Currency Type '" + currency.CurrencyName + "' currently have '" + currency.Retrieval() + "' need '" + storeObj.Cost + "'");
 
                 break;
             case StoreError.SetUpError:
