@@ -15,8 +15,8 @@ public class CloudAndPrefs
 	private static IDictionary CachedCloudValues = new Hashtable();
 	private static Dictionary<string, object> CachedGameValues = new Dictionary<string, object>();
 
-	private static Dictionary<PrefName, string> PToN = new Dictionary<PrefName, string>();
-	private static Dictionary<string, PrefName> NToP = new Dictionary<string, PrefName>();
+	private static Dictionary<PrefName, string> PrefNameToKey = new Dictionary<PrefName, string>();
+	private static Dictionary<string, PrefName> KeyToPrefName = new Dictionary<string, PrefName>();
 	public static bool MarkForSave = false;
 	private static List<PrefName> ResetDataKeys = new List<PrefName> { PrefName.ScoreData, PrefName.CurrentChapter, PrefName.Tutorial, PrefName.ChallengeScores, PrefName.Energy };
 
@@ -27,7 +27,7 @@ public class CloudAndPrefs
 	private static bool SyncRunning = false;
 
 	/// <summary>
-	/// Builds the name maps before LoadPrefs, because AddPrefItem looks names up in PToN. Values
+	/// Builds the name maps before LoadPrefs, because AddPrefItem looks names up in PrefNameToKey. Values
 	/// are loaded only after all pref items are registered, so loading can check types against
 	/// their defaults.
 	/// </summary>
@@ -37,8 +37,8 @@ public class CloudAndPrefs
 
 		foreach (PrefName p in prefNames)
 		{
-			PToN.Add(p, p.ToString());
-			NToP.Add(p.ToString(), p);
+			PrefNameToKey.Add(p, p.ToString());
+			KeyToPrefName.Add(p.ToString(), p);
 		}
 		yield return 0;
 		LoadPrefs();
@@ -375,7 +375,7 @@ public class CloudAndPrefs
 	{
 		for(int i = 0; i < ResetDataKeys.Count; i++)
 		{
-			CachedCloudValues[PToN[ResetDataKeys[i]]] = GetDefaultValue(ResetDataKeys[i].ToString());
+			CachedCloudValues[PrefNameToKey[ResetDataKeys[i]]] = GetDefaultValue(ResetDataKeys[i].ToString());
 			Set(ResetDataKeys[i], GetDefaultValue(ResetDataKeys[i].ToString()));
 			DebugCloud("Reset:" + ResetDataKeys[i] + ":" + Get<object>(ResetDataKeys[i]));
 		}
@@ -389,10 +389,10 @@ public class CloudAndPrefs
     {
         // A stored version other than 2 marks this load for reset and skips reading the saved
         // values, which leaves the caches at their defaults.
-        if (PlayerPrefs.GetInt("CloudVersion", 2) != 2)
+        if (PlayerPrefs.GetInt("CloudVersion", CloudVersion) != CloudVersion)
         {
             ResetThisLoad = true;
-			PlayerPrefs.SetInt("CloudVersion", 2);
+			PlayerPrefs.SetInt("CloudVersion", CloudVersion);
             yield break;
         }
         LoadCGV();
@@ -403,10 +403,10 @@ public class CloudAndPrefs
 
     private static void LoadValues()
 	{
-        if (PlayerPrefs.GetInt("CloudVersion", 2) != 2)
+        if (PlayerPrefs.GetInt("CloudVersion", CloudVersion) != CloudVersion)
         {
             ResetThisLoad = true;
-            PlayerPrefs.SetInt("CloudVersion", 2);
+            PlayerPrefs.SetInt("CloudVersion", CloudVersion);
             return;
         }
 
@@ -574,7 +574,7 @@ public class CloudAndPrefs
 								// skip the merge, so old cloud progress cannot come back.
 								if (Reset)
 								{	
-									if (NToP.ContainsKey(Key) && ResetDataKeys.Contains(NToP[Key]))
+									if (KeyToPrefName.ContainsKey(Key) && ResetDataKeys.Contains(KeyToPrefName[Key]))
 									{
 										DServer[Key] = Local;
 										Updated.Add(Key);
@@ -665,9 +665,9 @@ public class CloudAndPrefs
 				if(friendGateMids.Count > 0)
 				{
 					Get<List<string>>(PrefName.FriendGateMids).Clear();
-					if (!Updated.Contains(PToN[PrefName.FriendGateMids]))
+					if (!Updated.Contains(PrefNameToKey[PrefName.FriendGateMids]))
 					{
-						Updated.Add(PToN[PrefName.FriendGateMids]);
+						Updated.Add(PrefNameToKey[PrefName.FriendGateMids]);
 					}
 				}
 			}
@@ -760,12 +760,12 @@ public class CloudAndPrefs
 
 	public static T Get<T>(PrefName pname)
 	{
-		return Get<T>(PToN[pname]);
+		return Get<T>(PrefNameToKey[pname]);
 	}
 
 	public static object Get(PrefName pname)
 	{
-		return CachedGameValues[PToN[pname]];
+		return CachedGameValues[PrefNameToKey[pname]];
 	}
 
 	/// <summary>
@@ -833,7 +833,7 @@ public class CloudAndPrefs
 	private static void AddPrefItem(PrefName name, bool saved, char compressed, object defaultVal)
 	{
 		// A name that is registered again is ignored, so the first default wins.
-		if (PrefProp.ContainsKey(PToN[name]))
+		if (PrefProp.ContainsKey(PrefNameToKey[name]))
 			return;
 
 		AllKeys.Add(name.ToString());
