@@ -506,14 +506,13 @@ public class CloudAndPrefs
 		MarkForSave = false;
 	}
 
-	public static void SyncCloudReceive(IDictionary received)
+	public static void SyncCloudReceive(IDictionary DServer)
 	{
 		// Guards against re-entry. A second call made while a sync is running is dropped, not
 		// queued.
 		if (SyncRunning)
 			return;
 		SyncRunning = true;
-		IDictionary DServer = received;
 		List<string> Updated = new List<string>();
 		if (DServer.Contains("CurrentChapter") && CachedCloudValues.Contains("CurrentChapter") && CachedGameValues.ContainsKey("CurrentChapter"))
 		{
