@@ -294,17 +294,17 @@ namespace Gridv2
 
             if (flashBlocks)
             {
-                var eventData = new bool[GRID_WIDTH, GRID_HEIGHT];
+                var occupied = new bool[GRID_WIDTH, GRID_HEIGHT];
                 foreach (BlockSerialized BS in _GameData.SavedBlocks)
                 {
                     // A saved block outside the current board size throws here.
-                    eventData[BS.X, BS.Y] = true;
+                    occupied[BS.X, BS.Y] = true;
                 }
                 for (int x = 0; x < GRID_WIDTH; x++)
                 {
                     for (int y = 0; y < GRID_HEIGHT; y++)
                     {
-                        if (!eventData[x, y])
+                        if (!occupied[x, y])
                         {
                             _GameData.SavedBlocks.Add(new BlockSerialized() { X = x, Y = y, DecorationId = 5, Type = (int)BlockType.None });
                         }
@@ -368,15 +368,15 @@ namespace Gridv2
 
 
 
-        internal static void CauseBounce(int p, int p_2)
+        internal static void CauseBounce(int x, int y)
         {
-            Block b = GetBlock(p, p_2, BlockReturn.GameBlock);
+            Block b = GetBlock(x, y, BlockReturn.GameBlock);
 
             if (b && !b.Disposed)
             {
                 b.anim.Override("BirthStop2", false);
             }
-            b = GetBlock(p, p_2 - 1, BlockReturn.GameBlock);
+            b = GetBlock(x, y - 1, BlockReturn.GameBlock);
             if (b && !b.Disposed)
             {
                 b.anim.Override("BirthStop1", false);
@@ -404,9 +404,7 @@ namespace Gridv2
             }
 
             // This throws if the board holds no basic-coloured block.
-            Block newB= choices[UnityEngine.Random.Range(0, choices.Count)];
-
-            return newB;
+            return choices[UnityEngine.Random.Range(0, choices.Count)];
 
         }
         /// <summary>
@@ -612,16 +610,16 @@ namespace Gridv2
         /// <summary>
         /// Returns the distinct orthogonal neighbours that are Black, undecorated and still alive.
         /// </summary>
-        public static List<Block> FindRocks(int p, int p_2)
+        public static List<Block> FindRocks(int x, int y)
         {
             var re = new List<Block>();
 
             Vector2[] Points = new Vector2[4];
 
-            Points[0] = new Vector2(p - 1, p_2);
-            Points[1] = new Vector2(p + 1, p_2);
-            Points[2] = new Vector2(p, p_2 - 1);
-            Points[3] = new Vector2(p , p_2 + 1);
+            Points[0] = new Vector2(x - 1, y);
+            Points[1] = new Vector2(x + 1, y);
+            Points[2] = new Vector2(x, y - 1);
+            Points[3] = new Vector2(x , y + 1);
 
           
             foreach (Vector2 v in Points)
@@ -653,9 +651,9 @@ namespace Gridv2
         /// block that is moving is registered at the hole's cell, and CheckForBlackHole then takes
         /// it in.
         /// </summary>
-        public static void PassedBlackHole(object agrs)
+        public static void PassedBlackHole(object args)
         {
-            Collider other = (Collider)agrs;
+            Collider other = (Collider)args;
             Block b = other.gameObject.GetComponent<Block>();
            
             if (!b)
@@ -1910,11 +1908,11 @@ namespace Gridv2
 
         static void DestroySpecialCombo( object[] args)
         {
-            var bb = args[0] as Block;
-            bb.DecrementLife( bb.Lives );
-            bb.DestroyedByEvent = true;
-            bb.AttachDecoration( null, false );
-            DestoryBlock( bb );
+            var block = args[0] as Block;
+            block.DecrementLife( block.Lives );
+            block.DestroyedByEvent = true;
+            block.AttachDecoration( null, false );
+            DestoryBlock( block );
 
         }
         static GridEvent RunSpecialMatch(int type, Block runOn, Block other)
@@ -1983,34 +1981,32 @@ namespace Gridv2
             // rainbow, the colour stays Rainbow.
             BlockType type = BlockType.Rainbow;
 
-            bool rainbowCount = false;
+            bool hasRainbow = false;
             for (int i = 0; i < Found.Count; i++)
             {
                 if (Found[i].Type != BlockType.Rainbow)
                     type = Found[i].Type;
                 else
                 {
-                    rainbowCount = true;
+                    hasRainbow = true;
                 }
             }
 
-            int score = (int)ScoreLookup.GetScore(ScoreLookup.MatchType(originialCount));
+            int score = ScoreLookup.GetScore(ScoreLookup.MatchType(originialCount));
 
             
             // The objective bonus applies when every bit of the match colour is among the
             // objective flags. A Rainbow-only match qualifies only if every colour flag is set.
             if ((Spawner.ObjectiveMatchFlags & type) == type)
             {
-                score += (int)ScoreLookup.GetScore(ScoreType.SpecificMatches);
+                score += ScoreLookup.GetScore(ScoreType.SpecificMatches);
             }
 
             // A basic colour adds its per-colour achievement bonus, looked up through BTA. Rainbow
             // has no entry in BTA and is skipped.
             if (IsBasicColor(type))
             {
-                float temp = score + CurrentVars.AchieveMult[BTA[type]];
-
-                score = (int)temp;
+                score = (int)(score + CurrentVars.AchieveMult[BTA[type]]);
                 
             }
 
@@ -2028,7 +2024,7 @@ namespace Gridv2
 
             // Matches that contain a rainbow wait for CombineRainbows, so that matches sharing a
             // rainbow are merged first.
-            if (rainbowCount)
+            if (hasRainbow)
             {
                 RainbowMatches.Add(data);
                 return;
