@@ -469,15 +469,13 @@ public class Block : MonoBehaviour, IColor
 		{
 			if (CachedLives > 1)
 			{
-				int c = (CachedLives - Lives);
+				int lostLives = (CachedLives - Lives);
 
-				int t = (c - 1);
+				int layersLeft = (lostLives - 1);
 
-				int off = CachedLives - t;
-
-				for (; t >= 0; t--)
+				for (; layersLeft >= 0; layersLeft--)
 				{
-					anim.RemoveChild("Layer" + (CachedLives - t));
+					anim.RemoveChild("Layer" + (CachedLives - layersLeft));
 				}
 			}
 		}
@@ -512,19 +510,18 @@ public class Block : MonoBehaviour, IColor
 			if (CachedLives > 1)
 			{
 				Console.Log(CachedLives + ":" + Lives);
-				int c = (CachedLives - Lives);
+				int lostLives = (CachedLives - Lives);
 
-				int t = (c - 1);
+				int layersLeft = (lostLives - 1);
 
-				int off = CachedLives - t;
 				// currently 4 layer
 				// game give 3
 				// get the layer to destroy
-				layer = CachedLives - t;
-				for (; t >= 0; t--)
+				layer = CachedLives - layersLeft;
+				for (; layersLeft >= 0; layersLeft--)
 				{
-					Console.Log("Removing Layer" + (CachedLives - t));
-					anim.RemoveChild("Layer" + (CachedLives - t));
+					Console.Log("Removing Layer" + (CachedLives - layersLeft));
+					anim.RemoveChild("Layer" + (CachedLives - layersLeft));
 				}
 			}
 
@@ -587,59 +584,59 @@ public class Block : MonoBehaviour, IColor
 	}
 
 	/// <summary>
-	/// Layers 2, 3 and 4 map to chocolate, graham and goo; higher layers repeat by l % 3. Example:
-	/// 5 gives chocolate, 7 gives goo.
+	/// Layers 2, 3 and 4 map to chocolate, graham and goo; higher layers repeat by layer % 3.
+	/// Example: 5 gives chocolate, 7 gives goo.
 	/// </summary>
-	private void MarshmallowParticle(int l)
+	private void MarshmallowParticle(int layer)
     {
-		Console.Log(l);
-		if (l < 5)
+		Console.Log(layer);
+		if (layer < 5)
         {
 			if (Lives == 0)
 			{
 				TimedObject.Create(2, MuckBuddieParticles.GetParticle("DestoryRock", this, this.transform.position));
 				AudioLibrary.CreateAudio(Spawner.marshmallowSounds[UnityEngine.Random.Range(0, Spawner.marshmallowSounds.Count)]);
 			} 
-			else if (l == 2)
+			else if (layer == 2)
 			{
 				TimedObject.Create(2, MuckBuddieParticles.GetParticle("MarshChoc", this, this.transform.position));
 				AudioLibrary.CreateAudio("MarshChocExplode");
 			}
-			else if (l == 3)
+			else if (layer == 3)
 			{
 				TimedObject.Create(2, MuckBuddieParticles.GetParticle("MarshGraham", this, this.transform.position));
 				AudioLibrary.CreateAudio("MarshGrahamExplode");
 			} 
-			else if (l == 4)
+			else if (layer == 4)
 			{
 				TimedObject.Create(2, MuckBuddieParticles.GetParticle("MarshGoo", this, this.transform.position));
 				AudioLibrary.CreateAudio("MarshGooExplode");
 			}
 			else
 			{
-				Console.Log("Didn't take into account layer " + l);
+				Console.Log("Didn't take into account layer " + layer);
             }
 		}
 		else
 		{
-			if (l % 3 == 2)
+			if (layer % 3 == 2)
 			{
 				TimedObject.Create(2, MuckBuddieParticles.GetParticle("MarshChoc", this, this.transform.position));
 				AudioLibrary.CreateAudio("MarshChocExplode");
 			}
-			else if (l % 3 == 0)
+			else if (layer % 3 == 0)
 			{
 				TimedObject.Create(2, MuckBuddieParticles.GetParticle("MarshGraham", this, this.transform.position));
 				AudioLibrary.CreateAudio("MarshGrahamExplode");
 			}
-			else if (l % 3 == 1)
+			else if (layer % 3 == 1)
 			{
 				TimedObject.Create(2, MuckBuddieParticles.GetParticle("MarshGoo", this, this.transform.position));
 				AudioLibrary.CreateAudio("MarshGooExplode");
 			}
 			else
 			{
-				Console.Log("Didn't take into account layer " + l);
+				Console.Log("Didn't take into account layer " + layer);
 			}
 		}
     }
@@ -1104,31 +1101,31 @@ public class Block : MonoBehaviour, IColor
 		}
 	}
 
-	internal void SetAnimationState(string p, float speed, float scale)
+	internal void SetAnimationState(string stateName, float speed, float scale)
 	{
-		anim.SetState(p, Type, speed, scale);
+		anim.SetState(stateName, Type, speed, scale);
 	}
-	internal void SetAnimationState(string p, float speed)
+	internal void SetAnimationState(string stateName, float speed)
 	{
-		anim.SetState(p, Type, speed);
+		anim.SetState(stateName, Type, speed);
 	}
 
-	internal void SetAnimationState(string p)
+	internal void SetAnimationState(string stateName)
 	{
 		if (Trail)
 		{
 			// The trail only emits during FallControl.
-			Trail.enableEmission = p == "FallControl";
+			Trail.enableEmission = stateName == "FallControl";
 		}
-		anim.SetState(p, Type);
+		anim.SetState(stateName, Type);
 	}
 
-	internal void SetDecorationId(int p)
+	internal void SetDecorationId(int id)
 	{
-		var Decoration = global::Decoration.LoadFromDecorationID(p);
-		if (Decoration != null)
+		var decoration = global::Decoration.LoadFromDecorationID(id);
+		if (decoration != null)
 		{
-			this.AttachDecoration(Decoration, false);
+			this.AttachDecoration(decoration, false);
 		}
 	}
 	/// <summary>
@@ -1148,7 +1145,7 @@ public class Block : MonoBehaviour, IColor
 	}
 
 	public bool IsSpecial;
-	internal void AddSpecial(int p, bool vert)
+	internal void AddSpecial(int specialType, bool vert)
 	{
 		// A block that is already special drops its old decoration before getting the new one.
 		if (IsSpecial)
@@ -1168,15 +1165,15 @@ public class Block : MonoBehaviour, IColor
 			TimedObject.Create(3, MuckBuddieParticles.GetParticle("BDBlaster", Color.white, this.transform.localPosition, -1));
 		}
 
-		// p 1, 2 and 3 are the four-, five- and six-match specials; other values only play the
-		// birth effect.
-		switch (p)
+		// specialType 1, 2 and 3 are the four-, five- and six-match specials; other values only
+		// play the birth effect.
+		switch (specialType)
 		{
 			case 1:
 				if (!Spawner.IsJigglin)
 				{
-					var foldMatch = MuckBuddieParticles.GetParticle("FourMatch", Color.white, Vector2.zero, -1);
-					TimedObject.Create(2, foldMatch);
+					var fourMatch = MuckBuddieParticles.GetParticle("FourMatch", Color.white, Vector2.zero, -1);
+					TimedObject.Create(2, fourMatch);
 				}
 
 				if (vert)
