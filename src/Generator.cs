@@ -51,29 +51,29 @@ public class Generator<T> : GeneratorEngine where T : IFuel
 			Clean();
 		}
 		// The integer Random.Range excludes its upper bound, so the roll is 0..999.
-		int num = Random.Range(0, 1000);
+		int index = Random.Range(0, 1000);
 		// An exact hit on a bound picks that node. A miss gives the complement of the first bound
 		// above the roll, which is the node whose band holds it.
-		num = CachedData.BinarySearch(num);
-		if (num < 0)
+		index = CachedData.BinarySearch(index);
+		if (index < 0)
 		{
-			num = ~num;
+			index = ~index;
 		}
 		else
 		{
 			// A zero-weight node shares its bound with the node before it, which takes the hit.
-			while (num > 0 && CachedData[num - 1] == CachedData[num])
+			while (index > 0 && CachedData[index - 1] == CachedData[index])
 			{
-				num--;
+				index--;
 			}
 		}
 		// Bounds are truncated, so the last one can fall below 999. Rolls past it land here and go
 		// to the last node. Example: weights 1,1,1 give bounds 333,666,999.
-		if (num >= GenerationNodes.Count)
+		if (index >= GenerationNodes.Count)
 		{
-			num = GenerationNodes.Count - 1;
+			index = GenerationNodes.Count - 1;
 		}
-		return GenerationNodes[num];
+		return GenerationNodes[index];
 	}
 
 	/// <summary>
@@ -82,18 +82,18 @@ public class Generator<T> : GeneratorEngine where T : IFuel
 	private void Clean()
 	{
 		CachedData.Clear();
-		float num = 0f;
+		float totalWeight = 0f;
 		for (int i = 0; i < GenerationNodes.Count; i++)
 		{
-			num += GenerationNodes[i].weight;
+			totalWeight += GenerationNodes[i].weight;
 		}
-		int num2 = 0;
+		int bound = 0;
 		for (int j = 0; j < GenerationNodes.Count; j++)
 		{
 			// Each bound is this node's share of 1000, truncated, plus the previous bound.
 			// Example: weights 3 and 1 give 750 and 1000.
-			CachedData.Add((int)(GenerationNodes[j].weight / num * 1000f) + num2);
-			num2 = CachedData[j];
+			CachedData.Add((int)(GenerationNodes[j].weight / totalWeight * 1000f) + bound);
+			bound = CachedData[j];
 		}
 		IsDrity = false;
 	}
@@ -102,17 +102,17 @@ public class Generator<T> : GeneratorEngine where T : IFuel
 	/// Matches on the Comparator string, so two distinct objects with equal Comparator count as the
 	/// same item.
 	/// </summary>
-	private void Search(T Type, out Fuel<T> Generator)
+	private void Search(T Type, out Fuel<T> node)
 	{
 		foreach (Fuel<T> generationNode in GenerationNodes)
 		{
 			if (generationNode.Value.Comparator == Type.Comparator)
 			{
-				Generator = generationNode;
+				node = generationNode;
 				return;
 			}
 		}
-		Generator = null;
+		node = null;
 	}
 
 	/// <summary>
@@ -120,20 +120,20 @@ public class Generator<T> : GeneratorEngine where T : IFuel
 	/// </summary>
 	public void Set(T type, float weight)
 	{
-		Search(type, out Fuel<T> Generator);
-		if (Generator == null)
+		Search(type, out Fuel<T> node);
+		if (node == null)
 		{
 			Console.Log("Value not found in Generator: " + type);
 			return;
 		}
-		Generator.weight = weight;
+		node.weight = weight;
 		IsDrity = true;
 	}
 
 	public Fuel<T> Get(T type)
 	{
-		Search(type, out Fuel<T> Generator);
-		return Generator;
+		Search(type, out Fuel<T> node);
+		return node;
 	}
 
 	public void Clear()
@@ -144,10 +144,10 @@ public class Generator<T> : GeneratorEngine where T : IFuel
 
 	public void Remove(T type)
 	{
-		Search(type, out Fuel<T> Generator);
-		if (Generator != null)
+		Search(type, out Fuel<T> node);
+		if (node != null)
 		{
-			GenerationNodes.Remove(Generator);
+			GenerationNodes.Remove(node);
 			IsDrity = true;
 		}
 	}
@@ -172,11 +172,11 @@ public class Generator<T> : GeneratorEngine where T : IFuel
 			Console.Log("Unable to add, Types do not match!" + w.Value.GetType() + ":" + typeof(T));
 			return;
 		}
-		Search((T)w.Value, out Fuel<T> Generator);
-		if (Generator != null)
+		Search((T)w.Value, out Fuel<T> node);
+		if (node != null)
 		{
-			Generator.weight = w.weight;
-			Generator.args = w.args;
+			node.weight = w.weight;
+			node.args = w.args;
 		}
 		else
 		{
@@ -187,7 +187,7 @@ public class Generator<T> : GeneratorEngine where T : IFuel
 
 	public bool Contains(T type)
 	{
-		Search(type, out Fuel<T> Generator);
-		return Generator != null;
+		Search(type, out Fuel<T> node);
+		return node != null;
 	}
 }
