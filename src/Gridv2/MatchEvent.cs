@@ -115,9 +115,9 @@ namespace GridEvents
                         }
                         R.DecrementLife();
                         e.AE(new TimedEventCall(LastTime, (args) => {
-                            Block blockk = (Block)args[0];
+                            Block rock = (Block)args[0];
                             if((bool)args[1])
-                                Grid.DestoryBlock(blockk, true, null, 0.0f);
+                                Grid.DestoryBlock(rock, true, null, 0.0f);
                         }, R, rockZeroOut));
                     }
                 }
@@ -143,8 +143,8 @@ namespace GridEvents
                     Block b = (Block)args[0];
                     BlockType t = b.Type;
                     // Match size above MINIMUM_COMBO is passed to the bonus search as its flag.
-                    int toe = (int)args[2];
-                    GridBonus.SearchAndUse(b.Pos_X, b.Pos_Y, t, 0.0f, toe > Grid.MINIMUM_COMBO);
+                    int matchSize = (int)args[2];
+                    GridBonus.SearchAndUse(b.Pos_X, b.Pos_Y, t, 0.0f, matchSize > Grid.MINIMUM_COMBO);
                     Grid.MarkColumnForDirtyAtPosition(b.Pos_X, b.Pos_Y);
                 }, Data.TransformBlock, Data.MatchColor, Data.Blocks.Count));
                 List<Block> Rocks = Grid.FindRocks(Data.TransformBlock.Pos_X, Data.TransformBlock.Pos_Y);
@@ -158,9 +158,9 @@ namespace GridEvents
                     }
                     R.DecrementLife();
                     e.AE(new TimedEventCall(LastTime, (args) => {
-                        Block blockk = (Block)args[0];
+                        Block rock = (Block)args[0];
                         if((bool)args[1])
-                            Grid.DestoryBlock(blockk, true, null, 0.0f);
+                            Grid.DestoryBlock(rock, true, null, 0.0f);
                     }, R, rockZeroOut));
                 }
             }
@@ -220,9 +220,9 @@ namespace GridEvents
             bool withAnim = false;
             if(Args.Length > 2)
                 withAnim = (bool)Args[2];
-            int mxb = 0;
+            int matchSize = 0;
             if(Args.Length > 3)
-                mxb = (int)Args[3];
+                matchSize = (int)Args[3];
             List<Vector3> Trails = new List<Vector3>();
             if(Args.Length > 4)
                 Trails = (List<Vector3>)Args[4];
@@ -233,10 +233,10 @@ namespace GridEvents
                 b.OnMatch(type);
                 // The bonus search runs only if the block has actually run out of lives, and the
                 // combo flag is only possible when a match size was given.
-                if(mxb > 0)
+                if(matchSize > 0)
                 {
                     if(b.Lives < 1)
-                        GridBonus.SearchAndUse(b.Pos_X, b.Pos_Y, type, 0.0f, (mxb > Grid.MINIMUM_COMBO));
+                        GridBonus.SearchAndUse(b.Pos_X, b.Pos_Y, type, 0.0f, (matchSize > Grid.MINIMUM_COMBO));
                 }
                 else
                 {

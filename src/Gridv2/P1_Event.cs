@@ -55,11 +55,11 @@ namespace GridEvents
             AE(new TimedEventCall(LastEventTime + 0.1f, TimedEventCall.DefaultScoreAddType, ScoreType.P1, (Vector2)Special.transform.position, Special._BaseColor, new float[]{Special.Multiplier}));
             base.CreateEvents();
         }
-        public static void Horz(GridEvent Event, Block special, float Base = 0.0f, int x = -1)
+        public static void Horz(GridEvent Event, Block special, float Base = 0.0f, int y = -1)
         {
-            if(x == -1)
-                x = special.Pos_Y;
-            Event.AddEvent(Horz(special.Pos_X, x, Base));        
+            if(y == -1)
+                y = special.Pos_Y;
+            Event.AddEvent(Horz(special.Pos_X, y, Base));        
         }
         public static void Horz(GridEvent Event, int x, int y, float Base = 0.0f)
         {
@@ -79,18 +79,18 @@ namespace GridEvents
             LinkedList<TimedEvent> Events = new LinkedList<TimedEvent>();
             float Time = 0.05f;
             Base += 0.25f;
-            int co = 0;
+            int step = 0;
             // The start cell is visited by both sweeps; the DestroyedByEvent check stops it from
             // being cleared twice once its last life goes.
             for(int i = x; i >= 0; i--)
             {
                 b = Grid.GetBlock(i, y, Grid.BlockReturn.GameBlock);
-                float tt = (Time * co) + Base;
+                float hitTime = (Time * step) + Base;
                 if(b == null)
                 {
                     // An empty cell still gets a splat, but it does not advance the stagger
                     // counter.
-                    Events.AddLast(new TimedEventCall(tt, TimedEventCall.DefaultFindSplat, i, y, BlockType.Rainbow));
+                    Events.AddLast(new TimedEventCall(hitTime, TimedEventCall.DefaultFindSplat, i, y, BlockType.Rainbow));
                     continue;
                 }
                 if(b.DestroyedByEvent)
@@ -103,27 +103,27 @@ namespace GridEvents
                         b.DestroyedByEvent = true;
                         // The start cell and decorated blocks get no "Match" particle here.
                         if(i != x && b.Decoration == null)
-                            Events.AddLast(new TimedEventCall(tt, TimedEventCall.DefaultCreateParticle, 2.0f, "Match", b));
+                            Events.AddLast(new TimedEventCall(hitTime, TimedEventCall.DefaultCreateParticle, 2.0f, "Match", b));
                     }
-                    Events.AddLast(new TimedEventCall(tt, MatchEvent.MatchBlock, b, b.Type, true));
+                    Events.AddLast(new TimedEventCall(hitTime, MatchEvent.MatchBlock, b, b.Type, true));
                 }
                 // The start cell's search is left to the right-hand sweep.
                 else if(i != x)
                 {
                     int cx = i;
                     Block cb = b;
-                    Events.AddLast(new TimedEventCall(tt, args => {GridBonus.SearchAndUse(cx, y, cb.Type, 0.0f);}));
+                    Events.AddLast(new TimedEventCall(hitTime, args => {GridBonus.SearchAndUse(cx, y, cb.Type, 0.0f);}));
                 }
-                co++;
+                step++;
             }
-            co = 0;
+            step = 0;
             for(int i = x; i < Grid.GRID_WIDTH; i++)
             {
                 b = Grid.GetBlock(i, y, Grid.BlockReturn.GameBlock);
-                float tt = (Time * co) + Base;
+                float hitTime = (Time * step) + Base;
                 if(b == null)
                 {
-                    Events.AddLast(new TimedEventCall(tt, TimedEventCall.DefaultFindSplat, i, y, BlockType.Rainbow));
+                    Events.AddLast(new TimedEventCall(hitTime, TimedEventCall.DefaultFindSplat, i, y, BlockType.Rainbow));
                     continue;
                 }
                 if(b.DestroyedByEvent)
@@ -135,17 +135,17 @@ namespace GridEvents
                     {
                         b.DestroyedByEvent = true;
                         if(i != x && b.Decoration == null)
-                            Events.AddLast(new TimedEventCall(tt, TimedEventCall.DefaultCreateParticle, 2.0f, "Match", b));
+                            Events.AddLast(new TimedEventCall(hitTime, TimedEventCall.DefaultCreateParticle, 2.0f, "Match", b));
                     }
-                    Events.AddLast(new TimedEventCall(tt, MatchEvent.MatchBlock, b, b.Type, true));
+                    Events.AddLast(new TimedEventCall(hitTime, MatchEvent.MatchBlock, b, b.Type, true));
                 }
                 else
                 {
                     int cx = i;
                     Block cb = b;
-                    Events.AddLast(new TimedEventCall(tt, args => {GridBonus.SearchAndUse(cx, y, cb.Type, 0.0f);}));
+                    Events.AddLast(new TimedEventCall(hitTime, args => {GridBonus.SearchAndUse(cx, y, cb.Type, 0.0f);}));
                 }
-                co++;
+                step++;
             }
             return Events;
         }
@@ -167,16 +167,16 @@ namespace GridEvents
             LinkedList<TimedEvent> Events = new LinkedList<TimedEvent>();
             float Time = 0.05f;
             Base += 0.25f;
-            int co = 0;
+            int step = 0;
             // Sweeps up and down from the special's row in column x, with the same 0.05 s stagger
             // as Horz.
             for(int i = Special.Pos_Y; i >= 0; i--)
             {
                 b = Grid.GetBlock(x, i, Grid.BlockReturn.GameBlock);
-                float tt = (Time * co) + Base;
+                float hitTime = (Time * step) + Base;
                 if(b == null)
                 {
-                    Events.AddLast(new TimedEventCall(tt, TimedEventCall.DefaultFindSplat, x, i, BlockType.Rainbow));
+                    Events.AddLast(new TimedEventCall(hitTime, TimedEventCall.DefaultFindSplat, x, i, BlockType.Rainbow));
                     continue;
                 }
                 if(b.DestroyedByEvent)
@@ -188,26 +188,26 @@ namespace GridEvents
                     {
                         b.DestroyedByEvent = true;
                         if(i != Special.Pos_Y && b.Decoration == null)
-                            Events.AddLast(new TimedEventCall(tt, TimedEventCall.DefaultCreateParticle, 2.0f, "Match", b));
+                            Events.AddLast(new TimedEventCall(hitTime, TimedEventCall.DefaultCreateParticle, 2.0f, "Match", b));
                     }
-                    Events.AddLast(new TimedEventCall(tt, MatchEvent.MatchBlock, b, b.Type, true));
+                    Events.AddLast(new TimedEventCall(hitTime, MatchEvent.MatchBlock, b, b.Type, true));
                 }
                 else
                 {
                     int cy = i;
                     Block cb = b;
-                    Events.AddLast(new TimedEventCall(tt, args => {GridBonus.SearchAndUse(x, cy, cb.Type, 0.0f);}));
+                    Events.AddLast(new TimedEventCall(hitTime, args => {GridBonus.SearchAndUse(x, cy, cb.Type, 0.0f);}));
                 }
-                co++;
+                step++;
             }
-            co = 0;
+            step = 0;
             for(int i = Special.Pos_Y; i < Grid.GRID_HEIGHT; i++)
             {
                 b = Grid.GetBlock(x, i, Grid.BlockReturn.GameBlock);
-                float tt = (Time * co) + Base;
+                float hitTime = (Time * step) + Base;
                 if(b == null)
                 {
-                    Events.AddLast(new TimedEventCall(tt, TimedEventCall.DefaultFindSplat, x, i, BlockType.Rainbow));
+                    Events.AddLast(new TimedEventCall(hitTime, TimedEventCall.DefaultFindSplat, x, i, BlockType.Rainbow));
                     continue;
                 }
                 if(b.DestroyedByEvent)
@@ -219,18 +219,18 @@ namespace GridEvents
                     {
                         b.DestroyedByEvent = true;
                         if(i != Special.Pos_Y && b.Decoration == null)
-                            Events.AddLast(new TimedEventCall(tt, TimedEventCall.DefaultCreateParticle, 2.0f, "Match", b));
+                            Events.AddLast(new TimedEventCall(hitTime, TimedEventCall.DefaultCreateParticle, 2.0f, "Match", b));
                     }
-                    Events.AddLast(new TimedEventCall(tt, MatchEvent.MatchBlock, b, b.Type, true));
+                    Events.AddLast(new TimedEventCall(hitTime, MatchEvent.MatchBlock, b, b.Type, true));
                 }
                 // The start cell's search is left to the downward sweep.
                 else if(i != Special.Pos_Y)
                 {
                     int cy = i;
                     Block cb = b;
-                    Events.AddLast(new TimedEventCall(tt, args => {GridBonus.SearchAndUse(x, cy, cb.Type, 0.0f);}));
+                    Events.AddLast(new TimedEventCall(hitTime, args => {GridBonus.SearchAndUse(x, cy, cb.Type, 0.0f);}));
                 }
-                co++;
+                step++;
             }
             return Events;
         }

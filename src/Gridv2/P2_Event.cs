@@ -68,10 +68,9 @@ namespace GridEvents
                 int EventScore = (int)(35.0f * Grid.CurrentVars.AchieveMult[9]);
                 if(EventScore != 0)
                 {
-                    ScoreType t = ScoreType.IndividualPlus;
                     // Reads b even for cells with no lives left, since a null b already hit
                     // continue above.
-                    e.AE(new TimedEventCall(Base + 0.55f, TimedEventCall.DefaultScoreAddType, t, (Vector2)b.transform.position, b.BaseColor, new float[]{b.Multiplier}));
+                    e.AE(new TimedEventCall(Base + 0.55f, TimedEventCall.DefaultScoreAddType, ScoreType.IndividualPlus, (Vector2)b.transform.position, b.BaseColor, new float[]{b.Multiplier}));
                 }
             }
         }
@@ -94,15 +93,14 @@ namespace GridEvents
                     GridBonus.SearchAndUse(b.Pos_X, b.Pos_Y, t, 0.5f);
 
                 //Scoring
-                int SG = (int)(35 * Grid.CurrentVars.AchieveMult[9]);
-                if(SG != 0)
+                int EventScore = (int)(35 * Grid.CurrentVars.AchieveMult[9]);
+                if(EventScore != 0)
                 {
                     Color c = Color.white;
                     // Colours missing from TypeToColor fall back to white.
                     if(Block.TypeToColor.ContainsKey(b.Type))
                         c = Block.TypeToColor[b.Type];
-                    ScoreType ty = ScoreType.IndividualPlus;
-                    Spawner.AddScore(ty, new Vector3(b.Pos_X, b.Pos_Y, -4.0f), 0.5f, c, true, new float[]{Grid.CurrentVars.AchieveMult[9], b.Multiplier});
+                    Spawner.AddScore(ScoreType.IndividualPlus, new Vector3(b.Pos_X, b.Pos_Y, -4.0f), 0.5f, c, true, new float[]{Grid.CurrentVars.AchieveMult[9], b.Multiplier});
                 }
             }
         }

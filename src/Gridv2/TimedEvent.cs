@@ -86,7 +86,7 @@ namespace Gridv2
         /// </summary>
         public static void DefaultCreateParticleWithColor(object[] args)
         {
-            Color b = args[2] is Color32 ? (Color32)args[2] : (Color)args[2];
+            Color color = args[2] is Color32 ? (Color32)args[2] : (Color)args[2];
             string effect = (string)args[1];
             float time = 0;
 
@@ -102,7 +102,7 @@ namespace Gridv2
 
             Vector3 pos =(Vector3)args[3];
 
-            GameObject particle = MuckBuddieParticles.GetParticle(effect, b, pos);
+            GameObject particle = MuckBuddieParticles.GetParticle(effect, color, pos);
 
             if (args.Length > 4)
                 particle.transform.up = (Vector3)args[4];
