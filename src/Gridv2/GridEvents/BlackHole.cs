@@ -77,7 +77,7 @@ namespace Gridv2.GridEvents
 
 
 
-		IEnumerator Bleh(ParticleSystem ps)
+		IEnumerator RestartEmission(ParticleSystem ps)
 		{
 			yield return 0;
 			ps.Clear();

@@ -13,8 +13,8 @@ namespace Gridv2.GridEvents
     {
         private Block one;
         private Block two;
-        private Vector2 Tone;
-        private Vector2 TTwo;
+        private Vector2 OneStart;
+        private Vector2 TwoStart;
 
         /// <summary>
         /// Start positions are captured at construction so IsValid can detect whether both blocks
@@ -23,11 +23,11 @@ namespace Gridv2.GridEvents
         public SpecialMatch_5(Block one, Block two)
         {
             this.two = two;
-            if (two) TTwo = two.transform.position;
+            if (two) TwoStart = two.transform.position;
             _AllowConcurrentEvents = false;
             Priority = 105;
             this.one = one;
-            if (one) Tone = one.transform.position;
+            if (one) OneStart = one.transform.position;
             ClaimedColumns = AllColumns;
         }
 
@@ -40,7 +40,7 @@ namespace Gridv2.GridEvents
         {
             // The event is rejected only when both blocks have left their captured positions. One
             // block still in place keeps it valid.
-            if ((Vector2)one.transform.position != Tone && (Vector2)two.transform.position != TTwo)
+            if ((Vector2)one.transform.position != OneStart && (Vector2)two.transform.position != TwoStart)
                 return false;
             if (one.DestroyedByEvent || two.DestroyedByEvent)
                 return false;
@@ -73,7 +73,7 @@ namespace Gridv2.GridEvents
         /// The falling piece is destroyed first so it is not caught in the sweep. Every other block
         /// except the matched pair is then zapped and matched in random order.
         /// </summary>
-        private void KingsLanding(float based)
+        private void KingsLanding(float startTime)
         {
             if (Spawner.Instance.Current)
             {
@@ -108,7 +108,7 @@ namespace Gridv2.GridEvents
             }
 
             float BlockMod = 1f;
-            float time = based;
+            float time = startTime;
             // The stagger is split evenly across one second. For example, 20 blocks start 0.05s
             // apart. A board with only the pair left makes Count zero and the loop body never
             // runs.
@@ -176,12 +176,12 @@ namespace Gridv2.GridEvents
     public class Bomb : GridEvent
     {
         private Block Attach;
-        private string PArticle;
+        private string ParticleName;
         private bool fromUI;
 
         public Bomb(Block b, string Particle, bool FromUI = false)
         {
-            PArticle = Particle;
+            ParticleName = Particle;
             Attach = b;
             fromUI = FromUI;
         }
@@ -189,7 +189,7 @@ namespace Gridv2.GridEvents
         public override void CreateEvents()
         {
             //Nuke particle
-            AE(new TimedEventCall(0f, TimedEventCall.DefaultCreateParticle, 2, PArticle, Attach));
+            AE(new TimedEventCall(0f, TimedEventCall.DefaultCreateParticle, 2, ParticleName, Attach));
             if (fromUI)
             {
                 P2_Event.EventExplode(this, Attach.Pos_X, Attach.Pos_Y, 0f, BlockType.Rainbow);
@@ -245,7 +245,7 @@ namespace Gridv2.GridEvents
             points.AddRange(points);
 
             float Base = 0.45f;
-            float Guess = 0.55f;
+            float FlightTime = 0.55f;
 
             Block o;
 
@@ -270,17 +270,17 @@ namespace Gridv2.GridEvents
                         Path = new List<Vector3> { o.transform.position, (((Vector2)o.transform.position - origPoint).normalized * UnityEngine.Random.Range(10, 15) + origPoint) };
                     }
 
-                    Grid.DestoryBlock(o, false, Path, Path.Count > 0 ? Guess : 0f);
+                    Grid.DestoryBlock(o, false, Path, Path.Count > 0 ? FlightTime : 0f);
 
                     // The individual per-block score is skipped entirely when AchieveMult[9] times
                     // 35 truncates to zero.
-                    int mod = (int)(35 * Grid.CurrentVars.AchieveMult[9]);
-                    if (mod != 0)
+                    int individualScore = (int)(35 * Grid.CurrentVars.AchieveMult[9]);
+                    if (individualScore != 0)
                     {
                         Color c = Color.white;
                         if (Block.TypeToColor.ContainsKey(o.Type))
                             c = Block.TypeToColor[o.Type];
-                        Spawner.AddScore(ScoreType.Individual, new Vector3(o.Pos_X, o.Pos_Y, -4f), Base + Guess + 0.5f, c, true, new float[] { Grid.CurrentVars.AchieveMult[9], o.Multiplier });
+                        Spawner.AddScore(ScoreType.Individual, new Vector3(o.Pos_X, o.Pos_Y, -4f), Base + FlightTime + 0.5f, c, true, new float[] { Grid.CurrentVars.AchieveMult[9], o.Multiplier });
                     }
                 }
             }
@@ -294,7 +294,7 @@ namespace Gridv2.GridEvents
             if (Bonus != BlockType.None)
                 GridBonus.SearchAndUse(x + 1, y + 1, Bonus, Base, false);
 
-            Spawner.AddScore(ScoreType.Bombs, new Vector3(x, y, -4f), Base + Guess + 0.5f, Color.white, true, new float[] { Grid.CurrentVars.AchieveMult[9], multiplier });
+            Spawner.AddScore(ScoreType.Bombs, new Vector3(x, y, -4f), Base + FlightTime + 0.5f, Color.white, true, new float[] { Grid.CurrentVars.AchieveMult[9], multiplier });
         }
 
     }
@@ -459,13 +459,13 @@ namespace Gridv2.GridEvents
         public void AddRowEvents(int y)
         {
             int indexer = 0;
-            float Optimize = 0.05f;
+            float Stagger = 0.05f;
             float Base = 2f;
 
             for (int x = Grid.GRID_WIDTH - 1; x >= 0; x--)
             {
                 Block b = Grid.GetBlock(x, y, Grid.BlockReturn.GameBlock);
-                float myTime = Optimize * indexer + Base;
+                float myTime = Stagger * indexer + Base;
                 indexer++;
 
                 // Empty cells still get a rainbow splat search at their time slot.

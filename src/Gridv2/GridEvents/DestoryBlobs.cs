@@ -35,19 +35,19 @@ namespace Gridv2.GridEvents
             }
 
             // With no rock on the board nothing is destroyed and the event only waits.
-            Block FirstDestoryed = null;
+            Block rock = null;
             int MAXComboNumber = Mathf.Min(5, Blocks.Count);
             float Time = 0;
             float TotalTime = 3.5f;
 
             for (int i = 0; i < MAXComboNumber; i++)
             {
-                FirstDestoryed = Blocks[Random.Range(0, Blocks.Count)];
-                Blocks.Remove(FirstDestoryed);
+                rock = Blocks[Random.Range(0, Blocks.Count)];
+                Blocks.Remove(rock);
                 
                 AE(new TimedEventCall(Time + 0, TimedEventCall.DefaultCreateAudio,"Roaster"));
-                AE(new TimedEventCall(Time + 0, TimedEventCall.DefaultCreateParticle, TotalTime, "Roaster", FirstDestoryed));
-                AE(new TimedEventCall(Time + 1.5f, delegate (object[] args) { Block b = (Block)args[0]; Grid.DestroyBlockImmediate(b); }, FirstDestoryed));
+                AE(new TimedEventCall(Time + 0, TimedEventCall.DefaultCreateParticle, TotalTime, "Roaster", rock));
+                AE(new TimedEventCall(Time + 1.5f, delegate (object[] args) { Block b = (Block)args[0]; Grid.DestroyBlockImmediate(b); }, rock));
 
                 // Each rock starts 0.1s after the last; e.g. five rocks start at 0 to 0.4s.
                 Time += 0.1f;
@@ -64,28 +64,28 @@ namespace Gridv2.GridEvents
         /// </summary>
         static public Vector3 GetPos(Vector3 pos)
         {
-            Vector3 V = new Vector3(Grid.GRID_WIDTH, Grid.GRID_HEIGHT - 1, 0);
-            Vector3 Redirect = Vector3.zero;
-            Redirect.x = pos.x / V.x;
-            Redirect.y = pos.y / V.y;
-            V.x  -= 0.5f;
-            V.y  -= 0.5f;
+            Vector3 corner = new Vector3(Grid.GRID_WIDTH, Grid.GRID_HEIGHT - 1, 0);
+            Vector3 normalized = Vector3.zero;
+            normalized.x = pos.x / corner.x;
+            normalized.y = pos.y / corner.y;
+            corner.x  -= 0.5f;
+            corner.y  -= 0.5f;
             
-            float a = (Redirect.x + Redirect.y) / 2;
-            if (a > 0.5f)
+            float mean = (normalized.x + normalized.y) / 2;
+            if (mean > 0.5f)
             {
-                return V;
+                return corner;
             }
-            else if(a < .5f)
+            else if(mean < .5f)
             {
                 return new Vector3(-0.5f, -0.5f, 0);
             }
             else
             {
-                int K = Random.Range(0, 2);
-                if(K > 0)
+                int coin = Random.Range(0, 2);
+                if(coin > 0)
                 {
-                    return V;
+                    return corner;
                 }
                 else
                 {

@@ -28,15 +28,15 @@ namespace Gridv2.GridEvents
 			AnimationCurve timecurve = Spawner.Instance.JigglePartyPopulateCurve;
 			float totaltime = timecurve.keys [timecurve.keys.Length - 1].time;
 			int count = blocks.Count;
-			int num = 0;
+			int popped = 0;
 			for (int i = 0; i < blocks.Count; i++) {
 				b = blocks [i];
 				b.DecrementLife (b.Lives);
 				// Progress runs from 0 up to but not including 1, and maps onto the curve's
 				// duration. For example, with 4 blocks and a curve ending at 2s, the curve is
 				// sampled at 0, 0.5, 1 and 1.5s.
-				float grown = (float)num / (float)count;
-				time = timecurve.Evaluate (grown * totaltime);
+				float progress = (float)popped / (float)count;
+				time = timecurve.Evaluate (progress * totaltime);
 				if (b.Lives < 1)
 				{
 					b.DestroyedByEvent = true;
@@ -54,7 +54,7 @@ namespace Gridv2.GridEvents
 					}
 				}
 				AE (new TimedEventCall (time, MatchEvent.MatchBlock, b, b.Type, true));
-				num++;
+				popped++;
 			}
 			base.CreateEvents ();
 		}
@@ -109,8 +109,8 @@ namespace Gridv2.GridEvents
 		private void UpgradeBlock(object[] args)
 		{
 			Block b = (Block)args [0];
-			int m = (int)args [1] ;
-			b.SetMult (m);
+			int mult = (int)args [1] ;
+			b.SetMult (mult);
 		}
 	}
 
@@ -150,8 +150,8 @@ namespace Gridv2.GridEvents
 				// The top row is never scanned, so it is never refilled.
 				for (int j = 0; j < Grid.GRID_HEIGHT - 1; j++)
 				{
-					var bbb = Grid.BlockLookUp [i, j];
-					if (bbb == null)
+					var cell = Grid.BlockLookUp [i, j];
+					if (cell == null)
 					{
 						spots.Add (new Vector2 (i, j));
 						blackholetargetspots.Add (new Vector2 (i, j));
@@ -204,16 +204,16 @@ namespace Gridv2.GridEvents
 			AnimationCurve timecurve = Spawner.Instance.JigglePartyPopulateCurve;
 			float totaltime = timecurve.keys [timecurve.keys.Length - 1].time;
 			int count = blackholetargetspots.Count;
-			int num = 0;
+			int filled = 0;
 			while (blackholetargetspots.Count > 0)
 			{
 				var v = blackholetargetspots [UnityEngine.Random.Range (0, blackholetargetspots.Count)];
 				blackholetargetspots.Remove (v);
 				// Empty cells are filled in random order, timed along the same populate curve and
 				// offset by the black hole clearing.
-				time = (float)num / (float)count;
+				time = (float)filled / (float)count;
 				AE (new TimedEventCall (timecurve.Evaluate (time * totaltime) + start, AddBlock, (int)v.x, (int)v.y));
-				num++;
+				filled++;
 			}
 			// The closing wait covers the curve's length plus 1.75s but leaves out the black hole
 			// offset.

@@ -10,17 +10,17 @@ namespace Gridv2.GridEvents {
 	public class SpecialMatch_0 : GridEvent {
 		private Block one;
 		private Block two;
-		private Vector2 Tone;
-		private Vector2 TTwo;
+		private Vector2 OneStart;
+		private Vector2 TwoStart;
 
 		public SpecialMatch_0(Block one, Block two) {
 			this.two = two;
-			TTwo = two.transform.position;
+			TwoStart = two.transform.position;
 
 			_AllowConcurrentEvents = false;
 			Priority = 100;
 			this.one = one;
-			Tone = one.transform.position;
+			OneStart = one.transform.position;
 			// Both pieces may clear a full row or column, so every column is claimed while this
 			// runs.
 			ClaimedColumns = AllColumns;
@@ -35,7 +35,7 @@ namespace Gridv2.GridEvents {
 		public override bool IsValid() {
 			// Only invalid when both pieces have left their recorded positions; one staying put
 			// keeps the event alive.
-			if ((Vector2)one.transform.position != Tone && (Vector2)two.transform.position != TTwo) {
+			if ((Vector2)one.transform.position != OneStart && (Vector2)two.transform.position != TwoStart) {
 				return false;
 			}
 			if (one.DestroyedByEvent || two.DestroyedByEvent) {

@@ -9,8 +9,8 @@ namespace Gridv2.GridEvents {
 	public class SpecialMatch_1 : GridEvent {
 		private Block one;
 		private Block two;
-		private Vector2 Tone;
-		private Vector2 TTwo;
+		private Vector2 OneStart;
+		private Vector2 TwoStart;
 		private bool vert;
 
 		public SpecialMatch_1(Block one, Block two) {
@@ -21,12 +21,12 @@ namespace Gridv2.GridEvents {
 			else if (one.Decoration is Decoration_SM_P1)
 				vert = ((Decoration_SM_P1)one.Decoration).vert;
 			this.two = two;
-			TTwo = two.transform.position;
+			TwoStart = two.transform.position;
 
 			_AllowConcurrentEvents = false;
 			Priority = 101;
 			this.one = one;
-			Tone = one.transform.position;
+			OneStart = one.transform.position;
 			// Three columns around one; at the grid edge this list can hold -1 or GRID_WIDTH.
 			ClaimedColumns = new List<int>( new[] { one.Pos_X - 1, one.Pos_X, one.Pos_X + 1 });
 		}
@@ -34,7 +34,7 @@ namespace Gridv2.GridEvents {
 		public override int TrackingID => 4;
 
 		public override bool IsValid() {
-			if ((Vector2)one.transform.position != Tone && (Vector2)two.transform.position != TTwo) {
+			if ((Vector2)one.transform.position != OneStart && (Vector2)two.transform.position != TwoStart) {
 				return false;
 			}
 			if (one.DestroyedByEvent || two.DestroyedByEvent) {

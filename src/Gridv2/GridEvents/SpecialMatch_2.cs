@@ -11,24 +11,24 @@ namespace Gridv2.GridEvents {
 	public class SpecialMatch_2 : GridEvent {
 		private Block one;
 		private Block two;
-		private Vector2 Tone;
-		private Vector2 TTwo;
+		private Vector2 OneStart;
+		private Vector2 TwoStart;
 
 		public SpecialMatch_2(Block one, Block two) {
 			this.two = two;
-			TTwo = two.transform.position;
+			TwoStart = two.transform.position;
 
 			_AllowConcurrentEvents = false;
 			Priority = 102;
 			this.one = one;
-			Tone = one.transform.position;
+			OneStart = one.transform.position;
 			ClaimedColumns = AllColumns;
 		}
 
 		public override int TrackingID => 4;
 
 		public override bool IsValid() {
-			if ((Vector2)one.transform.position != Tone && (Vector2)two.transform.position != TTwo) {
+			if ((Vector2)one.transform.position != OneStart && (Vector2)two.transform.position != TwoStart) {
 				return false;
 			}
 			if (one.DestroyedByEvent || two.DestroyedByEvent) {
@@ -46,7 +46,7 @@ namespace Gridv2.GridEvents {
 			AE(new TimedEventCall(0.45f, TimedEventCall.DefaultCreateParticle, 1f, "LightningRodney", one));
 			AE(new TimedEventCall(0, TimedEventCall.DefaultCreateAudio, "Special Three One Combo"));
 
-			List<Block> to = new List<Block>();
+			List<Block> zapped = new List<Block>();
 			bool zap = false;
 			for (int i = 0; i < Grid.GRID_WIDTH; i++) {
 				for (int k = 0; k < Grid.GRID_HEIGHT; k++) {
@@ -57,7 +57,7 @@ namespace Gridv2.GridEvents {
 
 					// A piece qualifies when all its type bits are also set in one.Type.
 					if ((t.Type & one.Type) == t.Type) {
-						to.Add(t);
+						zapped.Add(t);
 						AE(new TimedEventCall(0.45f, SendOutZappers, t, one.transform.position));
 						// Conversion at 0.7 s follows the zapper sent at 0.45 s, so the bolt lands
 						// before the piece changes.
@@ -78,7 +78,7 @@ namespace Gridv2.GridEvents {
 					if (t.DestroyedByEvent) continue;
 
 					if ((t.Type & one.Type) == t.Type) {
-						to.Add(t);
+						zapped.Add(t);
 						AE(new TimedEventCall(0.45f, SendOutZappers, t, one.transform.position));
 						AE(new TimedEventCall(0.6f, TimedEventCall.DefaultCreateParticle, 2f, "LightningEnd", t));
 						AE(new TimedEventCall(0.8f, MatchEvent.MatchBlock, t, t.Type, true));

@@ -10,24 +10,24 @@ namespace Gridv2.GridEvents {
 	public class SpecialMatch_3 : GridEvent {
 		private Block one;
 		private Block two;
-		private Vector2 Tone;
-		private Vector2 TTwo;
+		private Vector2 OneStart;
+		private Vector2 TwoStart;
 
 		public SpecialMatch_3(Block one, Block two) {
 			this.two = two;
-			TTwo = two.transform.position;
+			TwoStart = two.transform.position;
 
 			_AllowConcurrentEvents = false;
 			Priority = 103;
 			this.one = one;
-			Tone = one.transform.position;
+			OneStart = one.transform.position;
 			ClaimedColumns = AllColumns;
 		}
 
 		public override int TrackingID => 4;
 
 		public override bool IsValid() {
-			if ((Vector2)one.transform.position != Tone && (Vector2)two.transform.position != TTwo) {
+			if ((Vector2)one.transform.position != OneStart && (Vector2)two.transform.position != TwoStart) {
 				return false;
 			}
 			if (one.DestroyedByEvent || two.DestroyedByEvent) {

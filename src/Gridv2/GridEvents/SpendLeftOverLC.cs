@@ -87,8 +87,7 @@ namespace Gridv2.GridEvents
 			            // The counter drops before the block transforms, so the display ticks down
 			            // in step with the flare arriving.
 			            AE(new TimedEventCall(StartTime + 0.6f, DecrementAmount, countCondition));
-		                int type = SpecialType;
-		                AE(new TimedEventCall(StartTime + 1.1f, GetBlockandTransform, target, type));
+		                AE(new TimedEventCall(StartTime + 1.1f, GetBlockandTransform, target, SpecialType));
 
 			            if (!Spawner.IgnoreLoseCondition)
 			            {

@@ -10,12 +10,12 @@ namespace Gridv2.GridEvents
     public class Teleport : GridEvent
     {
         List<Block> Blocks = new List<Block>();
-        public Teleport(List<Block> b)
+        public Teleport(List<Block> blocks)
         {
             // Runs with priority 102, one step above WaitForAllSpecials' 101.
             Priority = 102;
             ClaimedColumns = AllColumns;
-            Blocks = b;
+            Blocks = blocks;
         }
         public override void CreateEvents()
         {
@@ -53,16 +53,16 @@ namespace Gridv2.GridEvents
 
         bool IsValidSpot(int x, int y)
         {
-            Block P = Grid.GetBlock(x, y, Grid.BlockReturn.GameBlock);
-            if(P == null)
+            Block occupant = Grid.GetBlock(x, y, Grid.BlockReturn.GameBlock);
+            if(occupant == null)
             {
                 return true;
             }
-            else if (P.IsRock || P.IsBlocker)
+            else if (occupant.IsRock || occupant.IsBlocker)
             {
                 return false;
             }
-            else if(P.Lives > 1)
+            else if(occupant.Lives > 1)
             {
                 return false;
             }
@@ -70,7 +70,7 @@ namespace Gridv2.GridEvents
             {
                 // A cell held by another teleporting block is off limits, so two moves never
                 // collide.
-                if(Blocks.Contains(P))
+                if(Blocks.Contains(occupant))
                 {
                     return false;
                 }

@@ -25,15 +25,15 @@ namespace Gridv2.GridEvents
         {
             for(int i = 0; i < Specials.Count; i++)
             {
-                Block K = Specials[i];
+                Block special = Specials[i];
                 // The null test comes after the other two and would not be reached for a null
                 // entry.
-                if (K.Disposed || K.DestroyedByEvent || K == null)
+                if (special.Disposed || special.DestroyedByEvent || special == null)
                 {
                     continue;
                 }
-                Specials.Remove(K);
-                K.OnMatch(K.Type);
+                Specials.Remove(special);
+                special.OnMatch(special.Type);
                 if (Specials.Count > 0)
                 {
                     // Re-queues itself to fire the next special on a later pass.
