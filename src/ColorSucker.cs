@@ -289,7 +289,7 @@ public class ColorSucker : MonoBehaviour
 
                 // Up to 3 infections; black neighbours are taken first and also removed from
                 // Positions so no cell is chosen twice.
-                for (int num = 3; num > 0 && Positions.Count > 0; num--)
+                for (int shotsLeft = 3; shotsLeft > 0 && Positions.Count > 0; shotsLeft--)
                 {
                     Vector2 vect;
                     if (MarshmallowBlocks.Count > 0)
@@ -309,11 +309,11 @@ public class ColorSucker : MonoBehaviour
 
                     Block TempBlock = Gridv2.Grid.GetBlock(tPosX, tPosY);
 
-                    // A decorated black block is skipped and num is raised, so it does not use up
+                    // A decorated black block is skipped and shotsLeft is raised, so it does not use up
                     // one of the three shots.
                     if (TempBlock != null && TempBlock.Decoration != null && TempBlock.Type == BlockType.Black)
                     {
-                        num += 1;
+                        shotsLeft += 1;
                     }
                     else
                     {

@@ -252,10 +252,10 @@ public class Decoration_Bomb : Decoration, IRange
             return;
         }
 
-        float health = anim[AnimationName].length - TotalTime;
+        float sampleTime = anim[AnimationName].length - TotalTime;
         anim[AnimationName].enabled = true;
-        anim[AnimationName].time = health;
-        anim[AnimationName].clip.SampleAnimation(AttachedTo.anim.gameObject, health);
+        anim[AnimationName].time = sampleTime;
+        anim[AnimationName].clip.SampleAnimation(AttachedTo.anim.gameObject, sampleTime);
         anim[AnimationName].enabled = false;
     }
 

@@ -57,8 +57,7 @@ public class DynamicScorePart : MonoBehaviour
         {
             SBA.time += Time;
             SBA.Sample();
-            float a = AlphaCurve.Evaluate(SBA.time);
-            Alpha = a;
+            Alpha = AlphaCurve.Evaluate(SBA.time);
             
 
             foreach (UIWidget w in Parts)

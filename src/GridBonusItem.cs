@@ -6,7 +6,7 @@ using System;
 public class GridBonusItem : MonoBehaviour, IColor
 {
 	private const float FinalAlpha = 1;
-	float ATime;
+	float DeathTimer;
 
 	private bool _IsBlack;
 	private BlockType _Type;
@@ -75,9 +75,9 @@ public class GridBonusItem : MonoBehaviour, IColor
 	{
 		get
 		{
-			// A positive ATime marks a pending destruction; GridBonus.Get treats such an item as
+			// A positive DeathTimer marks a pending destruction; GridBonus.Get treats such an item as
 			// already gone.
-			return this.ATime > 0f;
+			return this.DeathTimer > 0f;
 		}
 	}
 
@@ -94,7 +94,7 @@ public class GridBonusItem : MonoBehaviour, IColor
 
 	private void OnEnable()
 	{
-		this.ATime = 0f;
+		this.DeathTimer = 0f;
 	}
 
 	private void Update()
@@ -109,10 +109,10 @@ public class GridBonusItem : MonoBehaviour, IColor
 			}
 		}
 		
-		if (this.ATime > 0f)
+		if (this.DeathTimer > 0f)
 		{
-			this.ATime -= Time.deltaTime * Gridv2.Grid.AnimationSpeed;
-			if (this.ATime <= 0f)
+			this.DeathTimer -= Time.deltaTime * Gridv2.Grid.AnimationSpeed;
+			if (this.DeathTimer <= 0f)
 			{
 				this.CreateParticle();
 				UnityEngine.Object.Destroy(base.gameObject);
@@ -151,11 +151,11 @@ public class GridBonusItem : MonoBehaviour, IColor
         }
 		if (this.Lifes <= 0)
 		{
-			// The extra 0.01 keeps ATime above zero even when animTime is 0, so IsDestoryed
+			// The extra 0.01 keeps DeathTimer above zero even when animTime is 0, so IsDestoryed
 			// becomes true at once.
-			this.ATime = animTime + 0.01f;
+			this.DeathTimer = animTime + 0.01f;
 		}
-		return ATime > 0;
+		return DeathTimer > 0;
 	}
 
     public void UpdateText()
