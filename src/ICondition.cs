@@ -60,13 +60,13 @@ public class ICondition
     public virtual void LastChance(){}
 
     // process the gets and the variables we setup in the custom derived classes
-    public string Parse(string based){
+    public string Parse(string text){
         // Replaces every key in Parser's order; keys that never appear in the text leave it
         // unchanged.
         foreach (KeyValuePair<string, GetConditionStringValue> entry in Parser) {
-            based=based.Replace(entry.Key,entry.Value());
+            text=text.Replace(entry.Key,entry.Value());
         }
-        return based;
+        return text;
     }
     
     //returns the data the condition has to serialize for the save load

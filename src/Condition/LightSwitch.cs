@@ -257,7 +257,7 @@ namespace Condition
         //return if you meet the condition (if you are in the challenge/ achievement manager)
         public override bool RunCondition()
         {
-            List<Block> tempBlock = null;
+            List<Block> matched = null;
 
             // Matched or special-converted blocks are gathered first and removed afterwards, so
             // Blocks is not changed while the loop runs over it.
@@ -265,20 +265,20 @@ namespace Condition
             {
                 if (Blocks[i].Disposed || Blocks[i].IsSpecial)
                 {
-                    if (tempBlock ==  null)
+                    if (matched ==  null)
                     {
-                        tempBlock = new List<Block>();
+                        matched = new List<Block>();
                     }
-                    tempBlock.Add(Blocks[i]);
+                    matched.Add(Blocks[i]);
                 }
             }
 
-            if (tempBlock != null)
+            if (matched != null)
             {
-                for (int i = 0; i < tempBlock.Count; i++)
+                for (int i = 0; i < matched.Count; i++)
                 {
-                    RemoveAnimStuff(tempBlock[i]);
-                    Blocks.Remove(tempBlock[i]);
+                    RemoveAnimStuff(matched[i]);
+                    Blocks.Remove(matched[i]);
                     RandomMatchSound();
                 }
             }

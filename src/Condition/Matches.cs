@@ -108,7 +108,7 @@ namespace Condition {
 			}
 		}
 
-		string Combine(string based, string repeat) {
+		string Combine(string template, string repeat) {
 			string a = "";
 			// Entries are space separated, but a newline goes before the third entry, so three or
 			// more colors wrap onto a second line.
@@ -135,7 +135,7 @@ namespace Condition {
 				CType = "(" + Type[i].ToString()[0] + ")";
 				a += Parse(repeat);
 			}
-			return based.Replace("{0}", a);
+			return template.Replace("{0}", a);
 		}
 
 		public override bool RunCondition() {

@@ -19,12 +19,9 @@ namespace Condition {
 			Parser.Add("{c}", delegate () { return ((int)System.TimeSpan.FromSeconds(TimeRemaining).TotalSeconds).ToString("D2"); });
 			Parser.Add("{m}", delegate () {
 				System.TimeSpan t = System.TimeSpan.FromSeconds(TimeRemaining);
-				string answer = string.Format("{0:D}:{1:D2}",
+				return string.Format("{0:D}:{1:D2}",
 						t.Minutes,
 						t.Seconds);
-
-
-				return answer;
 			});
 			this.TimeRemaining = time;
 		}
