@@ -27,13 +27,13 @@ namespace Condition {
 		/// Type and Amount are filled in the dictionary's own enumeration order, so index i in each
 		/// list always refers to the same color; Spawned is sized to match.
 		/// </summary>
-		public Matches(IDictionary t, BlockType Obj) {
-			BlockTypes = Obj;
+		public Matches(IDictionary targets, BlockType blockTypes) {
+			BlockTypes = blockTypes;
 			Type = new List<AchievementKey>();
 			Amount = new List<int>();
-			foreach (DictionaryEntry a in t) {
-				Type.Add((AchievementKey)a.Key);
-				Amount.Add((int)a.Value);
+			foreach (DictionaryEntry entry in targets) {
+				Type.Add((AchievementKey)entry.Key);
+				Amount.Add((int)entry.Value);
 			}
 			Spawned = new bool[Type.Count];
 
@@ -46,28 +46,28 @@ namespace Condition {
 
 			this.TooltipId = 152;
 			Parser.Add("{cd}", delegate () {
-				int a = 0;
+				int sum = 0;
 				for (int i = 0; i < Type.Count; i++) {
 					// Each color's count is clamped to its target, so overshooting one color never
 					// hides what is still owed on another. Example: targets 10 and 5 with counts
 					// 12 and 2 give 0 + 3 = 3.
-					a += (int)Amount[i] - Mathf.Clamp(Grid.CurrentVars.BlockCounter[(int)Type[i]], 0, (int)Amount[i]);
+					sum += (int)Amount[i] - Mathf.Clamp(Grid.CurrentVars.BlockCounter[(int)Type[i]], 0, (int)Amount[i]);
 				}
-				return a.ToString("N0");
+				return sum.ToString("N0");
 			});
 			Parser.Add("{cm}", delegate () {
-				int a = 0;
+				int sum = 0;
 				for (int i = 0; i < Amount.Count; i++) {
-					a += (int)Amount[i];
+					sum += (int)Amount[i];
 				}
-				return a.ToString("N0");
+				return sum.ToString("N0");
 			});
 			Parser.Add("{cc}", delegate () {
-				int a = 0;
+				int sum = 0;
 				for (int i = 0; i < Type.Count; i++) {
-					a += Mathf.Clamp(Grid.CurrentVars.BlockCounter[(int)Type[i]], 0, (int)Amount[i]);
+					sum += Mathf.Clamp(Grid.CurrentVars.BlockCounter[(int)Type[i]], 0, (int)Amount[i]);
 				}
-				return a.ToString("N0");
+				return sum.ToString("N0");
 			});
 		}
 		/// <summary>
@@ -109,15 +109,15 @@ namespace Condition {
 		}
 
 		string Combine(string template, string repeat) {
-			string a = "";
+			string text = "";
 			// Entries are space separated, but a newline goes before the third entry, so three or
 			// more colors wrap onto a second line.
 			for (int i = 0; i < Type.Count; i++) {
 				if (i != 0) {
 					if (i == 2) {
-						a += "\n";
+						text += "\n";
 					} else {
-						a += " ";
+						text += " ";
 					}
 				}
 				Current = Mathf.Clamp(Grid.CurrentVars.BlockCounter[(int)Type[i]], 0, (int)Amount[i]);
@@ -133,17 +133,17 @@ namespace Condition {
 				// The tag is the first character of the enum name in parentheses; it throws if
 				// that name is empty.
 				CType = "(" + Type[i].ToString()[0] + ")";
-				a += Parse(repeat);
+				text += Parse(repeat);
 			}
-			return template.Replace("{0}", a);
+			return template.Replace("{0}", text);
 		}
 
 		public override bool RunCondition() {
-			bool a = true;
+			bool met = true;
 			for (int i = 0; i < Type.Count; i++) {
-				a = a && Grid.CurrentVars.BlockCounter[(int)Type[i]] >= (int)Amount[i];
+				met = met && Grid.CurrentVars.BlockCounter[(int)Type[i]] >= (int)Amount[i];
 			}
-			return a;
+			return met;
 		}
 
 		/// <summary>
