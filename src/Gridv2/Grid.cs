@@ -2300,17 +2300,17 @@ namespace Gridv2
 
             BlocksCopy.Sort(Sorter);
 
-            Block f = null;
+            Block found = null;
 
             foreach (Block b in BlocksCopy)
             {
                 if (b.Lives == 1)
                 {
-                    f = b;
+                    found = b;
                     break;
                 }
             }
-            return f;
+            return found;
         }
         static bool ShownObjectiveComplete = false;
     }

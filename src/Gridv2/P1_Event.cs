@@ -9,14 +9,14 @@ namespace GridEvents
         Block Special;
         bool vert;
         Vector2 CachedPos;
-        public P1_Event(Block s, bool vert)
+        public P1_Event(Block special, bool vert)
         {
-            Special = s;
+            Special = special;
             this.vert = vert;
             // Low priority, and a horizontal clear claims every column because it touches them
             // all.
             Priority = -100;
-            CachedPos = s.transform.position;
+            CachedPos = special.transform.position;
             if(vert)
                 ClaimedColumns = new List<int>{Special.Pos_X};
             else

@@ -8,10 +8,10 @@ namespace GridEvents
     {
         Block Special;
         Vector2 CachedPos;
-        public P2_Event(Block s)
+        public P2_Event(Block special)
         {
-            Special = s;
-            CachedPos = s.transform.position;
+            Special = special;
+            CachedPos = special.transform.position;
             // Claims the three columns of the blast; at the board edge these may include -1 or
             // GRID_WIDTH.
             ClaimedColumns = new List<int>{Special.Pos_X - 1, Special.Pos_X, Special.Pos_X + 1};

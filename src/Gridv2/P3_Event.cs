@@ -8,11 +8,11 @@ namespace GridEvents
         Block Special;
         Vector2 CachedPos;
         BlockType MatchColor;
-        public P3_Event(Block s, BlockType MatchColor)
+        public P3_Event(Block special, BlockType MatchColor)
         {
-            Special = s;
+            Special = special;
             this.MatchColor = MatchColor;
-            CachedPos = s.transform.position;
+            CachedPos = special.transform.position;
             // Claims every column because the zap can reach any cell.
             ClaimedColumns = AllColumns;
         }

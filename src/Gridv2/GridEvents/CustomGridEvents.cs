@@ -247,30 +247,30 @@ namespace Gridv2.GridEvents
             float Base = 0.45f;
             float FlightTime = 0.55f;
 
-            Block o;
+            Block block;
 
             // Walks the eight surrounding cells. The centre cell is handled separately afterwards.
             for (int i = 0; i < 8; i++)
             {
-                o = Grid.GetBlock((int)points[i].x, (int)points[i].y, Grid.BlockReturn.GameBlock);
+                block = Grid.GetBlock((int)points[i].x, (int)points[i].y, Grid.BlockReturn.GameBlock);
                 if (Bonus != BlockType.None)
                     GridBonus.SearchAndUse((int)points[i].x, (int)points[i].y, BlockType.Rainbow, Base, false);
 
-                if (o != null && o.Lives >= 1)
+                if (block != null && block.Lives >= 1)
                 {
-                    o.DecrementLife(o.Lives);
+                    block.DecrementLife(block.Lives);
                     List<Vector3> Path = new List<Vector3>();
 
-                    if (o.Decoration == null)
+                    if (block.Decoration == null)
                     {
-                        o.anim.Override("BombDestroy");
+                        block.anim.Override("BombDestroy");
 
                         // Each undecorated block flies outward from the centre for a random
                         // distance of 10 to 14 units, since the int Range excludes 15.
-                        Path = new List<Vector3> { o.transform.position, (((Vector2)o.transform.position - origPoint).normalized * UnityEngine.Random.Range(10, 15) + origPoint) };
+                        Path = new List<Vector3> { block.transform.position, (((Vector2)block.transform.position - origPoint).normalized * UnityEngine.Random.Range(10, 15) + origPoint) };
                     }
 
-                    Grid.DestoryBlock(o, false, Path, Path.Count > 0 ? FlightTime : 0f);
+                    Grid.DestoryBlock(block, false, Path, Path.Count > 0 ? FlightTime : 0f);
 
                     // The individual per-block score is skipped entirely when AchieveMult[9] times
                     // 35 truncates to zero.
@@ -278,17 +278,17 @@ namespace Gridv2.GridEvents
                     if (individualScore != 0)
                     {
                         Color c = Color.white;
-                        if (Block.TypeToColor.ContainsKey(o.Type))
-                            c = Block.TypeToColor[o.Type];
-                        Spawner.AddScore(ScoreType.Individual, new Vector3(o.Pos_X, o.Pos_Y, -4f), Base + FlightTime + 0.5f, c, true, new float[] { Grid.CurrentVars.AchieveMult[9], o.Multiplier });
+                        if (Block.TypeToColor.ContainsKey(block.Type))
+                            c = Block.TypeToColor[block.Type];
+                        Spawner.AddScore(ScoreType.Individual, new Vector3(block.Pos_X, block.Pos_Y, -4f), Base + FlightTime + 0.5f, c, true, new float[] { Grid.CurrentVars.AchieveMult[9], block.Multiplier });
                     }
                 }
             }
-            o = Grid.GetBlock(x + 1, y + 1, Grid.BlockReturn.GameBlock);
-            if (o != null && o.Lives >= 1)
+            block = Grid.GetBlock(x + 1, y + 1, Grid.BlockReturn.GameBlock);
+            if (block != null && block.Lives >= 1)
             {
-                o.DecrementLife(o.Lives);
-                Grid.DestoryBlock(o);
+                block.DecrementLife(block.Lives);
+                Grid.DestoryBlock(block);
             }
 
             if (Bonus != BlockType.None)
@@ -390,12 +390,12 @@ namespace Gridv2.GridEvents
             int CenterX = (Grid.GRID_WIDTH + 1) / 2 - 1;
             int CenterY = Grid.GRID_HEIGHT - 1;
 
-            Block o = Grid.GetBlock(CenterX, CenterY, Grid.BlockReturn.GameBlock);
-            if (o)
+            Block block = Grid.GetBlock(CenterX, CenterY, Grid.BlockReturn.GameBlock);
+            if (block)
             {
                 Grid.BlockLookUp[CenterX, CenterY] = null;
-                o.SetState(BlockState.UserControlled);
-                Spawner.InsertIntoQueue(o);
+                block.SetState(BlockState.UserControlled);
+                Spawner.InsertIntoQueue(block);
                 Spawner.Instance.ActivateQueue();
             }
         }
