@@ -77,8 +77,7 @@ namespace Gridv2.GridEvents
 			            float percent = index / (float)count;
 			            // Maps the index fraction onto the curve's full time span, so start times
 			            // follow the curve's shape, not a fixed step.
-			            float time = Spawner.Instance.JigglePartyRankCurve.Evaluate(percent*Spawner.Instance.JigglePartyRankCurve.keys[Spawner.Instance.JigglePartyRankCurve.keys.Length-1].time);
-			            StartTime = time;
+			            StartTime = Spawner.Instance.JigglePartyRankCurve.Evaluate(percent*Spawner.Instance.JigglePartyRankCurve.keys[Spawner.Instance.JigglePartyRankCurve.keys.Length-1].time);
 			            index++;
 			            Block target = BasicTargets[UnityEngine.Random.Range(0, BasicTargets.Count)];
 			            // Removing the pick keeps one block from getting two transforms.
@@ -115,8 +114,7 @@ namespace Gridv2.GridEvents
 		            for (int i = 0; i < NumCreate && SplatTargets.Count > 0 && index < 3; i++)
 		            {
 			            float percent = index / (float)count;
-			            float time = Spawner.Instance.JigglePartyRankCurve.Evaluate(percent*Spawner.Instance.JigglePartyRankCurve.keys[Spawner.Instance.JigglePartyRankCurve.keys.Length-1].time);
-			            StartTime = time;
+			            StartTime = Spawner.Instance.JigglePartyRankCurve.Evaluate(percent*Spawner.Instance.JigglePartyRankCurve.keys[Spawner.Instance.JigglePartyRankCurve.keys.Length-1].time);
 			            index++;
 			            Block target = SplatTargets[UnityEngine.Random.Range(0, SplatTargets.Count)];
 			            SplatTargets.Remove(target);
@@ -149,14 +147,13 @@ namespace Gridv2.GridEvents
 			            while (index < NumCreate && SplatTargets.Count > 0)
 			            {
 				            float percent = index / (float) count;
-				            float time = Spawner.Instance.JigglePartyRankCurve.Evaluate(percent *
+				            StartTime = Spawner.Instance.JigglePartyRankCurve.Evaluate(percent *
 				                                                                        Spawner.Instance.JigglePartyRankCurve
 					                                                                        .keys[
 						                                                                        Spawner.Instance
 							                                                                        .JigglePartyRankCurve
 							                                                                        .keys.Length - 1]
 					                                                                        .time);
-				            StartTime = time;
 				            index++;
 				            Block target = SplatTargets[UnityEngine.Random.Range(0, SplatTargets.Count)];
 				            SplatTargets.Remove(target);
@@ -193,8 +190,7 @@ namespace Gridv2.GridEvents
 				while(index < count)
 				{
 					float percent  = index / (float)count;
-					float time     = Spawner.Instance.JigglePartyRankCurve.Evaluate(percent*Spawner.Instance.JigglePartyRankCurve.keys[Spawner.Instance.JigglePartyRankCurve.keys.Length-1].time);
-					StartTime   = time;
+					StartTime = Spawner.Instance.JigglePartyRankCurve.Evaluate(percent*Spawner.Instance.JigglePartyRankCurve.keys[Spawner.Instance.JigglePartyRankCurve.keys.Length-1].time);
 					index++;
 					Block target = Specials[UnityEngine.Random.Range(0, Specials.Count)];
 					Specials.Remove(target);
