@@ -11,7 +11,7 @@ public class MovingSpit : MonoBehaviour
 	const float TimeToSpit = 0.35f;
 	float Timer;
 	public Vector3 endPos;
-	public static Color32 c;
+	public static Color32 SplatColor;
 	Vector3 StartP;
 	GameObject g = null;
 	bool IdDestoryed = false;
@@ -53,7 +53,7 @@ public class MovingSpit : MonoBehaviour
 		
 		if(Ratio == 0)
 		{
-			ColorSucker.ColorSuckerSplat = MuckBuddieParticles.GetParticle("SmoreSplat",c,endPos,-1);
+			ColorSucker.ColorSuckerSplat = MuckBuddieParticles.GetParticle("SmoreSplat",SplatColor,endPos,-1);
 			Gridv2.TimedObject.Create(4.0f,ColorSucker.ColorSuckerSplat);
 
 			IdDestoryed = true;

@@ -261,42 +261,42 @@ public class Spawner : MonoBehaviour
     /// newX while the column beside it is free at its height, and comes down at the game speed
     /// after its hold; its cell follows it, so it is found where it is.
     /// </summary>
-    void Steer(Block c)
+    void Steer(Block piece)
     {
         ICondition timer = GameConditions.GetOfType<Condition.Timed>();
         if (timer != null)
         {
             timer.Update(ConditionType.ControlNewBlock, null);
         }
-        if (c.State == BlockState.UserControlled && Grid.AllowBlockMovement)
+        if (piece.State == BlockState.UserControlled && Grid.AllowBlockMovement)
         {
-            Vector3 p = c.transform.position;
-            int col = Mathf.RoundToInt(p.x);
+            Vector3 pos = piece.transform.position;
+            int col = Mathf.RoundToInt(pos.x);
             int next = col + (int)Mathf.Sign(newX - col);
             if (newX != col)
             {
-                if (Grid.GetBlockBase(next, Mathf.FloorToInt(p.y)) == null && Grid.GetBlockBase(next, Mathf.CeilToInt(p.y)) == null)
+                if (Grid.GetBlockBase(next, Mathf.FloorToInt(pos.y)) == null && Grid.GetBlockBase(next, Mathf.CeilToInt(pos.y)) == null)
                 {
-                    c.transform.position = new Vector3(next, p.y, p.z);
+                    piece.transform.position = new Vector3(next, pos.y, pos.z);
                 }
                 else
                 {
                     newX = col;
                 }
             }
-            if (c.fallDelay > 0)
+            if (piece.fallDelay > 0)
             {
-                c.fallDelay -= Time.deltaTime;
+                piece.fallDelay -= Time.deltaTime;
             }
             else
             {
-                CollisionCheck(Grid.GameSpeed, c.gameObject);
+                CollisionCheck(Grid.GameSpeed, piece.gameObject);
             }
         }
-        if (Current == c)
+        if (Current == piece)
         {
-            c.Pos_X = Mathf.RoundToInt(c.transform.position.x);
-            c.Pos_Y = Mathf.RoundToInt(c.transform.position.y);
+            piece.Pos_X = Mathf.RoundToInt(piece.transform.position.x);
+            piece.Pos_Y = Mathf.RoundToInt(piece.transform.position.y);
         }
     }
 
