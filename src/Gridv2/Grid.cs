@@ -1708,81 +1708,81 @@ namespace Gridv2
 
         /// <summary>
         /// Picks one of six combo events from the pair of decoration kinds, which are named P1 to
-        /// P3. Whichever block was placed last becomes s, so the event runs from the player's block
-        /// when it was part of the pair. For mixed pairs, the order is normalised so that the lower
-        /// kind acts as runOn.
+        /// P3. Whichever block was placed last becomes the anchor, so the event runs from the
+        /// player's block when it was part of the pair. For mixed pairs, the order is normalised so
+        /// that the lower kind acts as runOn.
         /// </summary>
-        static GridEvent RunSpeciaMatch(Block s, Block f)
+        static GridEvent RunSpeciaMatch(Block anchor, Block partner)
         {
-            if (f == LastAddedBLock)
+            if (partner == LastAddedBLock)
             {
-                f = s;
-                s = LastAddedBLock;
+                partner = anchor;
+                anchor = LastAddedBLock;
             }
 
-            Decoration ss = s.Decoration;
-            Decoration sf = f.Decoration;
+            Decoration anchorDecoration = anchor.Decoration;
+            Decoration partnerDecoration = partner.Decoration;
             GridEvent ge=null;
 
             // Both cells are marked as explored at once, so the scan does not start another match
             // or combo from either of them.
-            ExploredThisIter[s.Pos_X, s.Pos_Y] = true;
-            ExploredThisIter[f.Pos_X, f.Pos_Y] = true;
-            if (ss is Decoration_SM_P1)
+            ExploredThisIter[anchor.Pos_X, anchor.Pos_Y] = true;
+            ExploredThisIter[partner.Pos_X, partner.Pos_Y] = true;
+            if (anchorDecoration is Decoration_SM_P1)
             {
-                if (sf is Decoration_SM_P1)
+                if (partnerDecoration is Decoration_SM_P1)
                 {
-                    ge=  RunSpecialMatch(0, s, f);
+                    ge=  RunSpecialMatch(0, anchor, partner);
                 }
-                else if (sf is Decoration_SM_P2)
+                else if (partnerDecoration is Decoration_SM_P2)
                 {
-                    ge=  RunSpecialMatch(1, s, f);
+                    ge=  RunSpecialMatch(1, anchor, partner);
                 }
-                else if (sf is Decoration_SM_P3)
+                else if (partnerDecoration is Decoration_SM_P3)
                 {
-                   ge= RunSpecialMatch(2, s, f);
+                   ge= RunSpecialMatch(2, anchor, partner);
                 }
 
 
             }
-            else if (ss is Decoration_SM_P2)
+            else if (anchorDecoration is Decoration_SM_P2)
             {
-                if (sf is Decoration_SM_P2)
+                if (partnerDecoration is Decoration_SM_P2)
                 {
-                    ge= RunSpecialMatch(3, s, f);
+                    ge= RunSpecialMatch(3, anchor, partner);
                 }
-                else if (sf is Decoration_SM_P3)
+                else if (partnerDecoration is Decoration_SM_P3)
                 {
-                   ge= RunSpecialMatch(4, s, f);
+                   ge= RunSpecialMatch(4, anchor, partner);
                 }
-                else if (sf is Decoration_SM_P1)
+                else if (partnerDecoration is Decoration_SM_P1)
                 {
-                    ge=  RunSpecialMatch(1, f, s);
+                    ge=  RunSpecialMatch(1, partner, anchor);
                 }
 
             }
-            else if (ss is Decoration_SM_P3)
+            else if (anchorDecoration is Decoration_SM_P3)
             {
-                if (sf is Decoration_SM_P1)
+                if (partnerDecoration is Decoration_SM_P1)
                 {
-                    ge= RunSpecialMatch(2, f, s);
+                    ge= RunSpecialMatch(2, partner, anchor);
                 }
-                else if (sf is Decoration_SM_P2)
+                else if (partnerDecoration is Decoration_SM_P2)
                 {
-                    ge=  RunSpecialMatch(4, f, s);
+                    ge=  RunSpecialMatch(4, partner, anchor);
                 }
-                else if (sf is Decoration_SM_P3)
+                else if (partnerDecoration is Decoration_SM_P3)
                 {
-                   ge= RunSpecialMatch(5, s, f);
+                   ge= RunSpecialMatch(5, anchor, partner);
                 }
 
             }
-            // This throws when the pairing falls outside the cases above, for example when s has a
-            // decoration that is not P1 to P3.
-            ge.AddEvent(new TimedEventCall(0, DestroySpecialCombo, new object[1] { f }));
+            // This throws when the pairing falls outside the cases above, for example when anchor has
+            // a decoration that is not P1 to P3.
+            ge.AddEvent(new TimedEventCall(0, DestroySpecialCombo, new object[1] { partner }));
             // Both blocks are destroyed at time 0 within the combo's own timeline, which is when
             // the event begins.
-            ge.AddEvent(new TimedEventCall(0, DestroySpecialCombo, new object[1] { s }));
+            ge.AddEvent(new TimedEventCall(0, DestroySpecialCombo, new object[1] { anchor }));
             return ge;
         }
 
