@@ -42,21 +42,21 @@ public class Decoration_SM_P3 : Decoration
         // Red on an empty grid.
         if (MatchColor == BlockType.Rainbow)
         {
-            List<BlockType> Looks = new List<BlockType>();
+            List<BlockType> Colors = new List<BlockType>();
 
             for (int i = 0; i < Gridv2.Grid.GRID_WIDTH; i++)
                 for (int j = 0; j < Gridv2.Grid.GRID_HEIGHT; j++)
                 {
                     Block b = Gridv2.Grid.GetBlock(i, j, Gridv2.Grid.BlockReturn.GameBlock);
-                    if(b && b.Type != BlockType.Rainbow && (!Looks.Contains(b.Type)))
-                        Looks.Add(b.Type);
+                    if(b && b.Type != BlockType.Rainbow && (!Colors.Contains(b.Type)))
+                        Colors.Add(b.Type);
                 }
 
 
-            if (Looks.Count == 0)
+            if (Colors.Count == 0)
                 MatchColor = BlockType.Red;
             else
-                MatchColor = Looks[UnityEngine.Random.Range(0, Looks.Count)];
+                MatchColor = Colors[UnityEngine.Random.Range(0, Colors.Count)];
         }
         Spawner.GameConditions.Update(ConditionType.Match, 3);
         Gridv2.Grid.AddTimedEvents(new Gridv2.GridEvents.P3_Event(AttachedTo, MatchColor));

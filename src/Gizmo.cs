@@ -53,15 +53,15 @@ public abstract class Gizmo
 	}
     public static void SetSelectedGizmos(int[] Ids)
     {
-        Gizmo[] gs = new Gizmo[Ids.Length];
+        Gizmo[] created = new Gizmo[Ids.Length];
         for (int i = 0; i < Ids.Length; i++)
         {
             // Ids outside AllGizmos are skipped, and their empty slots are left out below.
             if (Ids[i] < 0 || Ids[i] >= AllGizmos.Length)
                 continue;
-            gs[i] = AllGizmos[Ids[i]].Create();
+            created[i] = AllGizmos[Ids[i]].Create();
         }
-        SetSelectedGizmos(System.Array.FindAll(gs, g => g != null));
+        SetSelectedGizmos(System.Array.FindAll(created, g => g != null));
     }
 
     public static void SetSelectedGizmos(Gizmo[] Gizmos)

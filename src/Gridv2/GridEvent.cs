@@ -127,8 +127,8 @@ namespace Gridv2
 
 		public void AddEvent(LinkedList<TimedEvent> events)
 		{
-			for (var t = events.First; t != null; t = t.Next)
-				AE (t.Value);
+			for (var node = events.First; node != null; node = node.Next)
+				AE (node.Value);
 		}
 
 		/// <summary>

@@ -52,10 +52,10 @@ namespace Gridv2
             // fails the cast.
             if (obj.Contains("Blocks"))
                 if ((List<object>)obj["Blocks"] != null)
-                    foreach (object V in (List<object>)obj["Blocks"])
+                    foreach (object entry in (List<object>)obj["Blocks"])
                     {
                         BlockSerialized ser = new BlockSerialized();
-                        ser.Deserialize(V as IDictionary);
+                        ser.Deserialize(entry as IDictionary);
                         Blocks.Add(ser);
                     }
 

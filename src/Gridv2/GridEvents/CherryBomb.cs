@@ -35,9 +35,9 @@ namespace Gridv2.GridEvents
 					block.transform.position = pos;
 					block.anim.SetState ("Bomb", BlockType.Black, 1f, 0.67f, false, false);
 					block.anim.Override ("LvlUnlockBerth", false);
-					var d = Grid.BlockLookUp [(int)pos.x, (int)pos.y];
-					if (d != null)
-						Grid.DestroyBlockImmediate (d);
+					var old = Grid.BlockLookUp [(int)pos.x, (int)pos.y];
+					if (old != null)
+						Grid.DestroyBlockImmediate (old);
 				}, p));
 				// 1.75/3 ≈ 0.583s later the bomb animation plays at double speed; the explosion
 				// follows 1.51s after that.
