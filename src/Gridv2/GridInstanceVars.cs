@@ -9,7 +9,7 @@ namespace Gridv2
         public float TimePlayed = 0;
         public float FullTimePlayed = 0;
 
-        public float PressureMax = 15f;
+        public float PressureMax = Grid.PRESSURE_MAX;
         public float PressureReleased = 0f;
 
         public int lastClearBonus = 1000;
