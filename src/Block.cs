@@ -697,20 +697,20 @@ public class Block : MonoBehaviour, IColor
 	/// </summary>
 	Vector3 DoRecursiveArc(float r, List<Vector3> points)
 	{
-		List<Vector3> ps = new List<Vector3>();
+		List<Vector3> lerped = new List<Vector3>();
 		for (int i = 1; i < points.Count; i++)
 		{
-			var l = Vector3.Lerp(points[i], points[i - 1], r);
+			var point = Vector3.Lerp(points[i], points[i - 1], r);
 
-			ps.Add(l);
+			lerped.Add(point);
 		}
 
-		if (ps.Count == 1)
+		if (lerped.Count == 1)
 		{
-			return ps[0];
+			return lerped[0];
 		}
 
-		return DoRecursiveArc(r, ps);
+		return DoRecursiveArc(r, lerped);
 	}
 
 
@@ -809,11 +809,11 @@ public class Block : MonoBehaviour, IColor
 		{
 			if (IsSpecial)
 			{
-				var g = anim.GetChild("Body");
+				var body = anim.GetChild("Body");
 
-				if(g)
+				if(body)
 				{
-					ParticleLookup["Idle"].GetComponent<SubscribeForPP>().SetOrder(g.Child.Sr.sortingOrder - 15, false);
+					ParticleLookup["Idle"].GetComponent<SubscribeForPP>().SetOrder(body.Child.Sr.sortingOrder - 15, false);
 				}
 			}
 		}

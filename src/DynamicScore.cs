@@ -48,11 +48,11 @@ public class DynamicScore : MonoBehaviour
 
         // A z of -4 keeps labels in front of the grid.
         Pos.z = -4f;
-        GameObject o = OPManager.Pool[Instance.ScorePrefab].Instantiate<GameObject>();
-        o.transform.parent = Instance.transform;
-        DynamicScorePart dyn = o.GetComponentInChildren<DynamicScorePart>();
+        GameObject label = OPManager.Pool[Instance.ScorePrefab].Instantiate<GameObject>();
+        label.transform.parent = Instance.transform;
+        DynamicScorePart dyn = label.GetComponentInChildren<DynamicScorePart>();
         dyn.transform.localScale = Vector3.one * .01f;
-        o.transform.position = Pos;
+        label.transform.position = Pos;
 
         dyn.Set(text, life, delay, overlay, "DynamicScoreAnim");
     }

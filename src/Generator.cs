@@ -165,22 +165,22 @@ public class Generator<T> : GeneratorEngine where T : IFuel
 	/// The runtime type must equal T exactly; a subclass of T is rejected. An item already present
 	/// keeps its node and only takes the new weight and args.
 	/// </summary>
-	public void Add(Fuel<T> w)
+	public void Add(Fuel<T> fuel)
 	{
-		if (w.Value.GetType() != typeof(T))
+		if (fuel.Value.GetType() != typeof(T))
 		{
-			Console.Log("Unable to add, Types do not match!" + w.Value.GetType() + ":" + typeof(T));
+			Console.Log("Unable to add, Types do not match!" + fuel.Value.GetType() + ":" + typeof(T));
 			return;
 		}
-		Search((T)w.Value, out Fuel<T> node);
+		Search((T)fuel.Value, out Fuel<T> node);
 		if (node != null)
 		{
-			node.weight = w.weight;
-			node.args = w.args;
+			node.weight = fuel.weight;
+			node.args = fuel.args;
 		}
 		else
 		{
-			GenerationNodes.Add(w);
+			GenerationNodes.Add(fuel);
 		}
 		IsDrity = true;
 	}

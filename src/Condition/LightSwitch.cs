@@ -132,9 +132,9 @@ namespace Condition
 
             for (int k = 0; k < Blocks.Count; k++)
             {
-                Vector2 r = spots[Random.Range(0, spots.Count)];
-                ret.Add(Gridv2.Grid.GetBlock((int)r.x, (int)r.y));
-                spots.Remove(r);
+                Vector2 spot = spots[Random.Range(0, spots.Count)];
+                ret.Add(Gridv2.Grid.GetBlock((int)spot.x, (int)spot.y));
+                spots.Remove(spot);
             }
             Blocks = ret;
             return ret;

@@ -34,9 +34,9 @@ namespace Gridv2
 
 
             // For example, with MidPoint at (2,3), a block at (0,4) scores 2+1 = 3.
-            float a = Mathf.Abs(x.Pos_X - MidPoint.x) + Mathf.Abs(x.Pos_Y - MidPoint.y);
-            float b = Mathf.Abs(y.Pos_X - MidPoint.x) + Mathf.Abs(y.Pos_Y - MidPoint.y);
-            return a.CompareTo(b);
+            float xDistance = Mathf.Abs(x.Pos_X - MidPoint.x) + Mathf.Abs(x.Pos_Y - MidPoint.y);
+            float yDistance = Mathf.Abs(y.Pos_X - MidPoint.x) + Mathf.Abs(y.Pos_Y - MidPoint.y);
+            return xDistance.CompareTo(yDistance);
         }
 
     }

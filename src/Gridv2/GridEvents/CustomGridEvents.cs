@@ -62,9 +62,9 @@ namespace Gridv2.GridEvents
             AE(new TimedEventCall(0f, TimedEventCall.DefaultCreateAudio, "SpecialMatch5"));
             // A fresh piece is spawned one second after the last clear, and the trailing empty
             // TimedEvent keeps the event alive just past that spawn.
-            float fin = LastEventTime + 1.0f;
-            AE(new TimedEventCall(fin, (args) => Spawner.SpawnNew()));
-            AE(new TimedEvent(fin + 0.01f));
+            float endTime = LastEventTime + 1.0f;
+            AE(new TimedEventCall(endTime, (args) => Spawner.SpawnNew()));
+            AE(new TimedEvent(endTime + 0.01f));
             base.CreateEvents();
         }
 

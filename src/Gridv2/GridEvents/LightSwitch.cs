@@ -10,10 +10,10 @@ namespace Gridv2.GridEvents
     {
         List<Block> Blocks;
         Condition.LightSwitch Parent;
-        public LightSwitch(List<Block> Current, Condition.LightSwitch PArent)
+        public LightSwitch(List<Block> Current, Condition.LightSwitch parent)
         {
             Blocks = Current;
-            Parent = PArent;
+            Parent = parent;
         }
         public override void CreateEvents()
         {
